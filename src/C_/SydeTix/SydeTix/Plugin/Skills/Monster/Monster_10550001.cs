@@ -1,0 +1,125 @@
+using XmdsCommonServer.Plugin;
+using XmdsCommonServer.XLS.Data;
+using CommonLang.Zone;
+using XmdsCommon.Plugin;
+using CommonAI.Zone;
+using SydeTix.Plugin.Buffs;
+
+namespace SydeTix.Plugin.Skills.Monster
+{
+    public class Monster_10550001 : XmdsSkillBase
+    {
+        public static int ID = 10550001;
+        public static XmdsCommonServer.Plugin.XmdsVirtual.AttackType AtkType_1 = XmdsCommonServer.Plugin.XmdsVirtual.AttackType.e_magic_atk;
+        public static int Buff_ID = 1120;
+
+        public static XmdsCommonServer.XLS.Data.XmdsSkillValue DP_1;
+        public static XmdsCommonServer.XLS.Data.XmdsSkillValue DP_up;
+        public static XmdsCommonServer.XLS.Data.XmdsSkillValue DM_1;
+        public static XmdsCommonServer.XLS.Data.XmdsSkillValue Buff_Rate;
+        public static XmdsCommonServer.XLS.Data.XmdsSkillValue BuffLifeTime;
+        public static XmdsCommonServer.XLS.Data.XmdsSkillValue Buff_Value;
+        public static XmdsCommonServer.XLS.Data.XmdsSkillValue ThreatValue;
+        public override int SkillID
+        {
+            get
+            {
+                return ID;
+            }
+        }
+        protected override void OnSkillDamagePerEvent(BattleParams param)
+        {
+            if (param.AtkProp.DamagePerID == 2)
+            {
+                int value = CalDamagePer(DP_1, DP_up, param.GameSkill.SkillLevel);
+                param.SkillDamagePer = value;
+            }
+        }
+
+        protected override void OnskillDamageModifyEvent(BattleParams param)
+        {
+            if (param.AtkProp.DamagePerID == 2)
+            {
+                int value = GetTargetFormulaValue(param.GameSkill.SkillLevel, DM_1);
+                param.SkillDamageModify = value;
+            }            
+        }
+
+        protected override void OnAttackTypeEvent(BattleParams param)
+        {
+            param.AttackType = AtkType_1;
+        }
+
+        protected override void OnThreatValueEvent(BattleParams param)
+        {
+            param.ThreatValue = GetTargetFormulaValue(param.GameSkill.SkillLevel, ThreatValue);
+        }
+
+        
+
+        protected override void OnSkillLogicEvent(BattleParams param)
+        {
+            if (param.AtkProp.DamagePerID == 1)
+            {
+                param.Attacker.mUnit.kill(param.Attacker.mUnit, true, null);
+                return;
+            }
+            else if (param.AtkProp.DamagePerID == 2)
+            {
+                if (param.Attacker.RandomPercent(GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Rate)))
+                {
+                    XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.UnitBuff unitBuff = param.Attacker.GetRegisBuffVirtual(Buff_ID);
+                    XmdsBuff_Bleed bleed = unitBuff as XmdsBuff_Bleed;
+                    int value = GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Value);
+                    value = XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator.XmdsDamageCalculator.GetDamage(value, XmdsVirtual.AttackType.e_magic_atk, param.Attacker, param.Hitter);
+                    bleed.ChangeValue = value / (GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffLifeTime) / 1000);
+                    BuffTemplate template = param.Attacker.GetRegistBuff(Buff_ID);
+                    template.LifeTimeMS = GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffLifeTime);
+                    param.Hitter.mUnit.AddBuff(Buff_ID, param.Attacker.mUnit);
+                }
+            }
+        }
+
+        protected override void OnInit(XmdsCommon.Plugin.GameSkill info, XmdsCommonServer.Plugin.XmdsVirtual unit, ref CommonAI.Zone.SkillTemplate template)
+        {
+
+            XmdsBuffPack pack = XmdsBuffFactory.GetInstance().GetXmdsBuffPack(Buff_ID);
+            XmdsBuff_Bleed fire = (XmdsBuff_Bleed)pack.GetXmdsBuff(XmdsBuffProperties.XmdsBuffAbility.EMBA_DOT);
+            BuffTemplate t = pack.mBuffTemplate;
+            t.IsHarmful = true;
+            pack.BindTemplateAndDispose();
+
+            unit.RegistSendBuff(t);
+        }
+
+        protected override void OnRegistEvent()
+        {
+            RegistEvent(EventType.UseFormluaType, RegistEventUseFormluaType);
+
+            base.OnRegistEvent();
+        }
+
+        void RegistEventUseFormluaType(BattleParams param)
+        {
+            if (param.AtkProp.DamagePerID == 1)
+            {
+                param.UseFormulaType = BattleParams.FormulaType.None;
+            }
+        }
+
+        protected override void OnInitSkillParam()
+        {
+            XmdsSkillData xmdsSkillData = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
+
+            AtkType_1 = xmdsSkillData.GetAtkType();
+
+            InitData(xmdsSkillData, out DP_1, XmdsSkillData.XmdsSkillDataKey.SkillValue_6);
+            InitData(xmdsSkillData, out DM_1, XmdsSkillData.XmdsSkillDataKey.SkillValue_9);
+            InitData(xmdsSkillData, out DP_up, XmdsSkillData.XmdsSkillDataKey.SkillValue_7);
+            InitData(xmdsSkillData, out BuffLifeTime, XmdsSkillData.XmdsSkillDataKey.SkillValue_11);
+            InitData(xmdsSkillData, out Buff_Value, XmdsSkillData.XmdsSkillDataKey.SkillValue_13);
+            InitData(xmdsSkillData, out Buff_Rate, XmdsSkillData.XmdsSkillDataKey.SkillValue_10);
+            InitData(xmdsSkillData, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.SkillValue_1);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using CommonAI.Data;
+using CommonAI.Zone;
+using CommonAI.Zone.Instance;
+using CommonLang;
+using XmdsCommon.Data.Table;
+using XmdsCommon.Plugin;
+using XmdsCommon.Plugin.GameMap;
+using XmdsCommon.Plugin.XmdsApp.Shop;
+using XmdsCommonServer.Plugin;
+using XmdsCommonServer.Plugin.Events;
+using XmdsCommonServer.Plugin.Map;
+using XmdsCommonServer.Plugin.Player;
+using XmdsCommonServer.Plugin.Shops;
+using XmdsCommonServer.Plugin.Skills;
+using XmdsCommonServer.Plugin.Units;
+using XmdsCommonServer.Plugin.XmdsFly;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
+
+namespace SydeTix.Plugin.Buffs
+{
+    /// <summary>
+    /// 禁锢效果,使单位眩晕
+    /// </summary>
+    class XmdsBuff_Durance : XmdsBuffBase
+    {
+        public override int GetAbilityID()
+        {
+            return 36;
+        }
+
+
+        protected override void OnBindTemplate(ref BuffTemplate buffTemplate)
+        {
+            buffTemplate.MakeStun = true;
+        }
+
+    }
+}

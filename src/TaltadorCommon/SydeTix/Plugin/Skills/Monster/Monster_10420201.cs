@@ -1,0 +1,238 @@
+using CommonAI.Zone;
+
+
+
+using TaltadorCommon.Plugin;
+
+using TaltadorCommonServer.Plugin;
+
+using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+
+using TaltadorCommonServer.Plugin.TaltadorSkillTemplate.DamageCalculator;
+
+using TaltadorCommonServer.XLS.Data;
+
+
+
+namespace SydeTix.Plugin.Skills.Monster
+
+{
+    public class Monster_10420201 : TaltadorSkillBase
+
+    {
+
+        #region Public
+
+        public static int ID = 10420201;
+
+        #endregion
+
+
+
+        #region Public Property
+
+        /// <summary>
+
+        /// 1魔法2物理
+
+        /// </summary>
+
+        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.PHYSICAL;
+
+
+
+        /// <summary>
+
+        /// 伤害百分比
+
+        /// </summary>
+
+        public static TaltadorSkillValue DP_1;
+
+
+
+        /// <summary>
+
+        /// 伤害百分比
+
+        /// </summary>
+
+        public static TaltadorSkillValue DP_up;
+
+
+
+        /// <summary>
+
+        /// 属性伤害修正值
+
+        /// </summary>
+
+        public static TaltadorSkillValue DM_1;
+
+
+
+        /// <summary>
+
+        /// 给自己加血
+
+        /// </summary>
+
+        public static TaltadorSkillValue AddHPPercent;
+
+        #region 威胁值系数1
+        /// <summary>
+        /// 威胁值系数1
+        /// </summary>
+        public static TaltadorSkillValue ThreatValue;
+        #endregion
+
+        #endregion
+
+        public override int SkillID
+
+        {
+
+            get { return ID; }
+
+        }
+
+
+
+        #region Protected Function
+
+        /// <summary>
+
+        /// 伤害
+
+        /// </summary>
+
+        /// <param name="param"></param>
+
+        protected override void OnSkillDamagePerEvent(BattleParams param)
+
+        {
+
+            int p = this.CalDamagePer(DP_1, DP_up, param.GameSkill.SkillLevel);
+
+
+
+            param.SkillDamagePer = p;
+
+        }
+
+
+
+        /// <summary>
+
+        /// 攻防公式
+
+        /// </summary>
+
+        /// <param name="param"></param>
+
+        protected override void OnskillDamageModifyEvent(BattleParams param)
+
+        {
+
+            int modify =GetTargetFormulaValue(param.GameSkill.SkillLevel,
+
+                                        DM_1);
+
+            param.SkillDamageModify = modify;
+
+        }
+
+
+
+        /// <summary>
+
+        /// 伤害类型
+
+        /// </summary>
+
+        /// <param name="param"></param>
+
+        protected override void OnAttackTypeEvent(BattleParams param)
+
+        {
+
+            param.AttackType = AtkType_1;
+
+        }
+
+        #region 来自于技能
+        protected override void OnThreatValueEvent(BattleParams param)
+        {
+            param.ThreatValue = GetTargetFormulaValue(param.GameSkill.SkillLevel, ThreatValue);
+        }
+        #endregion
+
+        /// <summary>
+
+        /// 功能
+
+        /// </summary>
+
+        protected override void OnSkillLogicEvent(BattleParams param)
+
+        {
+
+            float per = GetTargetFormulaValue(param.GameSkill.SkillLevel,
+
+                                                AddHPPercent);
+
+
+
+            int ret =
+
+            (int)(per / TaltadorDamageCalculator.PERER * param.Attacker.mUnit.MaxHP);
+
+            //进行加HP
+
+            param.Attacker.AddHP(ret, param.Attacker.mUnit, true);
+
+        }
+
+
+
+        /// <summary>
+
+        /// 该方法指用于初始化要进行计算的量
+
+        /// </summary>
+
+        protected override void OnInitSkillParam()
+
+        {
+
+            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+
+
+
+            AtkType_1 = data.GetAtkType();
+
+
+
+            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+
+
+
+            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+
+
+
+            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+
+            #region 来自于技能
+            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            #endregion
+
+            InitData(data, out AddHPPercent, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFPROPERTY_1);
+
+        }
+
+        #endregion
+
+    }
+
+}

@@ -1,0 +1,338 @@
+using CommonAI.Zone;
+
+
+
+using TaltadorCommon.Plugin;
+
+using TaltadorCommonServer.Plugin;
+
+using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+
+using TaltadorCommonServer.XLS.Data;
+
+using SydeTix.Plugin.Buffs;
+
+using TaltadorCommonServer.Plugin.TaltadorSkillTemplate.DamageCalculator;
+
+
+
+namespace SydeTix.Plugin.Skills.Monster
+
+{
+    public class Monster_10490402 : TaltadorSkillBase
+
+    {
+
+        #region Public
+
+        public static int ID = 10490402;
+
+
+
+        public static int Buff_ID = 1130;
+
+        #endregion
+
+
+
+        #region Public Property
+
+        /// <summary>
+
+        /// 1魔法2物理
+
+        /// </summary>
+
+        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.PHYSICAL;
+
+        /// <summary>
+
+        /// 伤害百分比
+
+        /// </summary>
+
+        public static TaltadorSkillValue DP_1;
+
+
+
+        /// <summary>
+
+        /// 伤害百分比
+
+        /// </summary>
+
+        public static TaltadorSkillValue DP_up;
+
+
+
+        /// <summary>
+
+        /// 属性伤害修正值
+
+        /// </summary>
+
+        public static TaltadorSkillValue DM_1;
+
+
+
+        /// <summary>
+
+        /// 增加随机几率
+
+        /// </summary>
+
+        public static TaltadorSkillValue Buff_Rate;
+
+
+
+        /// <summary>
+
+        /// Buff层数
+
+        /// </summary>
+
+        public static TaltadorSkillValue MaxLay;
+
+
+
+        /// <summary>
+
+        /// Buff持续时间
+
+        /// </summary>
+
+        public static TaltadorSkillValue BuffLifeTime;
+
+
+
+        /// <summary>
+
+        /// HP DOT攻击
+
+        /// </summary>
+
+        public static TaltadorSkillValue BuffDamageHP;
+
+        #region 威胁值系数1
+        public static TaltadorSkillValue ThreatValue;
+        #endregion
+
+        #endregion
+
+        public override int SkillID
+
+        {
+
+            get { return ID; }
+
+        }
+
+
+
+        #region Protected Function
+
+        /// <summary>
+
+        /// 伤害
+
+        /// </summary>
+
+        /// <param name="param"></param>
+
+        protected override void OnSkillDamagePerEvent(BattleParams param)
+
+        {
+
+            int p = this.CalDamagePer(DP_1, DP_up, param.GameSkill.SkillLevel);
+
+
+
+            param.SkillDamagePer = p;
+
+        }
+
+
+
+        /// <summary>
+
+        /// 攻防公式
+
+        /// </summary>
+
+        /// <param name="param"></param>
+
+        protected override void OnskillDamageModifyEvent(BattleParams param)
+
+        {
+
+            int modify =GetTargetFormulaValue(param.GameSkill.SkillLevel,
+
+                                        DM_1);
+
+            param.SkillDamageModify = modify;
+
+        }
+
+
+
+        /// <summary>
+
+        /// 伤害类型
+
+        /// </summary>
+
+        /// <param name="param"></param>
+
+        protected override void OnAttackTypeEvent(BattleParams param)
+
+        {
+
+            param.AttackType = AtkType_1;
+
+        }
+
+        #region 来自于技能
+        protected override void OnThreatValueEvent(BattleParams param)
+        {
+            param.ThreatValue = GetTargetFormulaValue(param.GameSkill.SkillLevel, ThreatValue);
+        }
+
+        #endregion
+
+
+
+        /// <summary>
+
+        /// 功能
+
+        /// </summary>
+
+        protected override void OnSkillLogicEvent(BattleParams param)
+
+        {
+
+            if (param.Attacker.RandomPercent(GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Rate)))
+
+            {
+
+                TaltadorBuff_Bleed bufux = param.Attacker.GetRegisBuffVirtual(Buff_ID,
+
+                                                        0)  as TaltadorBuff_Bleed;
+
+                int Damage = GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffDamageHP);
+
+                Damage = TaltadorDamageCalculator.GetDamage(Damage, TaltadorVirtual.AttackType.PHYSICAL,
+
+                    param.Attacker, param.Hitter);
+
+                bufux.ChangeValue = Damage / (GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffLifeTime) / 1000);
+
+                BuffTemplate temp = param.Attacker.GetRegistBuff(Buff_ID);
+
+                temp.LifeTimeMS = this.GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffLifeTime);
+
+
+
+                temp.MaxOverlay = (byte)GetTargetFormulaValue(param.GameSkill.SkillLevel, MaxLay);
+
+                temp.IsOverlay = true;
+
+                param.Hitter.mUnit.AddBuff(Buff_ID, param.Attacker.mUnit);
+
+            }
+
+        }
+
+
+
+        /// <summary>
+
+        /// 给怪物用的技能功能,当技能添加的时候调用
+
+        /// </summary>
+
+        /// <param name="info"></param>
+
+        /// <param name="unit"></param>
+
+        /// <param name="template">Buff</param>
+
+        protected override void OnInit(GameSkill info, TaltadorVirtual unit, ref SkillTemplate template)
+
+        {
+
+            TaltadorBuffPack pack = TaltadorBuffFactory.GetInstance().GetTaltadorBuffPack(Buff_ID);
+
+
+
+            TaltadorBuff_Bleed buff = (TaltadorBuff_Bleed)pack.GetTaltadorBuff(TaltadorBuffProperties.TaltadorBuffAbility.BLEED);
+
+
+
+            BuffTemplate template1 = pack.mBuffTemplate;
+
+            pack.BindTemplateAndDispose();
+
+            template1.IsHarmful = true;
+
+            template1.IsOverlay = true;
+
+            unit.RegistSendBuff(template1);
+
+        }
+
+
+
+        /// <summary>
+
+        /// 该方法指用于初始化要进行计算的量
+
+        /// </summary>
+
+        protected override void OnInitSkillParam()
+
+        {
+
+            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+
+
+
+            AtkType_1 = data.GetAtkType();
+
+
+
+            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+
+
+
+            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+
+
+
+            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+
+
+
+            InitData(data, out MaxLay, TaltadorSkillData.TaltadorSkillDataKey.XDSK_MAX_OVERLYA);
+
+
+
+            InitData(data, out BuffDamageHP, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFPROPERTY_1);
+
+
+
+            InitData(data, out BuffLifeTime, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFTIME);
+
+
+
+            InitData(data, out Buff_Rate, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFRATE);
+            #region 来自于技能
+            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            #endregion
+        }
+
+        #endregion
+
+    }
+
+}

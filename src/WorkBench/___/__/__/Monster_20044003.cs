@@ -1,0 +1,104 @@
+using XmdsCommon.Plugin;
+using XmdsCommonServer.Plugin;
+using XmdsCommonServer.XLS.Data;
+using XmdsCommonServer.Plugin.XmdsVirtual;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
+
+namespace SydeTix.Plugin.Skills.Monster
+{
+    public class Monster_20044003 : XmdsSkillBase
+    {
+        #region 属性
+
+        /// <summary>
+        /// 技能ID
+        /// </summary>
+        public static int ID = 20044003;
+
+        /// <summary>
+        /// 参数1百分比
+        /// </summary>
+        public static XmdsSkillValue DP_1;
+
+        /// <summary>
+        /// 参数1的百分比的额外加成
+        /// </summary>
+        public static XmdsSkillValue DP_up;
+        /// <summary>
+        /// 参数2固定值
+        /// </summary>
+        public static XmdsSkillValue DM_1;
+
+        /// <summary>
+        /// 技能释放攻击类型
+        /// </summary>
+        public static AttackType AtkType_1 = AttackType.MagicAttack;
+
+        /// <summary>
+        /// 仇恨值 
+        /// </summary>
+        public static XmdsSkillValue ThreatValue;
+
+        #endregion 属性
+
+        #region 技能接口
+
+        /// <summary>
+        /// [技能]属性
+        /// </summary>
+        public override int SkillID
+        {
+            get { return ID; }
+        }
+
+        /// <summary>
+        /// [伤害]加成
+        /// </summary>
+        protected override void OnSkillDamagePerEvent(BattleParams param)
+        {
+            int skill_dmg_per = CalDamagePer(DP_1,DP_up, param.GameSkill.SkillLevel );
+            param.SkillDamagePer =  skill_dmg_per;
+         }
+
+        /// <summary>
+        /// [伤害]修正
+        /// </summary>
+        protected override void OnskillDamageModifyEvent(BattleParams param)
+        {
+            int skill_dmg = GetTargetFormulaValue(param.GameSkill.SkillLevel,DM_1);
+            param.SkillDamageModify = skill_dmg;
+        }
+
+        /// <summary>
+        /// [技能]类型
+        /// </summary>
+        protected override void OnAttackTypeEvent(BattleParams param)
+        {
+            param.AttackType = AtkType_1;
+        }
+
+        /// <summary>
+        /// [技能]仇恨值
+        /// </summary>
+        protected override void OnThreatValueEvent(BattleParams param)
+        {
+            param.ThreatValue = GetTargetFormulaValue(param.GameSkill.SkillLevel, ThreatValue);
+        }
+
+        protected override void OnInitSkillParam()
+        {
+            XmdsSkillData sdata = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
+            AtkType_1 = sdata.GetAtkType();
+            //  初始化伤害
+            InitData(sdata, out DP_1, XmdsSkillData.XmdsSkillDataKey.DP_1);
+            //  初始化伤害修正
+            InitData(sdata, out DM_1, XmdsSkillData.XmdsSkillDataKey.DM_1);
+            //初始化伤害加成
+            InitData(sdata, out DP_up, XmdsSkillData.XmdsSkillDataKey.DP_up);
+            //初始化仇恨
+            InitData(sdata, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.THREAT);
+        }
+
+        #endregion 技能接口
+    }
+}
