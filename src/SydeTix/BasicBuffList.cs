@@ -8,9 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CommonAI.Serializer;
 using CommonAI.Zone;
-using CommonAI.Zone.Event;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone.Instance;
 

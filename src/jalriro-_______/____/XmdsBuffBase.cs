@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using SydeTix.Plugin.Common;
 using SydeTix.Plugin.Skills;
 
 using XmdsCommon.Plugin;
@@ -267,6 +266,7 @@ namespace SydeTix.Plugin.Buffs
             if (OnHandleBuffEndEvent != null)
                 OnHandleBuffEndEvent(hitter, state);
             OnBuffEnd(hitter, state);
+            OnBuffEnd(hitter, state, false);
             state.Tag = null;
             Dispose();
         }
@@ -285,6 +285,9 @@ namespace SydeTix.Plugin.Buffs
         {
         }
         protected virtual void OnBuffEnd(XmdsVirtual hitter, InstanceUnit.BuffState state)
+        {
+        }
+        protected virtual void OnBuffEnd(XmdsVirtual hitter, InstanceUnit.BuffState state, bool replace)
         {
         }
         protected virtual int OnBuffHit(XmdsVirtual hitter, XmdsVirtual attacker,

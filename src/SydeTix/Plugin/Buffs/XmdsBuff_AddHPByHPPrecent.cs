@@ -24,7 +24,7 @@ namespace SydeTix.Plugin.Buffs
             return 65;
         }
 
-        public override void CopyTo(XmdsSkillTemplate.Skills.UnitBuff other)
+        public override void CopyTo(XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.UnitBuff other)
         {
             XmdsBuff_AddHPByHPPrecent buff = other as XmdsBuff_AddHPByHPPrecent;
             buff.ChangeValue = ChangeValue;

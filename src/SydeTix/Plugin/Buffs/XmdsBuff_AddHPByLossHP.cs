@@ -20,7 +20,7 @@ namespace SydeTix.Plugin.Buffs
             return 67;
         }
 
-        public override void CopyTo(XmdsSkillTemplate.Skills.UnitBuff other)
+        public override void CopyTo(XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.UnitBuff other)
         {
             XmdsBuff_AddHPByLossHP buff = other as XmdsBuff_AddHPByLossHP;
             buff.ChangeValue = ChangeValue;

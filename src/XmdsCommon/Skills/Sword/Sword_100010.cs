@@ -1,10 +1,6 @@
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.XmdsBattle;
 using CommonAI.Zone.Instance;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommonServer.Plugin.Units;
-using XmdsCommonServer.XLS.Formula;
-using CommonLang.Vector;
 using XmdsCommonServer.Plugin;
 
 namespace SydeTix.Plugin.Skills.Sword

@@ -1,9 +1,8 @@
 using CommonAI.Zone.Instance;
+using XmdsCommonServer.Plugin;
 using XmdsCommon.Plugin;
 using CommonAI.Zone;
-using XmdsCommon.Plugin.XmdsBattle;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommonServer.Plugin.Units;
 
 
 namespace SydeTix.Plugin.Skills.Sword

@@ -3,7 +3,6 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.CommonBuffs;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using SydeTix.Plugin.Buffs;
 

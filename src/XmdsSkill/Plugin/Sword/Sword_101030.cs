@@ -4,9 +4,7 @@ using XmdsCommonServer.Plugin;
 using CommonAI.Zone;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.CommonBuffs;
 using SydeTix.Plugin.Buffs;
-using Common.Protocol;
 using XmdsCommonServer.XLS.Data;
 
 namespace SydeTix.Plugin.Skills.Sword

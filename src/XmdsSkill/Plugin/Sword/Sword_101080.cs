@@ -4,7 +4,6 @@ using XmdsCommonServer.Plugin;
 using CommonAI.Zone;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.SkillAppends;
 
 using XmdsCommonServer.XLS.Data;
 

@@ -4,7 +4,6 @@ using XmdsCommonServer.Plugin;
 using CommonAI.Zone;
 
 using SydeTix.Plugin.Buffs;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.CommonBuffs;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 
 using XmdsCommonServer.XLS.Data;

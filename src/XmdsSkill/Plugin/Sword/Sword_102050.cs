@@ -3,7 +3,6 @@ using XmdsCommonServer.Plugin;
 using XmdsCommon.Plugin;
 using CommonAI.Zone;
 
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.CommonBuffs;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using SydeTix.Plugin.Buffs;
 

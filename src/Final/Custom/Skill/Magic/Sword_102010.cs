@@ -5,15 +5,11 @@ using SydeTix.Plugin.Buffs;
 using XmdsCommonServer.XLS.Data;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS;
-using XmdsCommon.Plugin.XmdsItemProperties;
-using XmdsCommonServer.Core.Plugin.XmdsDynamicScript;
-using XmdsLang;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using XmdsCommonServer;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.LaunchSpellEvents;
 
 namespace SydeTix.Plugin.Skills.Magic
 {

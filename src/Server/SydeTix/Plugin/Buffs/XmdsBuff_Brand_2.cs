@@ -1,21 +1,12 @@
 using CommonAI.Data;
 using CommonAI.Zone;
+using CommonAI.Zone.Formula;
 using CommonAI.Zone.Instance;
 using CommonLang;
 using System;
 using System.Collections.Generic;
-using XmdsCommon.Data.Table;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.GameMap;
-using XmdsCommon.Plugin.XmdsApp.Shop;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.Events;
-using XmdsCommonServer.Plugin.Map;
-using XmdsCommonServer.Plugin.Player;
-using XmdsCommonServer.Plugin.Shops;
-using XmdsCommonServer.Plugin.Skills;
-using XmdsCommonServer.Plugin.Units;
-using XmdsCommonServer.Plugin.XmdsFly;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 

@@ -3,24 +3,12 @@ using System.Collections.Generic;
 using CommonAI.Data;
 using XmdsCommonServer.Plugin;
 using CommonAI.Zone;
+using CommonAI.Zone.Formula;
 using CommonAI.Zone.Instance;
 using CommonLang;
 using XmdsCommon.Plugin;
-using XmdsCommonServer.Plugin.Events;
-using XmdsCommonServer.Plugin.Skills;
-using XmdsCommon.Plugin.XmdsApp.Shop;
-using XmdsCommonServer.Plugin.Map;
-using XmdsCommon.Plugin.GameMap;
-using XmdsCommonServer.Plugin.Player;
-using XmdsCommonServer.Plugin.XmdsFly;
-using XmdsCommonServer.Plugin.Shops;
-using XmdsCommon.Data.Table;
-using XmdsCommon.Plugin.XmdsApp.Quest;
-using XmdsCommonServer.Plugin.Quest;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsLogic;
-using XmdsCommonServer.Plugin.Units;
 
 namespace SydeTix.Plugin.Buffs
 {

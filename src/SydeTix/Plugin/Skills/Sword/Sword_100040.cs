@@ -4,11 +4,8 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.NPCSkills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.XLS;
-using Commonlibrary;
-using CommonAI.Player.Zone.Entity;
 
 namespace SydeTix.Plugin.Skills.Sword
 {

@@ -4,16 +4,10 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.NPCSkills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.XLS;
-using Commonlibrary;
-using CommonAI.Log;
 using SydeTix.Plugin.Buffs;
-using CommonAI.Player.Zone.Entity;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using XmdsCommonServer.Plugin.Units;
-using XmdsCommonServer.Plugin.Buff;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 
 namespace SydeTix.Plugin.Skills.Sword
 {

@@ -4,13 +4,10 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.NPCSkills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.XLS;
-using Commonlibrary;
 using SydeTix.Plugin.Buffs;
-using CommonAI.Player.Zone.Entity;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 
 namespace SydeTix.Plugin.Skills.Sword
 {

@@ -4,14 +4,10 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.NPCSkills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.XLS;
-using Commonlibrary;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using SydeTix.Plugin.Buffs;
-using CommonAI.Player.Zone.Entity;
-using XmdsCommonServer.Plugin.Units;
 
 namespace SydeTix.Plugin.Skills.Sword
 {

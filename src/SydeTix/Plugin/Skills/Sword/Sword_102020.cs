@@ -4,13 +4,10 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.NPCSkills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.XLS;
-using Commonlibrary;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using SydeTix.Plugin.Buffs;
-using CommonAI.Player.Zone.Entity;
 
 namespace SydeTix.Plugin.Skills.Sword
 {

@@ -1,7 +1,6 @@
 using System;
 using CommonAI.Zone.Instance;
 using CommonLang;
-using XmdsCommonServer.Common;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;

@@ -1,10 +1,7 @@
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
-using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
 using CommonAI.Data;
-using CommonLang.Log;
-using CommonLang.Vector;
 using System;
 using System.Collections.Generic;
 using XmdsCommon.Plugin;

@@ -1,5 +1,4 @@
 using CommonAI.Zone.Formula;
-using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
 using CommonLang;
 using System;

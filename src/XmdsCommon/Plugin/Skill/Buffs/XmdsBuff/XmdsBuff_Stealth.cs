@@ -1,6 +1,5 @@
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonConfig;
 using System;
 using System.Collections.Generic;
 using XmdsCommonServer.Plugin;

@@ -1,6 +1,5 @@
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonConfig;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CommonAI.Zone.Formula;
-using CommonAI.Zone.Instance.InstanceUnit;
+using static CommonAI.Zone.Instance.InstanceUnit;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;

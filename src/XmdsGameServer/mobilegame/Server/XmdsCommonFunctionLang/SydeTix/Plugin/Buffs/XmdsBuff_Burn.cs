@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CommonAI.Zone.Instance.InstanceUnit;
+using static CommonAI.Zone.Instance.InstanceUnit;
 using CommonAI.Zone.Formula;
 using XmdsCommonServer.Plugin;
 using XmdsCommon.Plugin;

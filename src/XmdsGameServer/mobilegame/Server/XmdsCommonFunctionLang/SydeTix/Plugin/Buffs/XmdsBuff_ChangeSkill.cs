@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CommonAI.Zone;
-using CommonAI.Zone.Instance.InstanceUnit;
+using static CommonAI.Zone.Instance.InstanceUnit;
 using CommonAI.Zone.Formula;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;

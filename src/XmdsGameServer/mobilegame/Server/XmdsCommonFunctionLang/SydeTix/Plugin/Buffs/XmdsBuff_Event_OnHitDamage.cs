@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CommonAI.Zone.Formula;
-using CommonAI.Zone.Instance.InstanceUnit;
+using static CommonAI.Zone.Instance.InstanceUnit;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using CommonAI.Zone;
@@ -33,7 +33,7 @@ namespace SydeTix.Plugin.Buffs
             XmdsCommon.Plugin.GameSkill gs = new XmdsCommon.Plugin.GameSkill();
             gs.SkillID = 0;
 
-            this.mHandleUUID = hitter.RegistOnHitOther(OnHandleHitDmage, gs);
+            this.mHandleUUID = hitter.RegistOnHitDamage(OnHandleHitDmage, gs);
 
             XmdsVirtual.FormatLog("BuffBegin : 单位【{0}】增加OnHandleHitDmage事件监听.",
                 hitter.mProp.ServerData.BaseInfo.name);

@@ -5,7 +5,6 @@ using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using CommonLang;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Collider;
 using CommonAI.Zone.Formula;
 
 namespace SydeTix.Plugin.Buffs

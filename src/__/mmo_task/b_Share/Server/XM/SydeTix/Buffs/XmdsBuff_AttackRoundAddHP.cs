@@ -3,7 +3,6 @@ using CommonAI.Data;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Collider;
 using CommonLang;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;

@@ -2,7 +2,6 @@ using System;
 using CommonAI.Data;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Collider;
 using CommonAI.Zone.Formula;
 using CommonLang;
 using XmdsCommon.Plugin;

@@ -1,14 +1,11 @@
 using System;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
-using CommonAI.Zone.Helper;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using CommonAI.Zone.Instance;
-using CommonLang.Vector;
 using System.Collections.Generic;
 using CommonLang;
-using CommonAI.Zone.Instance.Collider;
 
 namespace SydeTix.Plugin.Buffs
 {

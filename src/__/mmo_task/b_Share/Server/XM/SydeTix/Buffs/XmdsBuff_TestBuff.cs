@@ -1,9 +1,6 @@
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
-using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Collider;
-using CommonLang.Vector;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;

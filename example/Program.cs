@@ -1,0 +1,74 @@
+// The example host: does the server's part (reads data/, has the stand-in register the scripts,
+// makes a player and a monster) and runs what the command line names.
+using System;
+using System.IO;
+using CommonAI.Zone.Instance;
+using XmdsCommonServer.Plugin;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
+
+public static class Program
+{
+    private const int StepMS = 500;
+
+    public static int Main(string[] args)
+    {
+        string data = FindData();
+        InstanceZone.Trace = Console.WriteLine;
+        XmdsBattleSkill.LoadData(data);
+        XmdsBattleSkill.LoadScripts(typeof(SydeTix.Plugin.Skills.XmdsSkillBase).Assembly);
+        Console.WriteLine("loaded {0} active skills, {1} passive skills, {2} function events; {3} init failures",
+            XmdsBattleSkill.SkillCount, XmdsBattleSkill.PassiveCount, XmdsBattleSkill.EventCount, XmdsBattleSkill.Failures.Count);
+        foreach (var f in XmdsBattleSkill.Failures)
+        {
+            Console.WriteLine("  failed: " + f);
+        }
+        if (args.Length == 0)
+        {
+            return XmdsBattleSkill.Failures.Count == 0 ? 0 : 1;
+        }
+
+        var zone = new InstanceZone(1);
+        var player = zone.AddUnit("Player", 1, 10, 5000, 1000).Virtual;
+        var monster = zone.AddUnit("Monster", 2, 10, 8000, 1000, true).Virtual;
+
+        int skillID = int.Parse(args[0]);
+        int level = args.Length > 1 ? int.Parse(args[1]) : 1;
+        int casts = args.Length > 2 ? int.Parse(args[2]) : 1;
+        player.LearnSkill(skillID, level);
+        for (int i = 0; i < casts; i++)
+        {
+            var ss = player.mUnit.getSkillState(skillID);
+            ss.CDPassMS = int.MaxValue / 2;
+            player.LaunchSkill(skillID, monster);
+            Run(zone, StepMS);
+        }
+        Run(zone, 15000);
+        Print(player);
+        Print(monster);
+        return 0;
+    }
+
+    /// <summary>Advances the zone's clock so buffs tick and run out.</summary>
+    private static void Run(InstanceZone zone, int timeMS)
+    {
+        for (int t = 0; t < timeMS; t += StepMS)
+        {
+            zone.Update(StepMS);
+        }
+    }
+
+    private static void Print(XmdsVirtual v)
+    {
+        Console.WriteLine("{0}: HP {1}/{2} MP {3}/{4}", v.mUnit.Name, v.mUnit.CurrentHP, v.mUnit.MaxHP, v.mUnit.CurrentMP, v.mUnit.MaxMP);
+    }
+
+    private static string FindData()
+    {
+        for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); dir != null; dir = dir.Parent)
+        {
+            string d = Path.Combine(dir.FullName, "data");
+            if (File.Exists(Path.Combine(d, "skills.txt"))) return d;
+        }
+        throw new DirectoryNotFoundException("data/ not found");
+    }
+}

@@ -1,0 +1,344 @@
+// Stand-in for the XMDS game server (engine library CommonAI): the zone, its units, their skills and buffs.
+using System;
+using System.Collections.Generic;
+using CommonAI.Zone.Formula;
+using XmdsCommonServer.Plugin;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
+
+namespace CommonAI.Zone.Formula
+{
+    public class AttackSource
+    {
+        public int OutClientState;
+        public SkillTemplate.CastTarget FromExpectTarget = SkillTemplate.CastTarget.Enemy;
+        public SkillTemplate FromSkill;
+        public BuffTemplate FromBuff;
+        public CommonAI.Zone.Helper.XmdsSkillType FromSkillType;
+        public AttackData Attack = new AttackData { Properties = new XmdsCommon.Plugin.XmdsAttackProperties() };
+        public float mDmgAddPer;
+    }
+}
+
+namespace CommonAI.Zone.Instance
+{
+    public class InstanceZone
+    {
+        /// <summary>Where the zone reports hits, heals and buffs (the example prints it).</summary>
+        public static Action<string> Trace;
+
+        public static void Log(string msg) { Trace?.Invoke(msg); }
+
+        public int PassTimeMS;
+        public readonly Random RandomN;
+        public readonly List<InstanceUnit> Units = new List<InstanceUnit>();
+        private int mNextID = 1;
+
+        public InstanceZone(int seed) { RandomN = new Random(seed); }
+
+        public InstanceUnit AddUnit(string name, byte force, int level, int maxHP, int maxMP, bool monster = false)
+        {
+            var u = monster ? new XmdsInstanceMonster(this, mNextID++, name, force, level, maxHP, maxMP)
+                : new InstanceUnit(this, mNextID++, name, force, level, maxHP, maxMP);
+            Units.Add(u);
+            return u;
+        }
+
+        public InstanceUnit getUnit(int id) { return Units.Find(u => u.ID == id); }
+
+        /// <summary>Advances the zone clock: buffs tick and run out, cooldowns and passives count down.</summary>
+        public void Update(int intervalMS)
+        {
+            PassTimeMS += intervalMS;
+            foreach (var u in Units.ToArray())
+            {
+                u.Update(intervalMS);
+            }
+        }
+    }
+
+    public class InstanceUnit
+    {
+        public delegate void DeadHandler(InstanceUnit unit, InstanceUnit attacker);
+        public event DeadHandler OnDead;
+
+        public readonly int ID;
+        public readonly string Name;
+        public readonly InstanceZone Parent;
+        public byte Force;
+        public int Level;
+        public float X, Y, Direction;
+        public int MaxHP, CurrentHP, MaxMP, CurrentMP, MaxSP, CurrentSP;
+        public XmdsVirtual Virtual;
+        public State CurrentState;
+        public bool IsMonster;
+        public Random RandomN { get { return Parent.RandomN; } }
+        public string PlayerUUID { get { return IsMonster ? null : "player-" + ID; } }
+        public bool IsDead { get { return CurrentHP <= 0; } }
+        public bool IsActive { get { return !IsDead; } }
+
+        private readonly List<SkillState> mSkills = new List<SkillState>();
+        private readonly List<BuffState> mBuffs = new List<BuffState>();
+
+        public InstanceUnit(InstanceZone zone, int id, string name, byte force, int level, int maxHP, int maxMP)
+        {
+            Parent = zone; ID = id; Name = name; Force = force; Level = level;
+            MaxHP = CurrentHP = maxHP;
+            MaxMP = CurrentMP = maxMP;
+            Virtual = new XmdsVirtual(this);
+        }
+
+        public IList<SkillState> SkillStatus { get { return mSkills; } }
+        public IList<BuffState> Buffs { get { return mBuffs; } }
+
+        public void AddHP(int hp, InstanceUnit attacker = null)
+        {
+            if (IsDead) return;
+            CurrentHP = Math.Max(0, Math.Min(MaxHP, CurrentHP + hp));
+            if (IsDead) kill(attacker);
+        }
+
+        public void AddMP(int mp)
+        {
+            CurrentMP = Math.Max(0, Math.Min(MaxMP, CurrentMP + mp));
+        }
+
+        public void kill(InstanceUnit attacker = null, bool b = false, object o = null)
+        {
+            CurrentHP = 0;
+            InstanceZone.Log(Name + " dies");
+            OnDead?.Invoke(this, attacker);
+        }
+
+        public void startIdle() { CurrentState = null; }
+
+        public void changeState(State state, bool force = false) { CurrentState = state; }
+
+        public void queueEvent(object evt, bool b = false) { InstanceZone.Log(Name + " event " + evt); }
+
+        #region skills
+
+        public SkillState AddSkillState(SkillTemplate t, UnitSkill script)
+        {
+            var ss = new SkillState { Data = t, Script = script };
+            mSkills.Add(ss);
+            return ss;
+        }
+
+        public SkillState getSkillState(int skillID) { return mSkills.Find(s => s.ID == skillID); }
+
+        public void SetSkillActive(int skillID, bool active, bool b = false)
+        {
+            var ss = getSkillState(skillID);
+            if (ss != null) ss.IsActive = active;
+        }
+
+        public void SetSkillActive(int skillID, CommonAI.Zone.Helper.SkillActiveState state)
+        {
+            SetSkillActive(skillID, state != CommonAI.Zone.Helper.SkillActiveState.ASS_IDLE);
+        }
+
+        public byte ActionSubState;
+
+        public void SetActionSubState(byte state) { ActionSubState = state; }
+
+        public void DecreaseSkillCD(int skillID, int timeMS)
+        {
+            var ss = getSkillState(skillID);
+            if (ss != null) ss.CDPassMS = Math.Max(0, ss.CDPassMS - timeMS);
+        }
+
+        public void ClearSkillCD(int skillID)
+        {
+            var ss = getSkillState(skillID);
+            if (ss != null) ss.CDPassMS = 0;
+        }
+
+        /// <summary>A stunned or silenced unit can launch no skill.</summary>
+        public bool IsControlled
+        {
+            get { return mBuffs.Exists(b => b.Data.MakeStun || b.Data.IsSilent); }
+        }
+
+        #endregion
+
+        #region buffs
+
+        public BuffState GetBuffByID(int buffID) { return mBuffs.Find(b => b.ID == buffID); }
+
+        public BuffState GetBuffByIDAndSender(int buffID, InstanceUnit sender)
+        {
+            return mBuffs.Find(b => b.ID == buffID && b.Sender == sender);
+        }
+
+        public BuffState AddBuff(int buffID, InstanceUnit sender = null, int a = 0, bool b = false, bool c = false,
+            bool d = false, int e = 0, int layers = 0)
+        {
+            sender = sender ?? this;
+            var template = sender.Virtual.GetRegistBuff(buffID) ?? XmdsBattleSkill.GetBuffTemplate(buffID, false);
+            if (template == null) return null;
+            return AddBuff(template, sender, Math.Max(0, layers - 1));
+        }
+
+        public BuffState AddBuff(int buffID, InstanceUnit sender, int a, bool b, bool c, int d, bool e, bool f, int g)
+        {
+            return AddBuff(buffID, sender);
+        }
+
+        public BuffState AddBuff(BuffTemplate template, InstanceUnit sender, int overlay = 0)
+        {
+            if (IsDead) return null;
+            if (!Virtual.TryAddBuff(ref template, sender.Virtual)) return null;
+            var old = GetBuffByID(template.ID);
+            if (old != null)
+            {
+                // an overlay buff stacks one more overlay up to MaxOverlay; either way the life time starts again
+                if (template.IsOverlay)
+                {
+                    old.OverlayLevel = Math.Min(Math.Max(1, template.MaxOverlay) - 1, old.OverlayLevel + 1 + overlay);
+                }
+                old.PassTimeMS = 0;
+                InstanceZone.Log(string.Format("{0} buff {1} overlay {2}", Name, template.ID, old.OverlayLevel + 1));
+                return old;
+            }
+            var state = new BuffState(this, template, sender, Math.Min(Math.Max(1, template.MaxOverlay) - 1, overlay));
+            mBuffs.Add(state);
+            InstanceZone.Log(string.Format("{0} buff {1} begins ({2} ms)", Name, template.ID, template.LifeTimeMS));
+            foreach (var ub in state.Scripts)
+            {
+                ub.BuffBegin(Virtual, sender.Virtual, state);
+            }
+            if (template.FirstTimeEnable)
+            {
+                state.Hit();
+            }
+            return state;
+        }
+
+        public void removeBuff(int buffID, string reason = null)
+        {
+            var state = GetBuffByID(buffID);
+            if (state != null) RemoveBuff(state);
+        }
+
+        public void RemoveBuff(BuffState state)
+        {
+            if (!mBuffs.Remove(state)) return;
+            foreach (var ub in state.Scripts)
+            {
+                ub.BuffEnd(Virtual, state, false);
+            }
+            InstanceZone.Log(string.Format("{0} buff {1} ends", Name, state.ID));
+        }
+
+        #endregion
+
+        public void Update(int intervalMS)
+        {
+            foreach (var ss in mSkills)
+            {
+                ss.CDPassMS += intervalMS;
+            }
+            foreach (var b in mBuffs.ToArray())
+            {
+                b.Update(intervalMS);
+            }
+            Virtual.Update(intervalMS);
+        }
+
+        public class State
+        {
+            public readonly InstanceUnit Unit;
+            public State(InstanceUnit unit) { Unit = unit; }
+        }
+
+        public class StateChaos : State
+        {
+            public readonly int TimeMS;
+            public StateChaos(InstanceUnit unit, int timeMS) : base(unit) { TimeMS = timeMS; }
+        }
+
+        public class StateSkill : State
+        {
+            public readonly SkillState Skill;
+            public StateSkill(InstanceUnit unit, SkillState skill) : base(unit) { Skill = skill; }
+            public SkillTemplate SkillData { get { return Skill.Data; } }
+        }
+
+        public class SkillState
+        {
+            public SkillTemplate Data;
+            public UnitSkill Script;
+            public bool IsActive = true;
+            public int CDPassMS = int.MaxValue / 2;
+            public int DecreaseTotalTimeMS;
+            public int ID { get { return Data.ID; } }
+            public bool IsCD { get { return CDPassMS < Data.CoolDownMS - DecreaseTotalTimeMS; } }
+            public int GetDecreaseTotalTimeMS() { return DecreaseTotalTimeMS; }
+            public void SetDecreaseTotalTimeMS(int timeMS) { DecreaseTotalTimeMS = timeMS; }
+        }
+
+        public class LaunchSkillParam
+        {
+            public int TargetUnitID;
+        }
+
+        public class BuffState
+        {
+            public readonly InstanceUnit Owner;
+            public readonly BuffTemplate Data;
+            public readonly InstanceUnit Sender;
+            public readonly List<UnitBuff> Scripts = new List<UnitBuff>();
+            public int OverlayLevel;
+            public int PassTimeMS;
+            public int BuffExtData;
+            public object Tag;
+            private int mHitPassMS;
+
+            public BuffState(InstanceUnit owner, BuffTemplate data, InstanceUnit sender, int overlay)
+            {
+                Owner = owner; Data = data; Sender = sender; OverlayLevel = overlay;
+                foreach (var ub in data.UnitBuffs)
+                {
+                    Scripts.Add(ub.CloneForState());
+                }
+            }
+
+            public int ID { get { return Data.ID; } }
+            public int LifeTimeMS { get { return Data.LifeTimeMS; } }
+
+            /// <summary>One tick: each script's BuffHit; what it returns hurts (or, below zero, heals) the owner.</summary>
+            public void Hit()
+            {
+                var source = new AttackSource { FromBuff = Data };
+                foreach (var ub in Scripts.ToArray())
+                {
+                    var result = new XmdsVirtual.AtkResult();
+                    int damage = ub.BuffHit(Owner.Virtual, Sender.Virtual, source, ref result);
+                    if (damage != 0 && Owner.Buffs.Contains(this))
+                    {
+                        Owner.Virtual.TakeDamage(damage, Sender.Virtual, source, ref result, "buff " + ID);
+                    }
+                }
+            }
+
+            public void Update(int intervalMS)
+            {
+                PassTimeMS += intervalMS;
+                mHitPassMS += intervalMS;
+                foreach (var ub in Scripts.ToArray())
+                {
+                    ub.BuffUpdate(Owner.Virtual, this);
+                }
+                while (Data.HitIntervalMS > 0 && mHitPassMS >= Data.HitIntervalMS && Owner.Buffs.Contains(this))
+                {
+                    mHitPassMS -= Data.HitIntervalMS;
+                    Hit();
+                }
+                if (PassTimeMS >= Data.LifeTimeMS)
+                {
+                    Owner.RemoveBuff(this);
+                }
+            }
+        }
+    }
+}

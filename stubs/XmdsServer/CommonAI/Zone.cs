@@ -1,0 +1,76 @@
+// Stand-in for the XMDS game server (engine library CommonAI): buff, skill and spell templates.
+using System.Collections.Generic;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
+
+namespace CommonAI.Data
+{
+    public enum DamageType { Normal, Damage = Normal, PHYSICAL = Normal, Heal, HEAL = Heal, magic }
+}
+
+namespace CommonAI.Zone.Helper
+{
+    public enum XmdsSkillType
+    {
+        NONE, SKILL, normalAtk, BUFF, freeDamage, SKILL_CARD, SKILL_IMMEDIATE, SKILL_MASTER_HIDE, MonsterAderSkill, SkillType, STLIMIT,
+    }
+
+    public enum SkillActiveState { ASS_IDLE, ASS_IDLE_shanxing }
+}
+
+namespace CommonAI.Zone
+{
+    /// <summary>One attack of a skill or spell.</summary>
+    public class AttackData
+    {
+        public object Properties;
+    }
+
+    public class BuffTemplate
+    {
+        public int ID;
+        public string Name;
+        public int LifeTimeMS;
+        /// <summary>Time between two hits (ticks) of the buff.</summary>
+        public int HitIntervalMS = 1000;
+        public int MaxOverlay = 1;
+        public bool IsHarmful;
+        public bool IsSilent;
+        public bool MakeStun;
+        public bool IsInvisible;
+        public bool FirstTimeEnable = true;
+        public bool IsRemoveOnSenderRemoved;
+        /// <summary>A new add stacks one more overlay (up to MaxOverlay) instead of only starting again.</summary>
+        public bool IsOverlay;
+        public object Properties;
+
+        /// <summary>The buff scripts bound to this template (see UnitBuff.OverrideTemplate).</summary>
+        public List<UnitBuff> UnitBuffs = new List<UnitBuff>();
+
+        public BuffTemplate Clone()
+        {
+            var t = (BuffTemplate)MemberwiseClone();
+            t.UnitBuffs = new List<UnitBuff>(UnitBuffs);
+            return t;
+        }
+    }
+
+    public class SkillTemplate
+    {
+        public enum CastTarget { NA, Enemy, Friend, Friends, FriendFightingOrPK, Self }
+
+        public int ID;
+        public string Name;
+        public int TemplateID { get { return ID; } }
+        public int CoolDownMS;
+        public float AttackRange = 5;
+        public CastTarget ExpectTarget = CastTarget.Enemy;
+    }
+
+    public class SpellTemplate
+    {
+        public int ID;
+        public string Name;
+        public int BuffID;
+        public int SkillID;
+    }
+}

@@ -1,0 +1,156 @@
+// Stand-in for the XMDS game server (XmdsCommonServer): the script bases that the server calls into.
+using System;
+using CommonAI.Zone;
+using CommonAI.Zone.Formula;
+using CommonAI.Zone.Instance;
+using XmdsCommon.Plugin;
+
+namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
+{
+    /// <summary>An active skill script; the server keeps one instance per unit that has the skill.</summary>
+    public abstract class UnitSkill
+    {
+        public virtual int SkillID { get { return -1; } }
+
+        /// <summary>Once per script type, when the registry loads it: reads the skill table.</summary>
+        public void InitSkillParam() { OnInitSkillParam(); }
+
+        /// <summary>When a unit gets the skill.</summary>
+        public SkillTemplate Init(GameSkill info, XmdsVirtual unit)
+        {
+            OnRegistEvent();
+            OnBaseDataInit();
+            var template = new SkillTemplate { ID = SkillID, Name = GetType().Name };
+            OnBaseInit(info, unit, ref template);
+            return template;
+        }
+
+        /// <summary>When all of the unit's skills are initialised.</summary>
+        public virtual void InitOver(XmdsVirtual unit) { }
+
+        public int CallDamageProcess(XmdsVirtual attacker, XmdsVirtual hitter, AttackSource source, GameSkill gs, ref XmdsVirtual.AtkResult result)
+        {
+            return OnCallDamageProcess(attacker, hitter, source, gs, ref result);
+        }
+
+        public bool LaunchSkillEvent(ref InstanceUnit.SkillState skill, XmdsVirtual launcher, ref InstanceUnit.LaunchSkillParam param)
+        {
+            return OnUnitLaunchSkillEvent(ref skill, launcher, ref param);
+        }
+
+        public int LaunchSkillOver(int costEnergy, XmdsVirtual attacker, InstanceUnit.SkillState state)
+        {
+            return OnUnitLaunchSkillOver(costEnergy, attacker, state);
+        }
+
+        public virtual bool SkillAutoLaunchTest(InstanceUnit.SkillState ss, XmdsVirtual launcher) { return true; }
+
+        protected virtual void OnInitSkillParam() { }
+        protected virtual void OnRegistEvent() { }
+        protected virtual void OnBaseDataInit() { }
+        protected virtual void OnBaseInit(GameSkill info, XmdsVirtual unit, ref SkillTemplate template) { }
+
+        protected virtual int OnCallDamageProcess(XmdsVirtual attacker, XmdsVirtual hitter, AttackSource source, GameSkill gs,
+            ref XmdsVirtual.AtkResult result)
+        {
+            return 0;
+        }
+
+        protected virtual bool OnUnitLaunchSkillEvent(ref InstanceUnit.SkillState skill, XmdsVirtual launcher,
+            ref InstanceUnit.LaunchSkillParam param)
+        {
+            return true;
+        }
+
+        protected virtual int OnUnitLaunchSkillOver(int costEnergy, XmdsVirtual attacker, InstanceUnit.SkillState state)
+        {
+            return costEnergy;
+        }
+
+        protected void LogError(string msg) { XmdsBattleHelper.LogError(msg); }
+    }
+
+    /// <summary>A passive skill script; the server keeps one instance per unit and updates it with the zone clock.</summary>
+    public abstract class UnitPassiveSkill
+    {
+        public virtual int SkillID { get { return -1; } }
+
+        public void InitSkillParam() { OnInitSkillParam(); }
+
+        public void Init(GameSkill info, XmdsVirtual owner) { OnInit(info, owner); }
+
+        public void Update(int intervalMS) { OnUpdate(intervalMS); }
+
+        protected virtual void OnInitSkillParam() { }
+        protected virtual void OnInit(GameSkill info, XmdsVirtual owner) { }
+        protected virtual void OnUpdate(int intervalMS) { }
+
+        public virtual int GetCDPassTime() { return 0; }
+        public virtual int GetCDTotalTime() { return 0; }
+        public virtual void SetCDPassTime(int timeMS) { }
+        public virtual void SetDecreaseTotalTimeMS(int timeMS) { }
+        public virtual int GetDecreaseTotalTimeMS() { return 0; }
+    }
+
+    /// <summary>A buff script bound to a buff template; each buff state on a unit runs its own copy.</summary>
+    public class UnitBuff
+    {
+        protected bool mInvalid;
+        public int BindBuffID;
+
+        public virtual int GetAbilityID() { return 0; }
+
+        public virtual void BuffBegin(XmdsVirtual hitter, XmdsVirtual attacker, InstanceUnit.BuffState state) { }
+        public virtual void BuffEnd(XmdsVirtual hitter, InstanceUnit.BuffState state) { }
+
+        /// <summary>What the server calls when the buff ends; replace is set when a new buff takes its place.</summary>
+        public virtual void BuffEnd(XmdsVirtual hitter, InstanceUnit.BuffState state, bool replace) { BuffEnd(hitter, state); }
+        public virtual void BuffUpdate(XmdsVirtual unit, InstanceUnit.BuffState state) { }
+
+        /// <summary>One tick of the buff; what it returns hurts (or, below zero, heals) the unit.</summary>
+        public virtual int BuffHit(XmdsVirtual hitter, XmdsVirtual attacker, AttackSource source, ref XmdsVirtual.AtkResult result)
+        {
+            return 0;
+        }
+
+        protected virtual void OnBindTemplate(ref BuffTemplate buffTemplate) { }
+
+        /// <summary>Binds this script to the template: its flags are set and a copy of it is kept in the template.</summary>
+        public void OverrideTemplate(ref BuffTemplate buffTemplate)
+        {
+            OnBindTemplate(ref buffTemplate);
+            BindBuffID = buffTemplate.ID;
+            var keep = (UnitBuff)Activator.CreateInstance(GetType(), true);
+            CopyTo(keep);
+            buffTemplate.UnitBuffs.Add(keep);
+        }
+
+        public virtual void CopyTo(UnitBuff other) { other.BindBuffID = BindBuffID; }
+
+        public bool IsInvaild() { return mInvalid; }
+
+        public void Dispose() { OnDispose(); }
+
+        protected virtual void OnDispose() { }
+
+        internal UnitBuff CloneForState() { return (UnitBuff)MemberwiseClone(); }
+    }
+
+    /// <summary>A battle function event that a scene triggers on a unit.</summary>
+    public abstract class BattleFunctionEvent
+    {
+        public virtual int GetEventID() { return -1; }
+        public virtual void Init() { }
+        public virtual void TriggerEvent(XmdsVirtual target, object data) { }
+        public virtual object CreateParams() { return null; }
+
+        /// <summary>Set when Init failed.</summary>
+        public string InitError;
+
+        protected void LogError(object msg)
+        {
+            InitError = "event " + GetEventID() + " init failed" + (msg == null ? "" : ": " + msg);
+            XmdsBattleHelper.LogError(InitError);
+        }
+    }
+}

@@ -1,0 +1,270 @@
+// Stand-in for the XMDS game server (XmdsCommonServer): the battle side of a unit, where scripts register their handlers.
+using System;
+using System.Collections.Generic;
+using CommonAI.Data;
+using CommonAI.Zone;
+using CommonAI.Zone.Formula;
+using CommonAI.Zone.Instance;
+using XmdsCommon.Plugin;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
+
+namespace XmdsCommonServer.Plugin
+{
+    /// <summary>Battle properties of a unit (the mirror of its current values).</summary>
+    public class XmdsUnitProperties
+    {
+        public int MaxHP, HP;
+        public int MinPhy = 100, MaxPhy = 120, MinMag = 100, MaxMag = 120;
+        public int Def = 20, Res = 20;
+        public int Hit = 100, Dodge = 20, HitRate, DodgeRate;
+        public int Crit = 20, Rescrit = 100, CritRate, CritDamage = 15000;
+        public int HealEffect = 10000, HealedEffect = 10000;
+        public int IgnoreDefensePer;
+        public int MoveSpeed = 10000, AttackSpeed = 10000;
+
+        public int GetFinalAttack(bool magic) { return magic ? (MinMag + MaxMag) / 2 : (MinPhy + MaxPhy) / 2; }
+    }
+
+    public class XmdsUnitProp
+    {
+        public class BaseInfoData { public string name; public int level; public XmdsCommon.Plugin.XmdsUnitData.XmdsUnitPro ProType; }
+        public class ServerDataInfo { public BaseInfoData BaseInfo = new BaseInfoData(); public XmdsUnitProperties Prop; }
+        public ServerDataInfo ServerData = new ServerDataInfo();
+    }
+
+    public static class GameDefine_New
+    {
+        public enum ActionSubState : byte { eAC_Idle, eAC_Stealth }
+    }
+
+    /// <summary>Tells the client that a buff switched a skill on or off.</summary>
+    public class BuffActiveSkillEventB2C
+    {
+        public bool IsWorking;
+        public int FreezeSkillID, ActiveSkillID, BuffID;
+
+        public override string ToString()
+        {
+            return string.Format("ActiveSkill {0} (buff {1}: skill {2} on, {3} off)", IsWorking, BuffID, ActiveSkillID, FreezeSkillID);
+        }
+    }
+
+    /// <summary>A monster: remembers whom it fights.</summary>
+    public class XmdsInstanceMonster : InstanceUnit
+    {
+        public readonly List<InstanceUnit> Enemies = new List<InstanceUnit>();
+
+        public XmdsInstanceMonster(InstanceZone zone, int id, string name, byte force, int level, int maxHP, int maxMP)
+            : base(zone, id, name, force, level, maxHP, maxMP)
+        {
+            IsMonster = true;
+        }
+
+        public void AddEnemy(InstanceUnit enemy)
+        {
+            if (!Enemies.Contains(enemy)) Enemies.Add(enemy);
+        }
+    }
+
+    public class XmdsUnitInfo
+    {
+        public string Name;
+        public int TemplateID;
+    }
+
+    public class XmdsSkillHelper
+    {
+        private readonly XmdsVirtual mOwner;
+        private readonly List<GameSkill> mSkills = new List<GameSkill>();
+
+        public XmdsSkillHelper(XmdsVirtual owner) { mOwner = owner; }
+
+        public GameSkill GetGameSkill(int skillID) { return mSkills.Find(s => s.SkillID == skillID); }
+
+        /// <summary>Gives the unit a skill: the registry's script for its id is initialised on the unit.</summary>
+        public void AddActiveSkill(GameSkill gs)
+        {
+            mSkills.Add(gs);
+            var script = XmdsBattleSkill.CreateSkill(gs.SkillID);
+            if (script != null)
+            {
+                mOwner.mUnit.AddSkillState(script.Init(gs, mOwner), script);
+            }
+        }
+
+        public List<GameSkill> GetAllSkills() { return mSkills; }
+    }
+
+    public partial class XmdsVirtual
+    {
+        public enum AttackType
+        {
+            NONE = 0,
+            PHYSICAL = 1, Phy = 1, Physical = 1, Physics = 1, PHYSICS = 1, physics = 1, PhysicalAttack = 1,
+            e_physics_atk = 1, PHY = 1, EPhy = 1, PHYSIC_ATTACK = 1, PhysAttackSingle = 1, AT_Physical = 1,
+            PhysicalDamage = 1, ATTACK_TYPE_PHY = 1, NEAR_ATTACK = 1, NearAtk = 1, RANGED = 1, FarAtk = 1,
+            Swords = 1, Blow = 1, Atk = 1,
+            MAGIC = 2, Magic = 2, magic = 2, Mag = 2, MAG = 2, ATTACK_TYPE_MAG = 2, e_magic_atk = 2, MagicDamage = 2,
+            MagicAttack = 2, EMgc = 2, ENERGY = 2, ENERGY_ATTACK = 2,
+            BOTH = 3,
+            Heal = 4,
+        }
+
+        public struct AtkResult
+        {
+            public int ThreatValue;
+            public int ThreatValueChangePer;
+            public bool CanIronMaiden;
+        }
+
+        public enum UnitHitEventState { Normal, IngoreCtrl, IgnoreCtrl = IngoreCtrl, BeAttackReduceHP, Absorb, Immunity }
+
+        public enum UnitAttributeType
+        {
+            None, MoveSpeed, eUAT_Speed = MoveSpeed, AttackSpeed, Atk, atk = Atk, StrengthAttack = Atk, Defence,
+            defin = Defence, neaRange,
+        }
+
+        public class PropChangeOperation
+        {
+            public enum OperateType { Add, FlatAdd = Add, Percent, Operate_Factor = Percent }
+
+            public UnitAttributeType Type;
+            public int Value;
+            public OperateType OpType;
+        }
+
+        public readonly InstanceUnit mUnit;
+        public readonly XmdsUnitProp mProp = new XmdsUnitProp();
+        public readonly XmdsUnitInfo mInfo = new XmdsUnitInfo();
+        public readonly XmdsUnitProperties MirrorProp = new XmdsUnitProperties();
+        public readonly XmdsSkillHelper SkillHelper;
+        public bool IsInvincible;
+        public bool TeamMemberVisible = true;
+        public bool NothingnessIgnoreSkill, NothingnessIgnoreBuff, NothingnessIgnoreAll;
+
+        public XmdsVirtual(InstanceUnit unit)
+        {
+            mUnit = unit;
+            SkillHelper = new XmdsSkillHelper(this);
+            mInfo.Name = unit.Name;
+            mProp.ServerData.BaseInfo.name = unit.Name;
+            mProp.ServerData.BaseInfo.level = unit.Level;
+            mProp.ServerData.Prop = MirrorProp;
+            MirrorProp.MaxHP = MirrorProp.HP = unit.MaxHP;
+        }
+
+        public static void FormatLog(string format, params object[] args)
+        {
+            InstanceZone.Log(args.Length == 0 ? format : string.Format(format, args));
+        }
+
+        public int GetUnitLv() { return mUnit.Level; }
+
+        public string GetPlayerUUID() { return mUnit.PlayerUUID; }
+
+        public bool IsAllies(XmdsVirtual other, bool includeSelf = true, bool b = false)
+        {
+            if (other == null) return false;
+            if (other == this) return includeSelf;
+            return other.mUnit.Force == mUnit.Force;
+        }
+
+        /// <summary>True with the given chance, in percent.</summary>
+        public bool RandomPercent(int percent) { return mUnit.RandomN.Next(100) < percent; }
+
+        public void SendMsgToClient(string msg) { InstanceZone.Log(mUnit.Name + " <- " + msg); }
+
+        public void SendBattleHintNumberB2C(int value, UnitHitEventState state)
+        {
+            InstanceZone.Log(string.Format("{0} hint {1} {2}", mUnit.Name, state, value));
+        }
+
+        public void SendHPChangeMessage(uint id, int hp) { }
+
+        /// <summary>Heals (or, below zero, hurts) the unit.</summary>
+        public void AddHP(int hp, InstanceUnit sender = null, bool b = true)
+        {
+            mUnit.AddHP(hp, sender);
+            InstanceZone.Log(string.Format("{0} HP {1}{2} -> {3}/{4}", mUnit.Name, hp >= 0 ? "+" : "", hp, mUnit.CurrentHP, mUnit.MaxHP));
+        }
+
+        #region registered buffs
+
+        private readonly Dictionary<int, BuffTemplate> mRegistBuffs = new Dictionary<int, BuffTemplate>();
+
+        public void RegistSendBuff(BuffTemplate template)
+        {
+            if (template != null) mRegistBuffs[template.ID] = template;
+        }
+
+        public BuffTemplate GetRegistBuff(int buffID)
+        {
+            BuffTemplate t;
+            return mRegistBuffs.TryGetValue(buffID, out t) ? t : null;
+        }
+
+        /// <summary>The index-th buff script of a registered buff template, whose fields a skill sets before it adds the buff.</summary>
+        public UnitBuff GetRegisBuffVirtual(int buffID, int index = 0)
+        {
+            var t = GetRegistBuff(buffID);
+            return t != null && index >= 0 && index < t.UnitBuffs.Count ? t.UnitBuffs[index] : null;
+        }
+
+        #endregion
+
+        #region property changes
+
+        private readonly Dictionary<int, PropChangeOperation> mPropChanges = new Dictionary<int, PropChangeOperation>();
+        private int mNextOpID = 1;
+
+        public PropChangeOperation CreatePropChangeOpertation() { return new PropChangeOperation(); }
+
+        public int AddPropChangeOperation(PropChangeOperation op)
+        {
+            int id = mNextOpID++;
+            mPropChanges[id] = op;
+            ApplyPropChange(op, 1);
+            return id;
+        }
+
+        public void UpdatePropChangeOperation(int id, PropChangeOperation op)
+        {
+            RemovePropChangeOperation(id);
+            mPropChanges[id] = op;
+            ApplyPropChange(op, 1);
+        }
+
+        public void RemovePropChangeOperation(int id)
+        {
+            PropChangeOperation op;
+            if (mPropChanges.TryGetValue(id, out op))
+            {
+                mPropChanges.Remove(id);
+                ApplyPropChange(op, -1);
+            }
+        }
+
+        private void ApplyPropChange(PropChangeOperation op, int sign)
+        {
+            var p = MirrorProp;
+            switch (op.Type)
+            {
+                case UnitAttributeType.MoveSpeed: p.MoveSpeed += sign * Delta(op, 10000); break;
+                case UnitAttributeType.AttackSpeed: p.AttackSpeed += sign * Delta(op, 10000); break;
+                case UnitAttributeType.Atk:
+                    p.MinPhy += sign * Delta(op, p.MinPhy); p.MaxPhy += sign * Delta(op, p.MaxPhy);
+                    break;
+                case UnitAttributeType.Defence: p.Def += sign * Delta(op, p.Def); break;
+            }
+            InstanceZone.Log(string.Format("{0} property {1} {2} {3}", mUnit.Name, op.Type, sign > 0 ? "+" : "-", op.Value));
+        }
+
+        private static int Delta(PropChangeOperation op, int baseValue)
+        {
+            return op.OpType == PropChangeOperation.OperateType.Percent ? baseValue * op.Value / 10000 : op.Value;
+        }
+
+        #endregion
+    }
+}
