@@ -31,7 +31,7 @@ namespace CommonAI.Zone.Instance
         public int PassTimeMS;
         public readonly Random RandomN;
         public readonly List<InstanceUnit> Units = new List<InstanceUnit>();
-        private int mNextID = 1;
+        private uint mNextID = 1;
 
         public InstanceZone(int seed) { RandomN = new Random(seed); }
 
@@ -43,12 +43,23 @@ namespace CommonAI.Zone.Instance
             return u;
         }
 
-        public InstanceUnit getUnit(int id) { return Units.Find(u => u.ID == id); }
+        /// <summary>Collects the units that the selector picks around (x, y).</summary>
+        public void getObjectsRoundRange<T>(Func<InstanceZoneObject, float, float, float, bool> select, float x, float y, float r,
+            List<T> result, object aoi) where T : InstanceZoneObject
+        {
+            foreach (var u in Units)
+            {
+                if (u is T t && u.IsActive && select(u, x, y, r)) result.Add(t);
+            }
+        }
+
+        public InstanceUnit getUnit(uint id) { return Units.Find(u => u.ID == id); }
 
         /// <summary>Advances the zone clock: buffs tick and run out, cooldowns and passives count down.</summary>
         public void Update(int intervalMS)
         {
             PassTimeMS += intervalMS;
+            CommonLang.CUtils.localTimeMS += intervalMS;
             foreach (var u in Units.ToArray())
             {
                 u.Update(intervalMS);
@@ -56,12 +67,16 @@ namespace CommonAI.Zone.Instance
         }
     }
 
-    public class InstanceUnit
+    public class InstanceZoneObject
+    {
+    }
+
+    public class InstanceUnit : InstanceZoneObject
     {
         public delegate void DeadHandler(InstanceUnit unit, InstanceUnit attacker);
         public event DeadHandler OnDead;
 
-        public readonly int ID;
+        public readonly uint ID;
         public readonly string Name;
         public readonly InstanceZone Parent;
         public byte Force;
@@ -71,6 +86,7 @@ namespace CommonAI.Zone.Instance
         public XmdsVirtual Virtual;
         public State CurrentState;
         public bool IsMonster;
+        public object AoiStatus;
         public Random RandomN { get { return Parent.RandomN; } }
         public string PlayerUUID { get { return IsMonster ? null : "player-" + ID; } }
         public bool IsDead { get { return CurrentHP <= 0; } }
@@ -79,7 +95,7 @@ namespace CommonAI.Zone.Instance
         private readonly List<SkillState> mSkills = new List<SkillState>();
         private readonly List<BuffState> mBuffs = new List<BuffState>();
 
-        public InstanceUnit(InstanceZone zone, int id, string name, byte force, int level, int maxHP, int maxMP)
+        public InstanceUnit(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)
         {
             Parent = zone; ID = id; Name = name; Force = force; Level = level;
             MaxHP = CurrentHP = maxHP;
@@ -89,6 +105,8 @@ namespace CommonAI.Zone.Instance
 
         public IList<SkillState> SkillStatus { get { return mSkills; } }
         public IList<BuffState> Buffs { get { return mBuffs; } }
+
+        public void AddHP(int hp, InstanceUnit attacker, bool b, object source = null) { AddHP(hp, attacker); }
 
         public void AddHP(int hp, InstanceUnit attacker = null)
         {
@@ -177,6 +195,11 @@ namespace CommonAI.Zone.Instance
             var template = sender.Virtual.GetRegistBuff(buffID) ?? XmdsBattleSkill.GetBuffTemplate(buffID, false);
             if (template == null) return null;
             return AddBuff(template, sender, Math.Max(0, layers - 1));
+        }
+
+        public BuffState AddBuff(BuffTemplate template, InstanceUnit sender, int a, bool b, bool c, int d, bool e, bool f, int g)
+        {
+            return AddBuff(template, sender);
         }
 
         public BuffState AddBuff(int buffID, InstanceUnit sender, int a, bool b, bool c, int d, bool e, bool f, int g)

@@ -22,7 +22,21 @@ namespace CommonAI.Zone
     /// <summary>One attack of a skill or spell.</summary>
     public class AttackData
     {
-        public object Properties;
+        public XmdsCommon.Plugin.XmdsAttackProperties Properties;
+    }
+
+    /// <summary>Tells the client a buff's overlay.</summary>
+    public class BuffDataNotify
+    {
+        public readonly uint UnitID, SenderID;
+        public readonly int BuffID, Layer;
+
+        public BuffDataNotify(uint unitID, int buffID, uint senderID, int layer)
+        {
+            UnitID = unitID; BuffID = buffID; SenderID = senderID; Layer = layer;
+        }
+
+        public override string ToString() { return "BuffData " + BuffID + " layer " + Layer; }
     }
 
     public class BuffTemplate
@@ -64,6 +78,7 @@ namespace CommonAI.Zone
         public int CoolDownMS;
         public float AttackRange = 5;
         public CastTarget ExpectTarget = CastTarget.Enemy;
+        public XmdsCommon.Plugin.XmdsSkillProperties Properties = new XmdsCommon.Plugin.XmdsSkillProperties();
     }
 
     public class SpellTemplate

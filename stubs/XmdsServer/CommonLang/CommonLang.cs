@@ -1,8 +1,37 @@
 // Stand-in for the XMDS game server (engine library CommonLang): only what the SydeTix scripts call.
 using System;
+using System.Collections.Generic;
 
 namespace CommonLang
 {
+    public static class CUtils
+    {
+        /// <summary>The game clock in ms; the zone advances it.</summary>
+        public static long localTimeMS;
+
+        public static int CastInt(float v) { return (int)v; }
+    }
+
+    public static class CMath
+    {
+        /// <summary>Whether (x, y) lies in the circle of radius r around (cx, cy).</summary>
+        public static bool includeRoundPoint(float cx, float cy, float r, float x, float y)
+        {
+            float dx = x - cx, dy = y - cy;
+            return dx * dx + dy * dy <= r * r;
+        }
+    }
+
+    public static class ListObjectPool<T>
+    {
+        public class AutoReleaseList : List<T>, IDisposable
+        {
+            public void Dispose() { Clear(); }
+        }
+
+        public static AutoReleaseList AllocAutoRelease() { return new AutoReleaseList(); }
+    }
+
     /// <summary>A countdown: Update returns true once its total time has passed.</summary>
     public class TimeExpire<T>
     {

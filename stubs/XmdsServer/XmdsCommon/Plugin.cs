@@ -23,6 +23,11 @@ namespace XmdsCommon.Plugin
         public int GetAttackID() { return AttackID; }
     }
 
+    public class XmdsSkillProperties
+    {
+        public CommonAI.Zone.Helper.XmdsSkillType SkillType = CommonAI.Zone.Helper.XmdsSkillType.SKILL;
+    }
+
     public class XmdsUnitData
     {
         public enum XmdsUnitPro { None, CurrentHP, MaxHP }
@@ -112,6 +117,10 @@ namespace XmdsCommon.Plugin
 
     public enum EnumAbility { BSP_FURY = 3 }
 
+}
+
+namespace XmdsCommonServer.Plugin
+{
     /// <summary>Ability numbers of the buffs that the factory does not build.</summary>
     public enum XmdsBuffAbilityRefrence
     {

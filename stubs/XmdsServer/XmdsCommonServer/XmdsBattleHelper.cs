@@ -64,6 +64,11 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator
             return Math.Max(1, value - def);
         }
 
+        public static int GetDamage(int value, XmdsVirtual attacker, XmdsVirtual hitter)
+        {
+            return GetDamage(value, XmdsVirtual.AttackType.PHYSICAL, attacker, hitter);
+        }
+
         public static int GetCritDamage(int damage, XmdsVirtual attacker, XmdsVirtual hitter)
         {
             return (int)(damage * (attacker.MirrorProp.CritDamage / PERER));

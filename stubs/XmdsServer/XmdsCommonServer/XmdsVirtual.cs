@@ -32,6 +32,18 @@ namespace XmdsCommonServer.Plugin
         public ServerDataInfo ServerData = new ServerDataInfo();
     }
 
+    public enum DamageSource { Skill, Buff, Spell }
+
+    public static class XmdsInstanceUtils
+    {
+        /// <summary>Whether a buff template has an ability that takes control of a unit.</summary>
+        public static bool IsControlBuff(CommonAI.Zone.BuffTemplate buff)
+        {
+            var prop = buff.Properties as XmdsBuffProperties;
+            return prop != null && prop.BuffAbilityList.Exists(n => XmdsBattleHelper.BuffIsControlAbility(n.ability));
+        }
+    }
+
     public static class GameDefine_New
     {
         public enum ActionSubState : byte { eAC_Idle, eAC_Stealth }
@@ -54,7 +66,7 @@ namespace XmdsCommonServer.Plugin
     {
         public readonly List<InstanceUnit> Enemies = new List<InstanceUnit>();
 
-        public XmdsInstanceMonster(InstanceZone zone, int id, string name, byte force, int level, int maxHP, int maxMP)
+        public XmdsInstanceMonster(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)
             : base(zone, id, name, force, level, maxHP, maxMP)
         {
             IsMonster = true;
@@ -180,9 +192,20 @@ namespace XmdsCommonServer.Plugin
             InstanceZone.Log(string.Format("{0} hint {1} {2}", mUnit.Name, state, value));
         }
 
+        public void SendBattleHintNumberB2C(int value, UnitHitEventState state, int b) { SendBattleHintNumberB2C(value, state); }
+
+        /// <summary>Talent points (e.g. a class resource that buffs add to).</summary>
+        public int Talent;
+
+        public void Talent__Add(int value) { Talent += value; }
+
         public void SendHPChangeMessage(uint id, int hp) { }
 
         /// <summary>Heals (or, below zero, hurts) the unit.</summary>
+        public void AddHP(int hp, InstanceUnit sender, bool b, DamageSource source) { AddHP(hp, sender, b); }
+
+        public void AddHP(int hp, InstanceUnit sender, DamageSource source) { AddHP(hp, sender, true); }
+
         public void AddHP(int hp, InstanceUnit sender = null, bool b = true)
         {
             mUnit.AddHP(hp, sender);
@@ -218,7 +241,7 @@ namespace XmdsCommonServer.Plugin
         private readonly Dictionary<int, PropChangeOperation> mPropChanges = new Dictionary<int, PropChangeOperation>();
         private int mNextOpID = 1;
 
-        public PropChangeOperation CreatePropChangeOpertation() { return new PropChangeOperation(); }
+        public PropChangeOperation CreatePropChangeOpertation(object owner = null) { return new PropChangeOperation(); }
 
         public int AddPropChangeOperation(PropChangeOperation op)
         {

@@ -19,6 +19,8 @@ namespace XmdsCommonServer.Plugin
         public delegate float OnHitOtherHandler(float damage, XmdsVirtual hitted, XmdsVirtual attacker, AttackSource source,
             ref AtkResult result, DamageType damageType, GameSkill skill, ref bool isEndDispatch);
         public delegate bool TryAddBuffHandler(ref BuffTemplate buff, XmdsVirtual attacker, XmdsVirtual hitter);
+        public delegate bool TryAddBuffSkillHandler(ref BuffTemplate buff, XmdsVirtual attacker, XmdsVirtual hitter, GameSkill skill);
+        public delegate int LaunchSkillOverInfoHandler(GameSkill info, XmdsVirtual attacker, InstanceUnit.SkillState state);
         public delegate int LaunchSkillOverHandler(int costEnergy, XmdsVirtual attacker, InstanceUnit.SkillState state);
         public delegate bool TryLaunchSkillHandler(ref InstanceUnit.SkillState skill, XmdsVirtual launcher,
             ref InstanceUnit.LaunchSkillParam param);
@@ -54,6 +56,14 @@ namespace XmdsCommonServer.Plugin
         private readonly Handlers<GetSkillDamageInfoHandler> mGetSkillDamageInfo = new Handlers<GetSkillDamageInfoHandler>();
 
         public int RegistOnHitDamage(IOnHit h, GameSkill gs = null, bool b = false) { return mOnHitDamage.Add(h, gs); }
+        public int RegistOnHitDamage(OnHitOtherHandler h, GameSkill gs = null, bool b = false)
+        {
+            return RegistOnHitDamage((float d, XmdsVirtual hitted, XmdsVirtual a, AttackSource s, GameSkill sk, ref AtkResult r) =>
+            {
+                bool end = false;
+                return h(d, hitted, a, s, ref r, DamageType.Damage, sk, ref end);
+            }, gs, b);
+        }
         public void UnRegistOnHitDamage(int id) { mOnHitDamage.Remove(id); }
         public int RegistOnHitOther(OnHitOtherHandler h, GameSkill gs = null, bool b = false) { return mOnHitOther.Add(h, gs); }
         public int RegistOnHitOther(IOnHit h, GameSkill gs = null, bool b = false)
@@ -63,8 +73,20 @@ namespace XmdsCommonServer.Plugin
         }
         public void UnRegistOnHitOther(int id) { mOnHitOther.Remove(id); }
         public int RegistTryAddBuffEvent(TryAddBuffHandler h, GameSkill gs = null, bool b = false) { return mTryAddBuff.Add(h, gs); }
+        public int RegistTryAddBuffEvent(TryAddBuffSkillHandler h, GameSkill gs = null, bool b = false)
+        {
+            return RegistTryAddBuffEvent((ref BuffTemplate t, XmdsVirtual a, XmdsVirtual hitter) => h(ref t, a, hitter, gs), gs, b);
+        }
         public void UnRegistTryAddBuffEvent(int id) { mTryAddBuff.Remove(id); }
         public int RegistLaunchSkillOver(LaunchSkillOverHandler h, GameSkill gs = null, bool b = false) { return mLaunchSkillOver.Add(h, gs); }
+        public int RegistLaunchSkillOver(LaunchSkillOverInfoHandler h, GameSkill gs = null, bool b = false)
+        {
+            return RegistLaunchSkillOver((int cost, XmdsVirtual a, InstanceUnit.SkillState s) =>
+            {
+                h(SkillHelper.GetGameSkill(s.ID), a, s);
+                return cost;
+            }, gs, b);
+        }
         public void UnRegistLaunchSkillOver(int id) { mLaunchSkillOver.Remove(id); }
         public int RegistTryLaunchSkillEvent(TryLaunchSkillHandler h, GameSkill gs = null, bool b = false) { return mTryLaunchSkill.Add(h, gs); }
         public void UnRegistTryLaunchSkillEvent(int id) { mTryLaunchSkill.Remove(id); }
@@ -139,7 +161,7 @@ namespace XmdsCommonServer.Plugin
                 InstanceZone.Log(mUnit.Name + " cannot launch " + skillID + (ss.IsCD ? " (cooldown)" : " (controlled)"));
                 return false;
             }
-            var param = new InstanceUnit.LaunchSkillParam { TargetUnitID = target.mUnit.ID };
+            var param = new InstanceUnit.LaunchSkillParam { TargetUnitID = (int)target.mUnit.ID };
             foreach (var h in mTryLaunchSkill.Snapshot())
             {
                 if (!h.Key(ref ss, this, ref param)) return false;

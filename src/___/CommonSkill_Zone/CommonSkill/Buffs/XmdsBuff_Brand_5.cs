@@ -77,7 +77,7 @@ namespace SydeTix.Plugin.Buffs
             }
             catch (Exception ex)
             {
-                log.Error("XmdsBuff_Brand_5：" + ex);
+                XmdsBattleHelper.LogError("XmdsBuff_Brand_5：" + ex);
             }
 
             return damage;

@@ -1,4 +1,5 @@
 using CommonAI.Zone.Formula;
+using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
 using CommonLang;
 using System;
