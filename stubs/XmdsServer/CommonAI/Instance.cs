@@ -352,7 +352,9 @@ namespace CommonAI.Zone.Instance
                 {
                     ub.BuffUpdate(Owner.Virtual, this);
                 }
-                while (Data.HitIntervalMS > 0 && mHitPassMS >= Data.HitIntervalMS && Owner.Buffs.Contains(this))
+                // ticks due within this interval, but none after the life time
+                while (Data.HitIntervalMS > 0 && mHitPassMS >= Data.HitIntervalMS && Owner.Buffs.Contains(this)
+                    && PassTimeMS - mHitPassMS + Data.HitIntervalMS <= Data.LifeTimeMS)
                 {
                     mHitPassMS -= Data.HitIntervalMS;
                     Hit();

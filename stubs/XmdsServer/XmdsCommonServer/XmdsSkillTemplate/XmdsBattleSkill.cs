@@ -127,6 +127,9 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
             return sEvents.TryGetValue(eventID, out e) ? e : null;
         }
 
+        /// <summary>Adds a buff template as the editor's data would.</summary>
+        public static void RegistBuffTemplate(BuffTemplate template) { sBuffs[template.ID] = template; }
+
         /// <summary>A buff template; with clone set, a copy that the caller may change and bind scripts to.</summary>
         public static BuffTemplate GetBuffTemplate(int buffID, bool clone = true)
         {
