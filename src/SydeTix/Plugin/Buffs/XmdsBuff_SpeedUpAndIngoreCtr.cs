@@ -44,17 +44,10 @@ namespace SydeTix.Plugin.Buffs
         //控制类buff不能添加
         private bool OnTryAddBuffEvent(ref BuffTemplate buff, XmdsVirtual attacker, XmdsVirtual hitter)
         {
-            XmdsBuffProperties buffProp = buff.Properties as XmdsBuffProperties;
-            if (null != buffProp && null != buffProp.BuffAbilityList)
+            if (XmdsInstanceUtils.IsControlBuff(buff))
             {
-                for (int i = 0; i < buffProp.BuffAbilityList.Count; ++i)
-                {
-                    if (XmdsBattleHelper.BuffIsControlAbility(buffProp.BuffAbilityList[i].ability))
-                    {
-                        hitter.SendBattleHintNumberB2C(0, XmdsVirtual.UnitHitEventState.IngoreCtrl);
-                        return false;
-                    }
-                }
+                hitter.SendBattleHintNumberB2C(0, XmdsVirtual.UnitHitEventState.IngoreCtrl);
+                return false;
             }
             return true;
         }
