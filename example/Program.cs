@@ -37,10 +37,9 @@ public static class Program
         player.LearnSkill(skillID, level);
         for (int i = 0; i < casts; i++)
         {
-            var ss = player.mUnit.getSkillState(skillID);
-            ss.CDPassMS = int.MaxValue / 2;
             player.LaunchSkill(skillID, monster);
-            Run(zone, StepMS);
+            // the clock runs past the cooldown before the next cast
+            Run(zone, Math.Max(StepMS, player.mUnit.getSkillState(skillID).Data.CoolDownMS));
         }
         Run(zone, 15000);
         Print(player);

@@ -28,7 +28,6 @@ namespace CommonAI.Zone.Instance
 
         public static void Log(string msg) { Trace?.Invoke(msg); }
 
-        public int PassTimeMS;
         public readonly Random RandomN;
         public readonly List<InstanceUnit> Units = new List<InstanceUnit>();
         private uint mNextID = 1;
@@ -58,7 +57,6 @@ namespace CommonAI.Zone.Instance
         /// <summary>Advances the zone clock: buffs tick and run out, cooldowns and passives count down.</summary>
         public void Update(int intervalMS)
         {
-            PassTimeMS += intervalMS;
             CommonLang.CUtils.localTimeMS += intervalMS;
             foreach (var u in Units.ToArray())
             {
@@ -211,19 +209,20 @@ namespace CommonAI.Zone.Instance
         {
             if (IsDead) return null;
             if (!Virtual.TryAddBuff(ref template, sender.Virtual)) return null;
+            int topOverlay = Math.Max(1, template.MaxOverlay) - 1;
             var old = GetBuffByID(template.ID);
             if (old != null)
             {
                 // an overlay buff stacks one more overlay up to MaxOverlay; either way the life time starts again
                 if (template.IsOverlay)
                 {
-                    old.OverlayLevel = Math.Min(Math.Max(1, template.MaxOverlay) - 1, old.OverlayLevel + 1 + overlay);
+                    old.OverlayLevel = Math.Min(topOverlay, old.OverlayLevel + 1 + overlay);
                 }
                 old.PassTimeMS = 0;
                 InstanceZone.Log(string.Format("{0} buff {1} overlay {2}", Name, template.ID, old.OverlayLevel + 1));
                 return old;
             }
-            var state = new BuffState(this, template, sender, Math.Min(Math.Max(1, template.MaxOverlay) - 1, overlay));
+            var state = new BuffState(this, template, sender, Math.Min(topOverlay, overlay));
             mBuffs.Add(state);
             InstanceZone.Log(string.Format("{0} buff {1} begins ({2} ms)", Name, template.ID, template.LifeTimeMS));
             foreach (var ub in state.Scripts)

@@ -41,10 +41,11 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
                     node.ability = Enum.Parse<XmdsBuffProperties.XmdsBuffAbility>(a);
                     prop.BuffAbilityList.Add(node);
                 }
+                int maxOverlay = int.Parse(f[3]);
                 var t = new BuffTemplate
                 {
                     ID = int.Parse(f[0]), LifeTimeMS = int.Parse(f[1]), HitIntervalMS = int.Parse(f[2]),
-                    MaxOverlay = int.Parse(f[3]), IsOverlay = int.Parse(f[3]) > 1, IsHarmful = f[4] == "1", Properties = prop,
+                    MaxOverlay = maxOverlay, IsOverlay = maxOverlay > 1, IsHarmful = f[4] == "1", Properties = prop,
                 };
                 sBuffs[t.ID] = t;
             }
