@@ -34,7 +34,15 @@ public static class Program
         int skillID = int.Parse(args[0]);
         int level = args.Length > 1 ? int.Parse(args[1]) : 1;
         int casts = args.Length > 2 ? int.Parse(args[2]) : 1;
+        if (args.Length > 3)
+        {
+            player.mUnit.CurrentMP = int.Parse(args[3]);
+        }
+        // the monster starts wounded, so that heals show
+        monster.mUnit.CurrentHP = monster.mUnit.MaxHP * 3 / 4;
         player.LearnSkill(skillID, level);
+        var state = player.mUnit.getSkillState(skillID);
+        Console.WriteLine("auto-launch test: {0}", state.Script.SkillAutoLaunchTest(state, player));
         for (int i = 0; i < casts; i++)
         {
             player.LaunchSkill(skillID, monster);

@@ -6,14 +6,9 @@ using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using SydeTix.Plugin.Skills;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Buffs.Others;
-using XmdsCommon.Const;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
-using SydeTix.Plugin.Buffs.Trigger;
-using SydeTix.Plugin.Buffs.Normal;
-using SydeTix.Plugin.Skills.Buffs;
 using XmdsCommonServer;
 
 namespace SydeTix.Plugin.Skills.Assassin

@@ -4,13 +4,10 @@ using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using SydeTix.Plugin.Skills;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Buffs.Others;
-using XmdsCommon.Const;
-using SydeTix.Plugin.Skills.Buffs;
 
 namespace SydeTix.Plugin.Skills.Assassin
 {

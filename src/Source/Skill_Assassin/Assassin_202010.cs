@@ -6,9 +6,7 @@ using CommonAI.Zone.Instance;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Skills.Buffs;
-using SydeTix.Plugin.Buffs.Trigger;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer;
 
 namespace SydeTix.Plugin.Skills.Assassin

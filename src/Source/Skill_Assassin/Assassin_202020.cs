@@ -6,10 +6,7 @@ using XmdsCommon.Plugin;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Skills.Buffs;
-using SydeTix.Plugin.Buffs.Normal;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using SydeTix.Plugin.Buffs.Others;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer;
 
 namespace SydeTix.Plugin.Skills.Assassin

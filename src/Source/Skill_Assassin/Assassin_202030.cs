@@ -1,15 +1,11 @@
 using SydeTix.Plugin.Skills;
 using XmdsCommonServer.Plugin;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.XLS.Data;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Skills.Buffs;
-using SydeTix.Plugin.Buffs.Normal;
-using SydeTix.Plugin.Buffs.Assassins;
-using SydeTix.Plugin.Buffs.Others;
 using XmdsCommonServer;
 
 namespace SydeTix.Plugin.Skills.Assassin

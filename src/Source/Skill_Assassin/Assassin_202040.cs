@@ -4,14 +4,9 @@ using XmdsCommon.Plugin;
 using CommonAI.Zone.Instance;
 using XmdsCommonServer.XLS.Data;
 using CommonAI.Zone;
-using XmdsCommon.Const;
 using CommonAI.Zone.Formula;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Buffs.Others;
-using SydeTix.Plugin.Skills.Buffs;
-using SydeTix.Plugin.Buffs.Normal;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using SydeTix.Plugin.Buffs.Assassins;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer;
 
 namespace SydeTix.Plugin.Skills.Assassin

@@ -1,18 +1,13 @@
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Buffs.Normal;
-using SydeTix.Plugin.Buffs.Others;
-using SydeTix.Plugin.Buffs.Trigger;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using CommonAI.Zone.Instance;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using SydeTix.Plugin.Skills;
-using SydeTix.Plugin.Skills.Buffs;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
-using XmdsCommon.Const;
 using XmdsCommonServer;
 
 namespace SydeTix.Plugin.Skills.Assassin

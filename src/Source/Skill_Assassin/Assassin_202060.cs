@@ -1,17 +1,13 @@
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone.Instance;
-using XmdsCommon.Const;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Buffs.Normal;
-using SydeTix.Plugin.Buffs.Others;
 using SydeTix.Plugin.Skills;
-using SydeTix.Plugin.Skills.Buffs;
 using XmdsCommonServer;
 
 namespace SydeTix.Plugin.Skills.Assassin

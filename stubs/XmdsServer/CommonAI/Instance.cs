@@ -16,6 +16,7 @@ namespace CommonAI.Zone.Formula
         public CommonAI.Zone.Helper.XmdsSkillType FromSkillType;
         public AttackData Attack = new AttackData { Properties = new XmdsCommon.Plugin.XmdsAttackProperties() };
         public float mDmgAddPer;
+        public CommonAI.Zone.Instance.InstanceSpell FromSpellUnit;
     }
 }
 
@@ -37,14 +38,14 @@ namespace CommonAI.Zone.Instance
         public InstanceUnit AddUnit(string name, byte force, int level, int maxHP, int maxMP, bool monster = false)
         {
             var u = monster ? new XmdsInstanceMonster(this, mNextID++, name, force, level, maxHP, maxMP)
-                : new InstanceUnit(this, mNextID++, name, force, level, maxHP, maxMP);
+                : (InstanceUnit)new XmdsCommonServer.Plugin.Units.XmdsInstancePlayer(this, mNextID++, name, force, level, maxHP, maxMP);
             Units.Add(u);
             return u;
         }
 
         /// <summary>Collects the units that the selector picks around (x, y).</summary>
         public void getObjectsRoundRange<T>(Func<InstanceZoneObject, float, float, float, bool> select, float x, float y, float r,
-            List<T> result, object aoi) where T : InstanceZoneObject
+            List<T> result, object aoi = null) where T : InstanceZoneObject
         {
             foreach (var u in Units)
             {
@@ -52,7 +53,59 @@ namespace CommonAI.Zone.Instance
             }
         }
 
-        public InstanceUnit getUnit(uint id) { return Units.Find(u => u.ID == id); }
+        public InstanceUnit getUnit(long id) { return Units.Find(u => u.ID == id); }
+
+        /// <summary>Adds a unit made from a template; with a summoner, a summoned unit of the summoner's side.</summary>
+        public InstanceUnit AddUnit(UnitInfo info, string name, byte force, int level, float x, float y, float direction,
+            out AddUnitEvent e, InstanceUnit summoner = null)
+        {
+            InstanceUnit u = summoner != null
+                ? new XmdsInstanceSummonUnit(this, mNextID++, name, force, level, info.MaxHP, summoner, info.LifeTimeMS)
+                : new XmdsInstanceMonster(this, mNextID++, name, force, level, info.MaxHP, 0);
+            u.X = x; u.Y = y; u.Direction = direction;
+            Units.Add(u);
+            e = new AddUnitEvent();
+            e.Sync.Name = name;
+            Log(string.Format("{0} appears at ({1:0.#}, {2:0.#})", name, x, y));
+            return u;
+        }
+
+        /// <summary>A spell reaches the unit it is aimed at (or the nearest enemy of the launcher around the point).</summary>
+        public void unitLaunchSpell(CommonAI.Zone.Helper.XmdsSkillType type, InstanceUnit launcher, LaunchSpell spell, float x, float y,
+            uint targetID, object data = null)
+        {
+            var template = launcher.Virtual.TrySendSpell(spell.SpellID);
+            if (template == null)
+            {
+                Log("no spell " + spell.SpellID);
+                return;
+            }
+            var target = targetID != 0 ? getUnit(targetID)
+                : Units.Find(u => u.IsActive && u.Force != launcher.Force && CommonLang.CMath.includeRoundPoint(x, y, 5, u.X, u.Y));
+            Log(string.Format("{0} launches spell {1} on {2}", launcher.Name, template.ID, target == null ? "nobody" : target.Name));
+            if (target == null) return;
+            var source = new AttackSource { FromSkillType = type, FromSpellUnit = new InstanceSpell { Info = template, ChainLevel = spell.ChainLevel } };
+            source.Attack.Properties.AttackID = template.ID * 100;
+            var skill = template.SkillID != 0 ? launcher.getSkillState(template.SkillID) : null;
+            if (skill != null)
+            {
+                launcher.Virtual.HitWith(skill, target.Virtual, source);
+            }
+            if (template.BuffID != 0)
+            {
+                target.AddBuff(template.BuffID, launcher);
+            }
+        }
+
+        public void unitLaunchSpell(InstanceUnit launcher, LaunchSpell spell, float x, float y, uint targetID, object data = null)
+        {
+            unitLaunchSpell(CommonAI.Zone.Helper.XmdsSkillType.SKILL, launcher, spell, x, y, targetID, data);
+        }
+
+        public void unitLaunchSpell(CommonAI.Zone.Helper.XmdsSkillType type, InstanceUnit launcher, LaunchSpell spell, float x, float y)
+        {
+            unitLaunchSpell(type, launcher, spell, x, y, 0);
+        }
 
         /// <summary>Advances the zone clock: buffs tick and run out, cooldowns and passives count down.</summary>
         public void Update(int intervalMS)
@@ -67,6 +120,13 @@ namespace CommonAI.Zone.Instance
 
     public class InstanceZoneObject
     {
+    }
+
+    /// <summary>A spell on its way: the template it was launched from and how far its chain has gone.</summary>
+    public class InstanceSpell : InstanceZoneObject
+    {
+        public SpellTemplate Info;
+        public int ChainLevel;
     }
 
     public class InstanceUnit : InstanceZoneObject
@@ -98,8 +158,10 @@ namespace CommonAI.Zone.Instance
             Parent = zone; ID = id; Name = name; Force = force; Level = level;
             MaxHP = CurrentHP = maxHP;
             MaxMP = CurrentMP = maxMP;
-            Virtual = new XmdsVirtual(this);
+            Virtual = CreateVirtual();
         }
+
+        protected virtual XmdsVirtual CreateVirtual() { return new XmdsVirtual(this); }
 
         public IList<SkillState> SkillStatus { get { return mSkills; } }
         public IList<BuffState> Buffs { get { return mBuffs; } }
@@ -138,6 +200,19 @@ namespace CommonAI.Zone.Instance
             var ss = new SkillState { Data = t, Script = script };
             mSkills.Add(ss);
             return ss;
+        }
+
+        /// <summary>Removes harmful (or beneficial) buffs, at most count of them (0: all); returns how many.</summary>
+        public int RemoveBuffs(int count, bool harmful)
+        {
+            int n = 0;
+            foreach (var b in mBuffs.ToArray())
+            {
+                if (b.Data.IsHarmful != harmful || (count > 0 && n >= count)) continue;
+                RemoveBuff(b);
+                n++;
+            }
+            return n;
         }
 
         public SkillState getSkillState(int skillID) { return mSkills.Find(s => s.ID == skillID); }
@@ -181,9 +256,9 @@ namespace CommonAI.Zone.Instance
 
         public BuffState GetBuffByID(int buffID) { return mBuffs.Find(b => b.ID == buffID); }
 
-        public BuffState GetBuffByIDAndSender(int buffID, InstanceUnit sender)
+        public BuffState GetBuffByIDAndSender(int buffID, uint senderID)
         {
-            return mBuffs.Find(b => b.ID == buffID && b.Sender == sender);
+            return mBuffs.Find(b => b.ID == buffID && b.Sender.ID == senderID);
         }
 
         public BuffState AddBuff(int buffID, InstanceUnit sender = null, int a = 0, bool b = false, bool c = false,
@@ -216,7 +291,7 @@ namespace CommonAI.Zone.Instance
                 // an overlay buff stacks one more overlay up to MaxOverlay; either way the life time starts again
                 if (template.IsOverlay)
                 {
-                    old.OverlayLevel = Math.Min(topOverlay, old.OverlayLevel + 1 + overlay);
+                    old.OverlayLevel = (byte)Math.Min(topOverlay, old.OverlayLevel + 1 + overlay);
                 }
                 old.PassTimeMS = 0;
                 InstanceZone.Log(string.Format("{0} buff {1} overlay {2}", Name, template.ID, old.OverlayLevel + 1));
@@ -254,7 +329,7 @@ namespace CommonAI.Zone.Instance
 
         #endregion
 
-        public void Update(int intervalMS)
+        public virtual void Update(int intervalMS)
         {
             foreach (var ss in mSkills)
             {
@@ -284,6 +359,10 @@ namespace CommonAI.Zone.Instance
             public readonly SkillState Skill;
             public StateSkill(InstanceUnit unit, SkillState skill) : base(unit) { Skill = skill; }
             public SkillTemplate SkillData { get { return Skill.Data; } }
+            public bool IsBlocked;
+
+            /// <summary>Breaks off the launch.</summary>
+            public void block() { IsBlocked = true; }
         }
 
         public class SkillState
@@ -301,7 +380,7 @@ namespace CommonAI.Zone.Instance
 
         public class LaunchSkillParam
         {
-            public int TargetUnitID;
+            public long TargetUnitID;
         }
 
         public class BuffState
@@ -310,7 +389,7 @@ namespace CommonAI.Zone.Instance
             public readonly BuffTemplate Data;
             public readonly InstanceUnit Sender;
             public readonly List<UnitBuff> Scripts = new List<UnitBuff>();
-            public int OverlayLevel;
+            public byte OverlayLevel;
             public int PassTimeMS;
             public int BuffExtData;
             public object Tag;
@@ -318,11 +397,12 @@ namespace CommonAI.Zone.Instance
 
             public BuffState(InstanceUnit owner, BuffTemplate data, InstanceUnit sender, int overlay)
             {
-                Owner = owner; Data = data; Sender = sender; OverlayLevel = overlay;
+                Owner = owner; Data = data; Sender = sender; OverlayLevel = (byte)overlay;
                 foreach (var ub in data.UnitBuffs)
                 {
                     Scripts.Add(ub.CloneForState());
                 }
+                Tag = new List<XmdsBuffVirtual>(Scripts);
             }
 
             public int ID { get { return Data.ID; } }

@@ -68,6 +68,45 @@ namespace CommonAI.Zone
         }
     }
 
+    /// <summary>One action of a skill; its key frames launch spells.</summary>
+    public class UnitActionData
+    {
+        public class KeyFrame
+        {
+            public LaunchSpell Spell = new LaunchSpell();
+        }
+
+        public int TotalTimeMS;
+        public List<KeyFrame> KeyFrames = new List<KeyFrame> { new KeyFrame(), new KeyFrame() };
+    }
+
+    /// <summary>A spell that a skill, buff or event launches on the zone.</summary>
+    public class LaunchSpell
+    {
+        public int SpellID;
+        public int ChainLevel;
+        public int Count = 1;
+        public float Angle;
+
+        public object Clone() { return MemberwiseClone(); }
+    }
+
+    /// <summary>A summonable unit's template.</summary>
+    public class UnitInfo
+    {
+        public int TemplateID;
+        public string Name;
+        public int LifeTimeMS;
+        public int MaxHP = 1000;
+        public object Clone() { return MemberwiseClone(); }
+    }
+
+    public class AddUnitEvent
+    {
+        public class SyncInfo { public string Name; }
+        public SyncInfo Sync = new SyncInfo();
+    }
+
     public class SkillTemplate
     {
         public enum CastTarget { NA, Enemy, Friend, Friends, FriendFightingOrPK, Self }
@@ -78,12 +117,16 @@ namespace CommonAI.Zone
         public int CoolDownMS;
         public float AttackRange = 5;
         public CastTarget ExpectTarget = CastTarget.Enemy;
+        public List<UnitActionData> ActionQueue = new List<UnitActionData> { new UnitActionData() };
         public XmdsCommon.Plugin.XmdsSkillProperties Properties = new XmdsCommon.Plugin.XmdsSkillProperties();
     }
 
     public class SpellTemplate
     {
         public int ID;
+        public int TemplateID { get { return ID; } }
+        public int MaxAffectUnit = 1;
+        public SpellTemplate Clone() { return (SpellTemplate)MemberwiseClone(); }
         public string Name;
         public int BuffID;
         public int SkillID;

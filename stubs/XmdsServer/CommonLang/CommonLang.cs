@@ -2,6 +2,15 @@
 using System;
 using System.Collections.Generic;
 
+namespace CommonLang.Vector
+{
+    public struct Vector2
+    {
+        public float X, Y;
+        public Vector2(float x, float y) { X = x; Y = y; }
+    }
+}
+
 namespace CommonLang
 {
     public static class CUtils

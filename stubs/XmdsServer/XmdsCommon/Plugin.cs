@@ -42,23 +42,23 @@ namespace XmdsCommon.Plugin
         public enum XmdsBuffAbility
         {
             BUFF_STATE = 0,
-            BUFF_ABILITY_Stun = 1, Stun = 1, STUN = 1, BA_STUN = 1, PermanentVertigo = 1, StopMove = 1,
-            BUFF_ABILITY_Frozen = 2, Frozen = 2, AbilityFrozen = 2,
-            BUFF_ABILITY_Burn = 3, Burn = 3, BSP_BURN = 3, EMBA_FIRE = 3, EMBA_DOT = 3, Damage = 3,
-            BUFF_ABILITY_PropertyChanger = 4, PropChange = 4, PROP_CHANGE = 4, XMDS_BA_PROPCHANGE = 4, Property = 4,
+            BUFF_ABILITY_Stun = 1, Stun = 1, STUN = 1, BA_STUN = 1,
+            BUFF_ABILITY_Frozen = 2, Frozen = 2, AbilityFrozen = 2, PermanentVertigo = 2, XMDS_BA_SERVER_SPEED_BINDING = 2,
+            BUFF_ABILITY_Burn = 3, Burn = 3, BSP_BURN = 3, EMBA_FIRE = 3,
+            BUFF_ABILITY_PropertyChanger = 4, PropChange = 4, MoveSpeedChg = 4, HITCount = 4, PROP_CHANGE = 4, XMDS_BA_PROPCHANGE = 4, Property = 4,
             PROPERTIES = 4, COPY_PROP = 4, Strength = 4, Agile = 4, MAXHP = 4, AttackForPerAdd = 4, xmds_phy_per = 4,
             xmds_mag_per = 4, xmds_value_20 = 4, DP_4 = 4, HPRecoverSpeed = 4, AttackSpeed = 4, XBA_AttackSpeedChange = 4,
             BSP_FURY = 4, Atk_Happne = 4,
             BUFF_ABILITY_Mocking = 6, Mocking = 6,
-            BUFF_ABILITY_AddHP = 7, HP_UP = 7, XBA_AddHP = 7, HP_BUFF = 7, EveryTimeScaleHP = 7,
+            BUFF_ABILITY_AddHP = 7, HP_UP = 7, Skill = 7, XBA_ADDHP = 7, XBA_AddHP = 7,
             ATTACK_KO_REPLY_HP_MP_1110 = 7,
             BUFF_ABILITY_EnergyCost = 8,
-            BUFF_ABILITY_ChangeMoveSpeed = 9, MoveSpeedChg = 9, MoveSpeedChange = 9, MoveSpeed = 9, MoveSpeedDown = 9,
-            AbilityMoveSpeed = 9, XBA_SpeedP = 9, XMDS_BA_SERVER_SPEED_BINDING = 9,
-            BUFF_ABILITY_Bleed = 10, Bleed = 10, BLEED = 10, AbilityBleed = 10,
+            BUFF_ABILITY_ChangeMoveSpeed = 9, MoveSpeedChange = 9, StopMove = 9, MoveSpeed = 9, MoveSpeedDown = 9,
+            AbilityMoveSpeed = 9, XBA_SpeedP = 9,
+            BUFF_ABILITY_Bleed = 10, Bleed = 10, BLEED = 10, AbilityBleed = 10, EMBA_DOT = 10, EveryTimeScaleHP = 10, HP_BUFF = 10,
             BUFF_ABILITY_SpeedUpAndIngoreCtr = 11, SpeedUpAndIngoreCtr = 11,
             BUFF_ABILITY_MPChange = 12,
-            BUFF_ABILITY_Mark = 13, HITCount = 13, LuCount = 13,
+            BUFF_ABILITY_Mark = 13, LuCount = 13,
             BUFF_ABILITY_Sap = 14,
             BUFF_ABILITY_AbsorbDamage = 15, Shield_AbsorbDamage = 15,
             BUFF_ABILITY_Invincible = 16,
@@ -70,9 +70,9 @@ namespace XmdsCommon.Plugin
             BUFF_ABILITY_HandleHitOther = 22,
             BUFF_ABILITY_Immolate_MP = 23,
             BUFF_ABILITY_HandleHitDamage = 24,
-            BUFF_ABILITY_ActiveSkill = 25, Skill = 25,
+            BUFF_ABILITY_ActiveSkill = 25,
             BUFF_ABILITY_ChangeSkillTotalTime = 26,
-            BUFF_ABILITY_Silent = 27, Silent = 27,
+            BUFF_ABILITY_Silent = 27, Silent = 27, XBA_Lock = 27,
             BUFF_ABILITY_Selectable = 28,
             BUFF_ABILITY_IronMaiden = 29,
             BUFF_ABILITY_LinkUnit = 30,
@@ -80,9 +80,10 @@ namespace XmdsCommon.Plugin
             BUFF_ABILITY_ChangeSkill = 32,
             BUFF_ABILITY_LimitingDamage = 33, Shield_LimitingDamage = 33,
             BUFF_ABILITY_Fear = 34, AbilityFear = 34,
-            XBA_Lock = 40,
+           
+            Damage = 76,
             XBA_BUFFBRAND3 = 47, XBA_BUFFBRAND4, XBA_BUFFBRAND5, XBA_BUFFBRAND6,
-            XBA_KILLCREATESPELL = 51, XBA_ADDHP = 53, XBA_ATTACKADDHP = 54, XBA_ATTACKADDITIONDEBUFF = 56,
+            XBA_KILLCREATESPELL = 51, XBA_ATTACKADDHP = 54, XBA_ATTACKADDITIONDEBUFF = 56,
             XBA_ATTACKSPEED = 57, XBA_HITCREATESPELL = 59, XBA_REALDAMAGE = 60, XBA_MITIGATION = 61,
             XBA_SUNDERARMOR = 62,
         }
@@ -127,4 +128,10 @@ namespace XmdsCommonServer.Plugin
         AddBuff = 70, AddTalent, AttackAddHPExt, AttackCreateSpell, AttackRoundAddHP, CanNotMove, Damage,
         RemedyPoison, Shield_HitLaunchSpell, Shield_TestBuff,
     }
+}
+
+namespace XmdsCommon.Plugin.BattleProperties.PropertyEnum
+{
+    /// <summary>Battle properties a property-change buff may change (numbered as XmdsVirtual.UnitAttributeType where they match).</summary>
+    public enum BattlePropertyEnum { TotalMagicDamage = 3, stun = 7 }
 }

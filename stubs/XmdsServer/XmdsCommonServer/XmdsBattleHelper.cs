@@ -20,6 +20,22 @@ namespace XmdsCommonServer.Plugin
             return formula[Math.Max(0, Math.Min(formula.Length - 1, lv - 1))];
         }
 
+        /// <summary>The unit that summoned this one, if any.</summary>
+        public static XmdsVirtual GetSummonMaster(XmdsVirtual unit)
+        {
+            var summon = unit.mUnit as XmdsInstanceSummonUnit;
+            return summon != null && summon.SummonerUnit != null ? summon.SummonerUnit.Virtual : null;
+        }
+
+        /// <summary>A summoned unit fights with its master's battle properties.</summary>
+        public static void SetSummonUnitProp(XmdsVirtual unit, XmdsVirtual master)
+        {
+            var p = unit.MirrorProp;
+            var m = master.MirrorProp;
+            p.MinPhy = m.MinPhy; p.MaxPhy = m.MaxPhy; p.MinMag = m.MinMag; p.MaxMag = m.MaxMag;
+            p.Def = m.Def; p.Res = m.Res; p.Hit = m.Hit; p.Crit = m.Crit;
+        }
+
         /// <summary>Abilities that take control of a unit, which an ignore-control buff keeps off.</summary>
         public static bool BuffIsControlAbility(XmdsBuffProperties.XmdsBuffAbility ability)
         {

@@ -21,13 +21,14 @@ namespace XmdsCommonServer.Plugin
         public int HealEffect = 10000, HealedEffect = 10000;
         public int IgnoreDefensePer;
         public int MoveSpeed = 10000, AttackSpeed = 10000;
+        public int Resist { get { return Res; } }
 
         public int GetFinalAttack(bool magic) { return magic ? (MinMag + MaxMag) / 2 : (MinPhy + MaxPhy) / 2; }
     }
 
     public class XmdsUnitProp
     {
-        public class BaseInfoData { public string name; public int level; public XmdsCommon.Plugin.XmdsUnitData.XmdsUnitPro ProType; }
+        public class BaseInfoData { public string name; public int UnitLv; public XmdsCommon.Plugin.XmdsUnitData.XmdsUnitPro ProType; }
         public class ServerDataInfo { public BaseInfoData BaseInfo = new BaseInfoData(); public XmdsUnitProperties Prop; }
         public ServerDataInfo ServerData = new ServerDataInfo();
     }
@@ -41,6 +42,62 @@ namespace XmdsCommonServer.Plugin
         {
             var prop = buff.Properties as XmdsBuffProperties;
             return prop != null && prop.BuffAbilityList.Exists(n => XmdsBattleHelper.BuffIsControlAbility(n.ability));
+        }
+    }
+
+    public class ShowRebirthDialogueB2R
+    {
+        public string DeadUnitUUID, SaverUUID, SaverName;
+        public int HP, MP;
+    }
+
+    /// <summary>A player: keeps the units it summoned.</summary>
+    public class XmdsVirtual_Player : XmdsVirtual
+    {
+        private readonly List<XmdsVirtual_SummonUnit> mSummons = new List<XmdsVirtual_SummonUnit>();
+
+        public XmdsVirtual_Player(InstanceUnit unit) : base(unit) { }
+
+        public int GetSummonUnitListCount()
+        {
+            mSummons.RemoveAll(s => s.mUnit.IsDead);
+            return mSummons.Count;
+        }
+
+        public void AddSummonUnitList(XmdsVirtual_SummonUnit unit) { mSummons.Add(unit); }
+
+        /// <summary>The summoned unit whose time runs out first.</summary>
+        public XmdsVirtual_SummonUnit GetFirstTimesupSummonUnit()
+        {
+            GetSummonUnitListCount();
+            return mSummons.Count == 0 ? null : mSummons[0];
+        }
+    }
+
+    public class XmdsVirtual_SummonUnit : XmdsVirtual
+    {
+        public XmdsVirtual_SummonUnit(InstanceUnit unit) : base(unit) { }
+    }
+
+    /// <summary>A unit summoned by another; it dies when its life time runs out.</summary>
+    public class XmdsInstanceSummonUnit : InstanceUnit
+    {
+        public InstanceUnit SummonerUnit;
+        private int mLifeTimeMS;
+
+        public XmdsInstanceSummonUnit(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, InstanceUnit summoner, int lifeTimeMS)
+            : base(zone, id, name, force, level, maxHP, 0)
+        {
+            SummonerUnit = summoner;
+            mLifeTimeMS = lifeTimeMS;
+        }
+
+        protected override XmdsVirtual CreateVirtual() { return new XmdsVirtual_SummonUnit(this); }
+
+        public override void Update(int intervalMS)
+        {
+            base.Update(intervalMS);
+            if (mLifeTimeMS > 0 && IsActive && (mLifeTimeMS -= intervalMS) <= 0) kill();
         }
     }
 
@@ -161,10 +218,12 @@ namespace XmdsCommonServer.Plugin
             SkillHelper = new XmdsSkillHelper(this);
             mInfo.Name = unit.Name;
             mProp.ServerData.BaseInfo.name = unit.Name;
-            mProp.ServerData.BaseInfo.level = unit.Level;
+            mProp.ServerData.BaseInfo.UnitLv = unit.Level;
             mProp.ServerData.Prop = MirrorProp;
             MirrorProp.MaxHP = MirrorProp.HP = unit.MaxHP;
         }
+
+        public static void FormatLog(int level, string format, params object[] args) { FormatLog(format, args); }
 
         public static void FormatLog(string format, params object[] args)
         {
@@ -172,6 +231,22 @@ namespace XmdsCommonServer.Plugin
         }
 
         public int GetUnitLv() { return mUnit.Level; }
+
+        /// <summary>Non-zero while the unit fights (has taken or dealt a hit).</summary>
+        public int CombatState;
+
+        public void AddMP(int mp, bool b = true) { mUnit.AddMP(mp); }
+
+        /// <summary>Removes harmful (or beneficial) buffs, at most count of them (0: all).</summary>
+        public void RemoveBuff(int count, bool harmful) { mUnit.RemoveBuffs(count, harmful); }
+
+        public bool ContainBuff(bool harmful) { return System.Linq.Enumerable.Any(mUnit.Buffs, b => b.Data.IsHarmful == harmful); }
+
+        /// <summary>Asks a dead player whether to accept a rebirth.</summary>
+        public void SendSaveMessage(ShowRebirthDialogueB2R msg)
+        {
+            InstanceZone.Log(string.Format("{0} <- rebirth offer from {1} (HP {2}, MP {3})", mUnit.Name, msg.SaverName, msg.HP, msg.MP));
+        }
 
         public string GetPlayerUUID() { return mUnit.PlayerUUID; }
 
@@ -289,5 +364,18 @@ namespace XmdsCommonServer.Plugin
         }
 
         #endregion
+    }
+}
+
+namespace XmdsCommonServer.Plugin.Units
+{
+    public class XmdsInstancePlayer : InstanceUnit
+    {
+        public XmdsInstancePlayer(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)
+            : base(zone, id, name, force, level, maxHP, maxMP)
+        {
+        }
+
+        protected override XmdsVirtual CreateVirtual() { return new XmdsVirtual_Player(this); }
     }
 }

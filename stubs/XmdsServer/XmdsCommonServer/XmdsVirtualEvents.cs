@@ -14,6 +14,15 @@ namespace XmdsCommonServer.Plugin
     public delegate float IOnHit(float damage, XmdsVirtual hitted, XmdsVirtual attacker, AttackSource source, GameSkill skill,
         ref XmdsVirtual.AtkResult result);
 
+    /// <summary>Called when a skill launch ends; returns the MP the launch costs.</summary>
+    public delegate int ILaunchSkillOver(int costEnergy, XmdsVirtual attacker, InstanceUnit.SkillState state);
+
+    /// <summary>Called before a skill launches; false refuses the launch.</summary>
+    public delegate bool ITryLaunchSkillEvent(ref InstanceUnit.SkillState skill, XmdsVirtual launcher, ref InstanceUnit.LaunchSkillParam param);
+
+    /// <summary>Called when the unit leaves the state of launching a skill.</summary>
+    public delegate void IStateSkillEnd(XmdsVirtual owner, InstanceUnit.StateSkill state, GameSkill gs);
+
     public partial class XmdsVirtual
     {
         public delegate float OnHitOtherHandler(float damage, XmdsVirtual hitted, XmdsVirtual attacker, AttackSource source,
@@ -21,11 +30,8 @@ namespace XmdsCommonServer.Plugin
         public delegate bool TryAddBuffHandler(ref BuffTemplate buff, XmdsVirtual attacker, XmdsVirtual hitter);
         public delegate bool TryAddBuffSkillHandler(ref BuffTemplate buff, XmdsVirtual attacker, XmdsVirtual hitter, GameSkill skill);
         public delegate int LaunchSkillOverInfoHandler(GameSkill info, XmdsVirtual attacker, InstanceUnit.SkillState state);
-        public delegate int LaunchSkillOverHandler(int costEnergy, XmdsVirtual attacker, InstanceUnit.SkillState state);
-        public delegate bool TryLaunchSkillHandler(ref InstanceUnit.SkillState skill, XmdsVirtual launcher,
-            ref InstanceUnit.LaunchSkillParam param);
         public delegate XmdsVirtual GetAtkTargetHandler(XmdsVirtual target, GameSkill gs);
-        public delegate void StateSkillEndHandler(XmdsVirtual owner, InstanceUnit.StateSkill state, GameSkill gs);
+        public delegate void TrySendSpellHandler(ref SpellTemplate spell, XmdsVirtual launcher);
         public delegate void GetSkillDamageInfoHandler(XmdsVirtual attacker, XmdsVirtual hitter, ref AttackSource source, GameSkill gs);
 
         /// <summary>Handlers by registration id; the id is what Unregist takes.</summary>
@@ -49,10 +55,12 @@ namespace XmdsCommonServer.Plugin
         private readonly Handlers<IOnHit> mOnHitDamage = new Handlers<IOnHit>();
         private readonly Handlers<OnHitOtherHandler> mOnHitOther = new Handlers<OnHitOtherHandler>();
         private readonly Handlers<TryAddBuffHandler> mTryAddBuff = new Handlers<TryAddBuffHandler>();
-        private readonly Handlers<LaunchSkillOverHandler> mLaunchSkillOver = new Handlers<LaunchSkillOverHandler>();
-        private readonly Handlers<TryLaunchSkillHandler> mTryLaunchSkill = new Handlers<TryLaunchSkillHandler>();
+        private readonly Handlers<ILaunchSkillOver> mLaunchSkillOver = new Handlers<ILaunchSkillOver>();
+        private readonly Handlers<ITryLaunchSkillEvent> mTryLaunchSkill = new Handlers<ITryLaunchSkillEvent>();
         private readonly Handlers<GetAtkTargetHandler> mGetAtkTarget = new Handlers<GetAtkTargetHandler>();
-        private readonly Handlers<StateSkillEndHandler> mStateSkillEnd = new Handlers<StateSkillEndHandler>();
+        private readonly Handlers<IStateSkillEnd> mStateSkillEnd = new Handlers<IStateSkillEnd>();
+        private readonly Handlers<TrySendSpellHandler> mTrySendSpell = new Handlers<TrySendSpellHandler>();
+        private readonly Dictionary<int, SpellTemplate> mSendSpells = new Dictionary<int, SpellTemplate>();
         private readonly Handlers<GetSkillDamageInfoHandler> mGetSkillDamageInfo = new Handlers<GetSkillDamageInfoHandler>();
 
         public int RegistOnHitDamage(IOnHit h, GameSkill gs = null, bool b = false) { return mOnHitDamage.Add(h, gs); }
@@ -78,7 +86,7 @@ namespace XmdsCommonServer.Plugin
             return RegistTryAddBuffEvent((ref BuffTemplate t, XmdsVirtual a, XmdsVirtual hitter) => h(ref t, a, hitter, gs), gs, b);
         }
         public void UnRegistTryAddBuffEvent(int id) { mTryAddBuff.Remove(id); }
-        public int RegistLaunchSkillOver(LaunchSkillOverHandler h, GameSkill gs = null, bool b = false) { return mLaunchSkillOver.Add(h, gs); }
+        public int RegistLaunchSkillOver(ILaunchSkillOver h, GameSkill gs = null, bool b = false) { return mLaunchSkillOver.Add(h, gs); }
         public int RegistLaunchSkillOver(LaunchSkillOverInfoHandler h, GameSkill gs = null, bool b = false)
         {
             return RegistLaunchSkillOver((int cost, XmdsVirtual a, InstanceUnit.SkillState s) =>
@@ -88,14 +96,34 @@ namespace XmdsCommonServer.Plugin
             }, gs, b);
         }
         public void UnRegistLaunchSkillOver(int id) { mLaunchSkillOver.Remove(id); }
-        public int RegistTryLaunchSkillEvent(TryLaunchSkillHandler h, GameSkill gs = null, bool b = false) { return mTryLaunchSkill.Add(h, gs); }
+        public int RegistTryLaunchSkillEvent(ITryLaunchSkillEvent h, GameSkill gs = null, bool b = false) { return mTryLaunchSkill.Add(h, gs); }
         public void UnRegistTryLaunchSkillEvent(int id) { mTryLaunchSkill.Remove(id); }
         public int RegistGetAtkTarget(GetAtkTargetHandler h, GameSkill gs = null, bool b = false) { return mGetAtkTarget.Add(h, gs); }
         public void UnRegistGetAtkTarget(int id) { mGetAtkTarget.Remove(id); }
-        public int RegistStateSkillEndEvent(StateSkillEndHandler h, GameSkill gs = null, bool b = false) { return mStateSkillEnd.Add(h, gs); }
+        public int RegistStateSkillEndEvent(IStateSkillEnd h, GameSkill gs = null, bool b = false) { return mStateSkillEnd.Add(h, gs); }
         public void UnRegistStateSkillEndEvent(int id) { mStateSkillEnd.Remove(id); }
         public int RegistGetSkillDamageInfo(GetSkillDamageInfoHandler h, GameSkill gs = null, bool b = false) { return mGetSkillDamageInfo.Add(h, gs); }
         public void UnRegistGetSkillDamageInfo(int id) { mGetSkillDamageInfo.Remove(id); }
+
+        public int RegistTrySendSpellEvent(TrySendSpellHandler h, GameSkill gs = null, bool b = false) { return mTrySendSpell.Add(h, gs); }
+        public void UnRegistTrySendSpellEvent(int id) { mTrySendSpell.Remove(id); }
+
+        /// <summary>A spell template the unit's skills launch; handlers may change the copy that is launched.</summary>
+        public void RegistSendSpell(SpellTemplate spell)
+        {
+            if (spell != null) mSendSpells[spell.ID] = spell;
+        }
+
+        /// <summary>The spell the unit sends: its registered template (or the table's), as the try-send handlers change it.</summary>
+        public SpellTemplate TrySendSpell(int spellID)
+        {
+            SpellTemplate t;
+            if (!mSendSpells.TryGetValue(spellID, out t)) t = XmdsBattleSkill.GetSpellTemplate(spellID);
+            if (t == null) return null;
+            t = t.Clone();
+            foreach (var h in mTrySendSpell.Snapshot()) h.Key(ref t, this);
+            return t;
+        }
 
         /// <summary>A buff is about to be added to this unit: any handler may refuse it.</summary>
         public bool TryAddBuff(ref BuffTemplate template, XmdsVirtual sender)
@@ -161,7 +189,7 @@ namespace XmdsCommonServer.Plugin
                 InstanceZone.Log(mUnit.Name + " cannot launch " + skillID + (ss.IsCD ? " (cooldown)" : " (controlled)"));
                 return false;
             }
-            var param = new InstanceUnit.LaunchSkillParam { TargetUnitID = (int)target.mUnit.ID };
+            var param = new InstanceUnit.LaunchSkillParam { TargetUnitID = target.mUnit.ID };
             foreach (var h in mTryLaunchSkill.Snapshot())
             {
                 if (!h.Key(ref ss, this, ref param)) return false;
@@ -175,17 +203,8 @@ namespace XmdsCommonServer.Plugin
                 }
             }
             foreach (var h in mGetAtkTarget.Snapshot()) target = h.Key(target, h.Value);
-            var gs = SkillHelper.GetGameSkill(skillID);
             mUnit.changeState(new InstanceUnit.StateSkill(mUnit, ss));
-            var source = new AttackSource
-            {
-                FromSkill = ss.Data,
-                FromExpectTarget = IsAllies(target) ? SkillTemplate.CastTarget.Friend : SkillTemplate.CastTarget.Enemy,
-            };
-            foreach (var h in mGetSkillDamageInfo.Snapshot()) h.Key(this, target, ref source, gs);
-            var result = new AtkResult();
-            int damage = ss.Script.CallDamageProcess(this, target, source, gs, ref result);
-            target.TakeDamage(damage, this, source, ref result, "skill " + skillID);
+            HitWith(ss, target, new AttackSource());
             int cost = 0;
             foreach (var s in mUnit.SkillStatus) cost = s.Script.LaunchSkillOver(cost, this, ss);
             foreach (var h in mLaunchSkillOver.Snapshot()) cost = h.Key(cost, this, ss);
@@ -199,6 +218,18 @@ namespace XmdsCommonServer.Plugin
         }
 
         #endregion
+
+        /// <summary>One hit of a skill (or of a spell the skill launched) on a target.</summary>
+        public void HitWith(InstanceUnit.SkillState ss, XmdsVirtual target, AttackSource source)
+        {
+            var gs = SkillHelper.GetGameSkill(ss.ID);
+            source.FromSkill = ss.Data;
+            source.FromExpectTarget = IsAllies(target) ? SkillTemplate.CastTarget.Friend : SkillTemplate.CastTarget.Enemy;
+            foreach (var h in mGetSkillDamageInfo.Snapshot()) h.Key(this, target, ref source, gs);
+            var result = new AtkResult();
+            int damage = ss.Script.CallDamageProcess(this, target, source, gs, ref result);
+            target.TakeDamage(damage, this, source, ref result, "skill " + ss.ID);
+        }
 
         public void Update(int intervalMS) { }
     }

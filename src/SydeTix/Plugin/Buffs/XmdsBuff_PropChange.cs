@@ -8,6 +8,17 @@ using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 namespace SydeTix.Plugin.Buffs
 {
     /// <summary>
+    /// 属性变更buff的变化类型
+    /// </summary>
+    public static class XmdsBuffChangeType
+    {
+        //移动速度百分比
+        public const int AddPercent = (int)XmdsVirtual.UnitAttributeType.MoveSpeed;
+        //攻击速度
+        public const int AttackSpeed = (int)XmdsVirtual.UnitAttributeType.AttackSpeed;
+    }
+
+    /// <summary>
     /// 属性变更buff
     /// </summary>
     public class XmdsBuff_PropChange : XmdsBuffBase

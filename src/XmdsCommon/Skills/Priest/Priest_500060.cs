@@ -1,13 +1,10 @@
 using CommonAI.Zone.Instance;
 using XmdsCommon.Plugin;
 using CommonAI.Zone;
-using XmdsCommon.Plugin.XmdsBattle;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommonServer.Plugin.Units;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Message;
 
 
 namespace SydeTix.Plugin.Skills.Priest

@@ -1,13 +1,10 @@
 using CommonAI.Zone.Instance;
 using XmdsCommon.Plugin;
 using CommonAI.Zone;
-using XmdsCommon.Plugin.XmdsBattle;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommonServer.Plugin.Units;
-using XmdsCommon.Plugin.XmdsUnitData;
+using static XmdsCommon.Plugin.XmdsUnitData;
 using SydeTix.Plugin.Buffs;
-using XmdsCommon.XLS.Data;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.Plugin;
 

@@ -1,11 +1,9 @@
 using CommonAI.Zone.Instance;
 using XmdsCommon.Plugin;
 using CommonAI.Zone;
-using XmdsCommon.Plugin.XmdsBattle;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommonServer.Plugin.Units;
 using SydeTix.Plugin.Buffs;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 
 
 namespace SydeTix.Plugin.Skills.Priest

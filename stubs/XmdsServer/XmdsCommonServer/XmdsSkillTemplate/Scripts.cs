@@ -26,7 +26,13 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
         }
 
         /// <summary>When all of the unit's skills are initialised.</summary>
-        public virtual void InitOver(XmdsVirtual unit) { }
+        public virtual void InitOver(XmdsVirtual unit) { OnInitOVer(unit); }
+
+        /// <summary>When the unit's skill data (e.g. its level) changes.</summary>
+        public void SkillDataChange(GameSkill gs, XmdsVirtual unit, ref InstanceUnit.SkillState skill) { OnSkillDataChange(gs, unit, ref skill); }
+
+        protected virtual void OnInitOVer(XmdsVirtual unit) { }
+        protected virtual void OnSkillDataChange(GameSkill gs, XmdsVirtual unit, ref InstanceUnit.SkillState skill) { }
 
         public int CallDamageProcess(XmdsVirtual attacker, XmdsVirtual hitter, AttackSource source, GameSkill gs, ref XmdsVirtual.AtkResult result)
         {
@@ -68,6 +74,13 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
         }
 
         protected void LogError(string msg) { XmdsBattleHelper.LogError(msg); }
+
+        /// <summary>Moves pos by distance along the direction (radians).</summary>
+        protected static void MoveLinear(InstanceUnit unit, ref CommonLang.Vector.Vector2 pos, float distance, float direction)
+        {
+            pos.X += (float)Math.Cos(direction) * distance;
+            pos.Y += (float)Math.Sin(direction) * distance;
+        }
     }
 
     /// <summary>A passive skill script; the server keeps one instance per unit and updates it with the zone clock.</summary>
@@ -92,8 +105,13 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
         public virtual int GetDecreaseTotalTimeMS() { return 0; }
     }
 
+    /// <summary>What a buff state holds for each of its buff scripts (its Tag lists them).</summary>
+    public class XmdsBuffVirtual
+    {
+    }
+
     /// <summary>A buff script bound to a buff template; each buff state on a unit runs its own copy.</summary>
-    public class UnitBuff
+    public class UnitBuff : XmdsBuffVirtual
     {
         protected bool mInvalid;
         public int BindBuffID;

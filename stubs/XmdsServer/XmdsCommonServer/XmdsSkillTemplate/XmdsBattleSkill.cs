@@ -15,6 +15,7 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
 
         private static readonly Dictionary<int, BuffTemplate> sBuffs = new Dictionary<int, BuffTemplate>();
         private static readonly Dictionary<int, SpellTemplate> sSpells = new Dictionary<int, SpellTemplate>();
+        private static readonly Dictionary<int, UnitInfo> sUnits = new Dictionary<int, UnitInfo>();
         private static readonly Dictionary<int, Type> sSkills = new Dictionary<int, Type>();
         private static readonly Dictionary<int, Type> sPassives = new Dictionary<int, Type>();
         private static readonly Dictionary<int, BattleFunctionEvent> sEvents = new Dictionary<int, BattleFunctionEvent>();
@@ -49,13 +50,32 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
                 };
                 sBuffs[t.ID] = t;
             }
+            LoadUnits(Path.Combine(dir, "units.txt"));
             sSpells.Clear();
             foreach (var f in ReadTable(Path.Combine(dir, "spells.txt")))
             {
-                // id name buff-id
-                var s = new SpellTemplate { ID = int.Parse(f[0]), Name = f[1], BuffID = int.Parse(f[2]) };
+                // id name buff-id skill-id
+                var s = new SpellTemplate { ID = int.Parse(f[0]), Name = f[1], BuffID = int.Parse(f[2]), SkillID = int.Parse(f[3]) };
                 sSpells[s.ID] = s;
             }
+        }
+
+        /// <summary>Reads the unit templates (id name max-hp) that skills summon.</summary>
+        private static void LoadUnits(string path)
+        {
+            sUnits.Clear();
+            foreach (var f in ReadTable(path))
+            {
+                var u = new UnitInfo { TemplateID = int.Parse(f[0]), Name = f[1], MaxHP = int.Parse(f[2]) };
+                sUnits[u.TemplateID] = u;
+            }
+        }
+
+        /// <summary>A copy of a unit template, which the caller may change.</summary>
+        public static UnitInfo GetUnitInfo(int templateID)
+        {
+            UnitInfo u;
+            return sUnits.TryGetValue(templateID, out u) ? (UnitInfo)u.Clone() : null;
         }
 
         internal static IEnumerable<string[]> ReadTable(string path)

@@ -4,7 +4,6 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using CommonAI.Zone.Instance;
 using CommonLang.Vector;
-using XmdsCommonServer.Plugin.Units;
 using CommonLang;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 

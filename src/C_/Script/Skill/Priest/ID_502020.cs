@@ -6,7 +6,6 @@ using XmdsCommonServer.Plugin;
 using CommonAI.Zone.Instance;
 using CommonLang;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
-using CommonLang.Vector;
 using SydeTix.Plugin.Buffs;
 
 

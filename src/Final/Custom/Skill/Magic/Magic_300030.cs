@@ -5,7 +5,7 @@ using SydeTix.Plugin.Buffs;
 using XmdsCommonServer.XLS.Data;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using XmdsCommonServer;

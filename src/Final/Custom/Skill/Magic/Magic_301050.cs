@@ -5,13 +5,10 @@ using SydeTix.Plugin.Buffs;
 using XmdsCommonServer.XLS.Data;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using XmdsCommonServer;
 using XmdsCommonServer.XLS;
-using XmdsCommon.Plugin.XmdsItemProperties;
-using XmdsCommonServer.Core.Plugin.XmdsDynamicScript;
-using XmdsLang;
 using XmdsCommonServer.Plugin;
 
 

@@ -1,24 +1,12 @@
-using CommonLang.NewRandom;
+using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.StateMachine.MissleTemplate;
-using CommonAI.Zone.StateMachine.Missle;
-using CommonLang.RandomUtilityString;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.BattleProperties.PropertyEnum;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using XmdsCommon.Plugin.XLS;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.ServerScript.ServerMissles;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Stages;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommon.Plugin.XmdsBuffProperties.BattleLogic;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Helper.BattleLogicHelper;
-using CommonAI.Zone.Instance.EntityUnit;
-using CommonAI.Zone.Instance.InstanceUnit;
-using CommonAI.Zone.StateMachine.State;
-using XmdsCommond.Plugin.BattleProperties.PropertyEnum;
+using static CommonAI.Zone.Instance.InstanceUnit;
 using SydeTix.Plugin.Buffs;
 
 

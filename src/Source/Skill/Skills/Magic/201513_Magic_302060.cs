@@ -1,6 +1,7 @@
+using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;

@@ -5,7 +5,6 @@ using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.Enums;
 using XmdsBuffs = SydeTix.Plugin.Buffs;
 
 namespace SydeTix.Plugin.Skills.Hunter

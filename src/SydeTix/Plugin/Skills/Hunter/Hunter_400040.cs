@@ -3,7 +3,6 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
-using CommonAI.Zone.Skills.Enums;
 
 namespace SydeTix.Plugin.Skills.Hunter
 {

@@ -4,7 +4,6 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.Enums;
 
 namespace SydeTix.Plugin.Skills.Hunter
 {

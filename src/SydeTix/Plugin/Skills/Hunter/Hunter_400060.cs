@@ -4,10 +4,7 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.Enums;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using CommonAI.Zone.Tile;
-using CommonAI.Zone.Skills.Enums;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsBuffs = SydeTix.Plugin.Buffs;
 
 namespace SydeTix.Plugin.Skills.Hunter

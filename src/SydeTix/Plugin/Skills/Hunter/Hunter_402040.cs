@@ -1,14 +1,10 @@
 using CommonAI.Zone;
-using CommonAI.Zone.Skills.Enums;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.Enums;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using CommonAI.Zone.Instance;
-using XmdsCommon.Plugin.XmdsSkillsProperties.Enums;
-using CommonLang.Database.XmdsCommon.Data;
 using XmdsBuffs = SydeTix.Plugin.Buffs;
 
 

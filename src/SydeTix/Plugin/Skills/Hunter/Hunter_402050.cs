@@ -1,11 +1,9 @@
 using CommonAI.Zone;
-using CommonAI.Zone.Skills.Enums;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.Enums;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsBuffs = SydeTix.Plugin.Buffs;
 
 

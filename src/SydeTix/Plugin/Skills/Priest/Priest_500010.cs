@@ -1,11 +1,9 @@
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 
-using CommonSkill.Plugin.Skills;
 
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.Units;
 using XmdsCommonServer.XLS.Data;
 
 using SydeTix.Plugin.Buffs;

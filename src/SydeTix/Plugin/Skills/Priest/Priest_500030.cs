@@ -1,14 +1,11 @@
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Collider;
-
-using CommonSkill.Plugin.Skills;
-
 using CommonLang.Vector;
+
+
 
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.Units;
 using XmdsCommonServer.XLS.Data;
 
 using SydeTix.Plugin.Buffs;

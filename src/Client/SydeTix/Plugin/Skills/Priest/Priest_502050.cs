@@ -3,12 +3,8 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommon.Constant;
-using CommonLang.Constant;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonAI.RTS.Manhattan;
-using XmdsCommonServer.Plugin.XmdsAi.XmdsAiAction;
 
 namespace SydeTix.Plugin.Skills.Priest
 {

@@ -1,19 +1,10 @@
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.XmdsAi.XmdsAiData;
-using XmdsCommonServer.Plugin.XmdsAi.XmdsAiCondition;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
-using XmdsCommonServer.Plugin.Units;
 using XmdsCommonServer.XLS.Data;
-using CommonAI.Zone.Construction;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using CommonAI.RTS.Manhattan;
-using XmdsCommon.Plugin.Units;
-using XmdsCommon.Constant;
-using CommonLang.Constant;
-using CommonAI.RTS.SceneComponet.SceneProp;
 
 namespace SydeTix.Plugin.Skills.Priest
 {
