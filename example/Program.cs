@@ -31,23 +31,28 @@ public static class Program
         var player = zone.AddUnit("Player", 1, 10, 5000, 1000).Virtual;
         var monster = zone.AddUnit("Monster", 2, 10, 8000, 1000, true).Virtual;
 
-        int skillID = int.Parse(args[0]);
-        int level = args.Length > 1 ? int.Parse(args[1]) : 1;
-        int casts = args.Length > 2 ? int.Parse(args[2]) : 1;
-        if (args.Length > 3)
+        // "monster <skillId> ...": the monster casts on the player
+        bool byMonster = args[0] == "monster";
+        int n = byMonster ? 1 : 0;
+        var caster = byMonster ? monster : player;
+        var target = byMonster ? player : monster;
+        int skillID = int.Parse(args[n]);
+        int level = args.Length > n + 1 ? int.Parse(args[n + 1]) : 1;
+        int casts = args.Length > n + 2 ? int.Parse(args[n + 2]) : 1;
+        if (args.Length > n + 3)
         {
-            player.mUnit.CurrentMP = int.Parse(args[3]);
+            caster.mUnit.CurrentMP = int.Parse(args[n + 3]);
         }
-        // the monster starts wounded, so that heals show
-        monster.mUnit.CurrentHP = monster.mUnit.MaxHP * 3 / 4;
-        player.LearnSkill(skillID, level);
-        var state = player.mUnit.getSkillState(skillID);
-        Console.WriteLine("auto-launch test: {0}", state.Script.SkillAutoLaunchTest(state, player));
+        // the target starts wounded, so that heals show
+        target.mUnit.CurrentHP = target.mUnit.MaxHP * 3 / 4;
+        caster.LearnSkill(skillID, level);
+        var state = caster.mUnit.getSkillState(skillID);
+        Console.WriteLine("auto-launch test: {0}", state.Script.SkillAutoLaunchTest(state, caster));
         for (int i = 0; i < casts; i++)
         {
-            player.LaunchSkill(skillID, monster);
+            caster.LaunchSkill(skillID, target);
             // the clock runs past the cooldown before the next cast
-            Run(zone, Math.Max(StepMS, player.mUnit.getSkillState(skillID).Data.CoolDownMS));
+            Run(zone, Math.Max(StepMS, state.Data.CoolDownMS));
         }
         Run(zone, 15000);
         Print(player);

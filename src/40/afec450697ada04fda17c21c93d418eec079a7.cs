@@ -1,5 +1,4 @@
 using XmdsCommon.Plugin;
-using XmdsCommon.Const;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
 

@@ -135,6 +135,11 @@ namespace SydeTix
 			/// </summary>
 			public class XmdsBuff_IngoreCtrl : XmdsBuffBase
 			{
+				public enum Xmds_IngoreCtrlBuffType
+				{
+					IgnoreControlAbility = XmdsBuffUseType.LifeTime,
+				}
+
 				private int uuid = 0;
 				
 				//获取技能编号

@@ -1,3 +1,4 @@
+using CommonAI.RTS.Manhattan;
 using CommonAI.Zone.Instance;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.XLS.Data;
@@ -5,22 +6,16 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.Units;
 
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
-using XmdsCommon.Asyn;
-using XmdsCommon.Asyn.Client;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 
 
 
 using CommonLang;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using XmdsCommon.Plugin.XmdsSkillProperties;
-using XmdsCommon.Plugin.RTS;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsSkillProperties;
 using XmdsCommonServer.XLS;
 using CommonAI.Zone;
-using CommonAI.Zone.Helper.CombatSystem;
-using CommonAI.Zone.Data;
-using CommonAI.RTS.Manhattan;
 using CommonAI.Zone.Helper;
-using CommonLang.CustomAttribute;
 
 namespace SydeTix.Plugin.Skills.Monster
 {

@@ -5,8 +5,6 @@ using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.Units;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
-using XmdsCommon.Asyn;
-using XmdsCommon.Asyn.Client;
 using CommonLang;
 using CommonAI.Zone.Helper;
 using CommonAI.Zone;

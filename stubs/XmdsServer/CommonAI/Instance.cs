@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using CommonAI.Zone.Formula;
 using XmdsCommonServer.Plugin;
+using XmdsCommonServer.Plugin.Units;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 
 namespace CommonAI.Zone.Formula
@@ -20,6 +21,25 @@ namespace CommonAI.Zone.Formula
     }
 }
 
+namespace CommonAI.RTS.Manhattan
+{
+    /// <summary>The zone's path finder; the stand-in's map is open ground.</summary>
+    public class AstarManhattan
+    {
+        public class MMapNode
+        {
+            public float PosX, PosY;
+        }
+
+        /// <summary>A random point within range of (x, y).</summary>
+        public MMapNode FindNearRandomMoveableNode(Random random, float x, float y, float range, bool b)
+        {
+            double a = random.NextDouble() * Math.PI * 2, r = random.NextDouble() * range;
+            return new MMapNode { PosX = x + (float)(Math.Cos(a) * r), PosY = y + (float)(Math.Sin(a) * r) };
+        }
+    }
+}
+
 namespace CommonAI.Zone.Instance
 {
     public class InstanceZone
@@ -31,6 +51,7 @@ namespace CommonAI.Zone.Instance
 
         public readonly Random RandomN;
         public readonly List<InstanceUnit> Units = new List<InstanceUnit>();
+        public readonly CommonAI.RTS.Manhattan.AstarManhattan PathFinder = new CommonAI.RTS.Manhattan.AstarManhattan();
         private uint mNextID = 1;
 
         public InstanceZone(int seed) { RandomN = new Random(seed); }
@@ -38,7 +59,7 @@ namespace CommonAI.Zone.Instance
         public InstanceUnit AddUnit(string name, byte force, int level, int maxHP, int maxMP, bool monster = false)
         {
             var u = monster ? new XmdsInstanceMonster(this, mNextID++, name, force, level, maxHP, maxMP)
-                : (InstanceUnit)new XmdsCommonServer.Plugin.Units.XmdsInstancePlayer(this, mNextID++, name, force, level, maxHP, maxMP);
+                : (InstanceUnit)new XmdsInstancePlayer(this, mNextID++, name, force, level, maxHP, maxMP);
             Units.Add(u);
             return u;
         }
@@ -62,6 +83,7 @@ namespace CommonAI.Zone.Instance
             InstanceUnit u = summoner != null
                 ? new XmdsInstanceSummonUnit(this, mNextID++, name, force, level, info.MaxHP, summoner, info.LifeTimeMS)
                 : new XmdsInstanceMonster(this, mNextID++, name, force, level, info.MaxHP, 0);
+            if (summoner != null) summoner.Virtual.AddSummonUnitList(u.Virtual);
             u.X = x; u.Y = y; u.Direction = direction;
             Units.Add(u);
             e = new AddUnitEvent();
@@ -120,6 +142,8 @@ namespace CommonAI.Zone.Instance
 
     public class InstanceZoneObject
     {
+        public InstanceZone Parent;
+        public Random RandomN { get { return Parent.RandomN; } }
     }
 
     /// <summary>A spell on its way: the template it was launched from and how far its chain has gone.</summary>
@@ -136,7 +160,6 @@ namespace CommonAI.Zone.Instance
 
         public readonly uint ID;
         public readonly string Name;
-        public readonly InstanceZone Parent;
         public byte Force;
         public int Level;
         public float X, Y, Direction;
@@ -145,7 +168,6 @@ namespace CommonAI.Zone.Instance
         public State CurrentState;
         public bool IsMonster;
         public object AoiStatus;
-        public Random RandomN { get { return Parent.RandomN; } }
         public string PlayerUUID { get { return IsMonster ? null : "player-" + ID; } }
         public bool IsDead { get { return CurrentHP <= 0; } }
         public bool IsActive { get { return !IsDead; } }
@@ -184,10 +206,22 @@ namespace CommonAI.Zone.Instance
         {
             CurrentHP = 0;
             InstanceZone.Log(Name + " dies");
+            foreach (var state in mBuffs.ToArray())
+            {
+                RemoveBuff(state);
+            }
             OnDead?.Invoke(this, attacker);
         }
 
         public void startIdle() { CurrentState = null; }
+
+        /// <summary>Brings a dead unit back with full HP.</summary>
+        public void startRebirth()
+        {
+            if (!IsDead) return;
+            CurrentHP = MaxHP;
+            InstanceZone.Log(Name + " is reborn");
+        }
 
         public void changeState(State state, bool force = false) { CurrentState = state; }
 

@@ -44,8 +44,8 @@ namespace XmdsCommon.Plugin
             BUFF_STATE = 0,
             BUFF_ABILITY_Stun = 1, Stun = 1, STUN = 1, BA_STUN = 1,
             BUFF_ABILITY_Frozen = 2, Frozen = 2, AbilityFrozen = 2, PermanentVertigo = 2, XMDS_BA_SERVER_SPEED_BINDING = 2,
-            BUFF_ABILITY_Burn = 3, Burn = 3, BSP_BURN = 3, EMBA_FIRE = 3,
-            BUFF_ABILITY_PropertyChanger = 4, PropChange = 4, MoveSpeedChg = 4, HITCount = 4, PROP_CHANGE = 4, XMDS_BA_PROPCHANGE = 4, Property = 4,
+            BUFF_ABILITY_Burn = 3, Burn = 3, BURN = 3, BSP_BURN = 3, EMBA_FIRE = 3,
+            BUFF_ABILITY_PropertyChanger = 4, PropChange = 4, PHYSIC = 4, MoveSpeedChg = 4, HITCount = 4, PROP_CHANGE = 4, XMDS_BA_PROPCHANGE = 4, Property = 4,
             PROPERTIES = 4, COPY_PROP = 4, Strength = 4, Agile = 4, MAXHP = 4, AttackForPerAdd = 4, xmds_phy_per = 4,
             xmds_mag_per = 4, xmds_value_20 = 4, DP_4 = 4, HPRecoverSpeed = 4, AttackSpeed = 4, XBA_AttackSpeedChange = 4,
             BSP_FURY = 4, Atk_Happne = 4,
@@ -98,6 +98,14 @@ namespace XmdsCommon.Plugin
         }
 
         public List<XmdsBuffAbilityNode> BuffAbilityList = new List<XmdsBuffAbilityNode>();
+
+        /// <summary>Whether a dispel may remove the buff.</summary>
+        public bool Dispelled;
+
+        /// <summary>Property kinds of a property-change buff (numbered past XmdsVirtual.UnitAttributeType).</summary>
+        public enum ChanageType { MAX_HP = 8 }
+
+        public enum ChangeType { ChangeType_sp = 9, ChangeType_hp = 8 }
     }
 
     /// <summary>Constants of the buff system.</summary>
@@ -118,6 +126,8 @@ namespace XmdsCommon.Plugin
 
     public enum EnumAbility { BSP_FURY = 3 }
 
+    public enum PropNameDefine { DAMAGE_SKILL = 10, DAMAGE_SKILL_RESIST = 11 }
+
 }
 
 namespace XmdsCommonServer.Plugin
@@ -134,4 +144,14 @@ namespace XmdsCommon.Plugin.BattleProperties.PropertyEnum
 {
     /// <summary>Battle properties a property-change buff may change (numbered as XmdsVirtual.UnitAttributeType where they match).</summary>
     public enum BattlePropertyEnum { TotalMagicDamage = 3, stun = 7 }
+}
+
+namespace XmdsCommon.Plugin.Constant
+{
+    /// <summary>Property kinds of a property-change buff (numbered as XmdsVirtual.UnitAttributeType).</summary>
+    public static class XmdsPropChangeType
+    {
+        public const int MoveSpeedPercent = 1;
+        public const int Str = 3;
+    }
 }

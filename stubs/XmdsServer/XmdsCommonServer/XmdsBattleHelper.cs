@@ -1,6 +1,7 @@
 // Stand-in for the XMDS game server (XmdsCommonServer): battle helpers and the damage formulas.
 using System;
 using CommonAI.Zone.Instance;
+using XmdsCommonServer.Plugin.Units;
 using XmdsCommon.Plugin;
 
 namespace XmdsCommonServer.Plugin

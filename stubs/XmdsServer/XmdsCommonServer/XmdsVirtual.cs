@@ -51,54 +51,54 @@ namespace XmdsCommonServer.Plugin
         public int HP, MP;
     }
 
-    /// <summary>A player: keeps the units it summoned.</summary>
     public class XmdsVirtual_Player : XmdsVirtual
     {
-        private readonly List<XmdsVirtual_SummonUnit> mSummons = new List<XmdsVirtual_SummonUnit>();
-
         public XmdsVirtual_Player(InstanceUnit unit) : base(unit) { }
+    }
 
-        public int GetSummonUnitListCount()
+    public class XmdsVirtual_Monster : XmdsVirtual
+    {
+        public XmdsVirtual_Monster(InstanceUnit unit) : base(unit) { }
+    }
+
+    /// <summary>A unit's threat table: who hurt it and how much threat each has.</summary>
+    public class HateSystem
+    {
+        public class HateInfo
         {
-            mSummons.RemoveAll(s => s.mUnit.IsDead);
-            return mSummons.Count;
+            public InstanceUnit Unit;
+            public int ThreatValue;
         }
 
-        public void AddSummonUnitList(XmdsVirtual_SummonUnit unit) { mSummons.Add(unit); }
+        private readonly List<HateInfo> mList = new List<HateInfo>();
 
-        /// <summary>The summoned unit whose time runs out first.</summary>
-        public XmdsVirtual_SummonUnit GetFirstTimesupSummonUnit()
+        public void AddThreat(InstanceUnit unit, int threat)
         {
-            GetSummonUnitListCount();
-            return mSummons.Count == 0 ? null : mSummons[0];
+            var h = mList.Find(i => i.Unit == unit);
+            if (h == null) mList.Add(h = new HateInfo { Unit = unit });
+            h.ThreatValue += threat;
+            mList.Sort((a, b) => b.ThreatValue - a.ThreatValue);
+        }
+
+        /// <summary>The living units it hates, most hated first.</summary>
+        public void GetHateList(List<HateInfo> list)
+        {
+            list.AddRange(mList.FindAll(i => i.Unit.IsActive));
+        }
+
+        public void ClearAllThreatValue() { mList.Clear(); }
+
+        /// <summary>The most hated living unit (or, with b unset, null when it hates nobody).</summary>
+        public InstanceUnit GetHated(bool b)
+        {
+            var h = mList.Find(i => i.Unit.IsActive);
+            return h == null ? null : h.Unit;
         }
     }
 
     public class XmdsVirtual_SummonUnit : XmdsVirtual
     {
         public XmdsVirtual_SummonUnit(InstanceUnit unit) : base(unit) { }
-    }
-
-    /// <summary>A unit summoned by another; it dies when its life time runs out.</summary>
-    public class XmdsInstanceSummonUnit : InstanceUnit
-    {
-        public InstanceUnit SummonerUnit;
-        private int mLifeTimeMS;
-
-        public XmdsInstanceSummonUnit(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, InstanceUnit summoner, int lifeTimeMS)
-            : base(zone, id, name, force, level, maxHP, 0)
-        {
-            SummonerUnit = summoner;
-            mLifeTimeMS = lifeTimeMS;
-        }
-
-        protected override XmdsVirtual CreateVirtual() { return new XmdsVirtual_SummonUnit(this); }
-
-        public override void Update(int intervalMS)
-        {
-            base.Update(intervalMS);
-            if (mLifeTimeMS > 0 && IsActive && (mLifeTimeMS -= intervalMS) <= 0) kill();
-        }
     }
 
     public static class GameDefine_New
@@ -115,23 +115,6 @@ namespace XmdsCommonServer.Plugin
         public override string ToString()
         {
             return string.Format("ActiveSkill {0} (buff {1}: skill {2} on, {3} off)", IsWorking, BuffID, ActiveSkillID, FreezeSkillID);
-        }
-    }
-
-    /// <summary>A monster: remembers whom it fights.</summary>
-    public class XmdsInstanceMonster : InstanceUnit
-    {
-        public readonly List<InstanceUnit> Enemies = new List<InstanceUnit>();
-
-        public XmdsInstanceMonster(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)
-            : base(zone, id, name, force, level, maxHP, maxMP)
-        {
-            IsMonster = true;
-        }
-
-        public void AddEnemy(InstanceUnit enemy)
-        {
-            if (!Enemies.Contains(enemy)) Enemies.Add(enemy);
         }
     }
 
@@ -234,6 +217,31 @@ namespace XmdsCommonServer.Plugin
 
         /// <summary>Non-zero while the unit fights (has taken or dealt a hit).</summary>
         public int CombatState;
+
+        public readonly HateSystem mHateSystem = new HateSystem();
+
+        public HateSystem GetHateSystem() { return mHateSystem; }
+
+        private readonly List<XmdsVirtual_SummonUnit> mSummons = new List<XmdsVirtual_SummonUnit>();
+
+        public int GetSummonUnitListCount()
+        {
+            mSummons.RemoveAll(s => s.mUnit.IsDead);
+            return mSummons.Count;
+        }
+
+        public void AddSummonUnitList(XmdsVirtual unit)
+        {
+            var s = unit as XmdsVirtual_SummonUnit;
+            if (s != null && !mSummons.Contains(s)) mSummons.Add(s);
+        }
+
+        /// <summary>The summoned unit whose time runs out first.</summary>
+        public XmdsVirtual_SummonUnit GetFirstTimesupSummonUnit()
+        {
+            GetSummonUnitListCount();
+            return mSummons.Count == 0 ? null : mSummons[0];
+        }
 
         public void AddMP(int mp, bool b = true) { mUnit.AddMP(mp); }
 
@@ -369,6 +377,57 @@ namespace XmdsCommonServer.Plugin
 
 namespace XmdsCommonServer.Plugin.Units
 {
+    /// <summary>A monster: remembers whom it fights.</summary>
+    public class XmdsInstanceMonster : InstanceUnit
+    {
+        public readonly List<InstanceUnit> Enemies = new List<InstanceUnit>();
+
+        public XmdsInstanceMonster(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)
+            : base(zone, id, name, force, level, maxHP, maxMP)
+        {
+            IsMonster = true;
+        }
+
+        public void AddEnemy(InstanceUnit enemy)
+        {
+            if (!Enemies.Contains(enemy)) Enemies.Add(enemy);
+        }
+
+        /// <summary>The unit it follows and guards.</summary>
+        public InstanceUnit GuardTarget;
+
+        public void guardUnit(InstanceUnit unit) { GuardTarget = unit; }
+
+        protected override XmdsVirtual CreateVirtual() { return new XmdsVirtual_Monster(this); }
+    }
+
+    /// <summary>A unit summoned by another; it dies when its life time runs out.</summary>
+    public class XmdsInstanceSummonUnit : XmdsInstanceMonster
+    {
+        public InstanceUnit SummonerUnit;
+        public InstanceUnit Master { get { return SummonerUnit; } set { SummonerUnit = value; } }
+        /// <summary>The unit it stays bound to.</summary>
+        public InstanceUnit BindUnit;
+        private int mLifeTimeMS;
+
+        public XmdsInstanceSummonUnit(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, InstanceUnit summoner, int lifeTimeMS)
+            : base(zone, id, name, force, level, maxHP, 0)
+        {
+            IsMonster = false;
+            SummonerUnit = summoner;
+            mLifeTimeMS = lifeTimeMS;
+        }
+
+        protected override XmdsVirtual CreateVirtual() { return new XmdsVirtual_SummonUnit(this); }
+
+        public override void Update(int intervalMS)
+        {
+            base.Update(intervalMS);
+            if (mLifeTimeMS > 0 && IsActive && (mLifeTimeMS -= intervalMS) <= 0) kill();
+        }
+    }
+
+
     public class XmdsInstancePlayer : InstanceUnit
     {
         public XmdsInstancePlayer(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)

@@ -159,6 +159,11 @@ namespace XmdsCommonServer.Plugin
         {
             if (damage > 0 && IsInvincible) damage = 0;
             mUnit.AddHP(-damage, attacker?.mUnit);
+            if (attacker != null && attacker != this && !IsAllies(attacker))
+            {
+                CombatState = attacker.CombatState = 1;
+                mHateSystem.AddThreat(attacker.mUnit, result.ThreatValue);
+            }
             InstanceZone.Log(string.Format("{0} -> {1} {2}: {3} {4} threat {5}, HP {6}/{7}",
                 attacker?.mUnit.Name, mUnit.Name, what, StateName(source.OutClientState),
                 damage >= 0 ? "damage " + damage : "heal " + (-damage), result.ThreatValue, mUnit.CurrentHP, mUnit.MaxHP));

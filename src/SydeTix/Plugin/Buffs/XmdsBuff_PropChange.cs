@@ -23,6 +23,11 @@ namespace SydeTix.Plugin.Buffs
     /// </summary>
     public class XmdsBuff_PropChange : XmdsBuffBase
     {
+        public enum PropChangeType
+        {
+            DEF = XmdsVirtual.UnitAttributeType.Defence,
+        }
+
         //变化的属性类型
         public int CurentChangeType = 0;
         //变化值

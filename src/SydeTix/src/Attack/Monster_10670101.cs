@@ -1,9 +1,9 @@
 using CommonAI.Zone;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using XmdsCommonServer.XLS.Data;
 using SydeTix.Plugin.Buffs;
 

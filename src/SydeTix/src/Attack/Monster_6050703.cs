@@ -2,7 +2,7 @@ using CommonAI.Zone;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using XmdsCommonServer.XLS.Data;
 
 namespace SydeTix.Plugin.Skills.Monster

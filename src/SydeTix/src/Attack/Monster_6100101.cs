@@ -1,7 +1,7 @@
 using CommonAI.Zone;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using XmdsCommonServer.XLS.Data;
 
 namespace SydeTix.Plugin.Skills.Monster

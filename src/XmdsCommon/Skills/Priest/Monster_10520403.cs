@@ -1,7 +1,7 @@
 using CommonAI.Zone.Instance;
 using XmdsCommon.Plugin;
 using CommonAI.Zone;
-using XmdsCommon.Plugin.XmdsBattle;
+using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin.Units;
 

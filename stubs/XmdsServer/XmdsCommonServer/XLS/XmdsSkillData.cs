@@ -84,6 +84,7 @@ namespace XmdsCommonServer.XLS.Data
             XmdsParameterKey_15, XmdsParameterKey_6, XmdsParameterKey_7, XmdsParameterKey_9, attach_time,
             buffLifeTime_1, buff_chance, hate_val, mReactionScore, skillParam_1, skillParam_2, skillParam_5,
             summon_value, threatValue,
+            XDSK_AD_1, XDSK_AD_2, XDSK_BUFFPROPERTY_1, XDSK_BUFFRATE, XDSK_BUFFTIME, XDSK_DM_Formula1, XDSK_MAX_OVERLYA, XDSK_TD_Formula1,
         }
 
         public readonly int SkillID;

@@ -2,6 +2,7 @@ using XmdsCommonServer.XLS.Data;
 using CommonAI.Zone;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
+using XmdsCommonServer.Plugin.Units;
 using CommonAI.Zone.Instance;
 using CommonLang.Vector;
 using CommonLang;

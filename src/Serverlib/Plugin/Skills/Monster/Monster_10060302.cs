@@ -4,12 +4,11 @@ using SydeTix.Plugin.Buffs;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using CommonAI.Zone;
 using XmdsCommonServer.Plugin;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.Battle;
-using XmdsCommon.Plugin.XmdsBuffProperties;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 
 namespace SydeTix.Plugin.Skills.Monster
 {

@@ -5,11 +5,10 @@ using SydeTix.Plugin.Buffs;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using CommonAI.Zone;
 using XmdsCommonServer.Plugin;
 using XmdsCommon.Plugin;
-using XmdsCommon.Plugin.Battle;
 
 namespace SydeTix.Plugin.Skills.Monster
 {

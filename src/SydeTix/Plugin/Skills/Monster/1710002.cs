@@ -1,23 +1,18 @@
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 
+using CommonAI.RTS.Manhattan;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Types;
 using CommonAI.Zone;
 
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 
-using CommonAI.RTS;
-using CommonAI.RTS.Manhattan;
 
 using XmdsCommon.Plugin;
 using XmdsCommon;
 
 using XmdsCommonServer.Plugin.Units;
-using XmdsCommonServer.Plugin.Players;
-using XmdsCommon.Plugin.GameEvent;
-using XmdsCommonServer.Plugin.Formula;
 
 namespace SydeTix.Plugin.Skills.Monster
 {

@@ -1,15 +1,12 @@
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Types;
 using CommonAI.Zone;
 
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 
-using CommonAI.RTS;
-using CommonAI.RTS.Manhattan;
 
 using XmdsCommon.Plugin;
 using XmdsCommon;

@@ -66,12 +66,12 @@ namespace SydeTix.Plugin.Skills.Monster
         {
             if (param.Attacker.RandomPercent(GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Rate)))
             {
-                XmdsSkillTemplate.Skills.UnitBuff unitbuff = param.Attacker.GetRegisBuffVirtual(Buff_ID, 0);
+                XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.UnitBuff unitbuff = param.Attacker.GetRegisBuffVirtual(Buff_ID, 0);
                 if (unitbuff != null)
                 {
                     XmdsBuff_Bleed buffEffectVirtual = unitbuff as XmdsBuff_Bleed;
                     int DamageHP = GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffDamageHP);
-                    DamageHP = XmdsSkillTemplate.DamageCalculator.XmdsDamageCalculator.GetDamage(DamageHP, XmdsVirtual.AttackType.ENERGY, param.Attacker, param.Hitter);
+                    DamageHP = XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator.XmdsDamageCalculator.GetDamage(DamageHP, XmdsVirtual.AttackType.ENERGY, param.Attacker, param.Hitter);
                     buffEffectVirtual.ChangeValue = DamageHP / (GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffLifeTime) / 1000);
                 }
                 BuffTemplate buffen = param.Attacker.GetRegistBuff(Buff_ID);

@@ -53,7 +53,7 @@ namespace SydeTix.Plugin.Skills.Monster
             {
 				    XmdsBuff_Bleed unitbuffBleed = param.Attacker.GetRegisBuffVirtual(Buff_ID, 1) as XmdsBuff_Bleed;
 				    unitbuffBleed.ChangeValue = CalDamagePer(DP_1, DP_up, param.GameSkill.SkillLevel) + GetTargetFormulaValue(param.GameSkill.SkillLevel, DM_1);
-				    unitbuffBleed.ChangeValue = XmdsSkillTemplate.DamageCalculator.XmdsDamageCalculator.GetDamage(unitbuffBleed.ChangeValue, XmdsVirtual.AttackType.PHYSICS, param.Attacker, param.Hitter);
+				    unitbuffBleed.ChangeValue = XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator.XmdsDamageCalculator.GetDamage(unitbuffBleed.ChangeValue, XmdsVirtual.AttackType.PHYSICS, param.Attacker, param.Hitter);
 				    BuffTemplate buffen = param.Attacker.GetRegistBuff(Buff_ID);
                     buffen.LifeTimeMS = GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffLifeTime);
                     param.Hitter.mUnit.AddBuff(Buff_ID, param.Attacker.mUnit);

@@ -7,9 +7,8 @@ using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Class;
 
 using CommonLang;
 using CommonAI.Zone;

@@ -7,7 +7,7 @@ using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 
 namespace SydeTix.Plugin.Skills.Monster {
     /// <summary>

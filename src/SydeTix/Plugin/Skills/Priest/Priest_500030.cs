@@ -6,6 +6,7 @@ using CommonLang.Vector;
 
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
+using XmdsCommonServer.Plugin.Units;
 using XmdsCommonServer.XLS.Data;
 
 using SydeTix.Plugin.Buffs;

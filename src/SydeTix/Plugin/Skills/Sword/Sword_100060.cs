@@ -1,5 +1,6 @@
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin;
+using XmdsCommonServer.Plugin.Units;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 using CommonAI.Zone;

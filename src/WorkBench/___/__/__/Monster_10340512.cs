@@ -1,7 +1,7 @@
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using SydeTix.Plugin.Buffs;
 
 namespace SydeTix.Plugin.Skills.Monster

@@ -4,12 +4,11 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using XmdsCommonServer.Plugin.Units;
 using SydeTix.Plugin.Buffs;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Effects;
 
 namespace SydeTix.Plugin.Skills.Monster
 {

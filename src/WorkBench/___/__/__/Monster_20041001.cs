@@ -1,7 +1,7 @@
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 
 namespace SydeTix.Plugin.Skills.Monster

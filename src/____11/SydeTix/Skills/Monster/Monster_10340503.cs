@@ -1,17 +1,9 @@
 using CommonLang;
-using CommonLang.Skill;
-using CommonLang.Skill.DamageCalculator;
-using CommonLang.Skill.Disposer;
-using CommonLang.Skill.Runtime;
 using XmdsCommon.Plugin;
-using XmdsCommon.Protocol;
-using XmdsCommon.Protocol.Command;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.StateMachine;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.StateMachine.States;
 using XmdsCommonServer.XLS.Data;
-using CommonAI.Zone.Instance.InstanceUnit;
+using static CommonAI.Zone.Instance.InstanceUnit;
 using CommonAI.Zone;
 using CommonAI;
 using SydeTix.Plugin.Skills;

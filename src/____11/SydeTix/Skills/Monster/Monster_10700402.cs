@@ -1,17 +1,9 @@
 using CommonLang;
-using CommonLang.Skill;
-using CommonLang.Skill.DamageCalculator;
-using CommonLang.Skill.Disposer;
-using CommonLang.Skill.Runtime;
 using XmdsCommon.Plugin;
-using XmdsCommon.Protocol;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.StateMachine;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.StateMachine.States;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using XmdsCommonServer.XLS.Manager;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
 using SydeTix.Plugin.Buffs;
 using CommonAI.Zone;
 using SydeTix.Plugin.Skills;

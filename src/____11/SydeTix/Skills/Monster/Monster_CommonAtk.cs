@@ -1,20 +1,10 @@
 using CommonLang;
-using CommonLang.Attribute;
-using CommonLang.Skill;
-using CommonLang.Skill.DamageCalculator;
-using CommonLang.Skill.Disposer;
-using CommonLang.Skill.Runtime;
 using XmdsCommon.Plugin;
-using XmdsCommon.Protocol;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.StateMachine;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.StateMachine.States;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Waiting;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommon.Plugin.XmdsBuffProperties;
-using XmdsCommon.Plugin.XmdsWaitingProperties;
-using CommonAI.Zone.Instance.InstanceUnit;
+using static XmdsCommon.Plugin.XmdsBuffProperties;
+using static CommonAI.Zone.Instance.InstanceUnit;
 using CommonAI.Zone;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 

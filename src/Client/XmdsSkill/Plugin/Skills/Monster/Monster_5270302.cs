@@ -3,13 +3,8 @@ using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
-using XmdsCommonServer.Plugin.XmdsAi.XmdsAiCondition;
 using CommonAI.Zone;
-using CommonAI.Zone.Construction;
-using CommonAI.RTS.Manhattan;
 using XmdsCommonServer.Plugin.Units;
-using XmdsCommon.Plugin.Units;
-using CommonLang.Constant;
 
 namespace SydeTix.Plugin.Skills.Monster
 {

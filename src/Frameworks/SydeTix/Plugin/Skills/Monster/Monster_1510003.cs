@@ -6,7 +6,6 @@ using SydeTix.Plugin.Buffs;
 using XmdsCommonServer.XLS.Data;
 using SydeTix.Plugin.Skills;
 using CommonAI.Zone.Instance;
-using CommonAI.Utils;
 
 namespace SydeTix.Plugin.Skills.Monster
 {

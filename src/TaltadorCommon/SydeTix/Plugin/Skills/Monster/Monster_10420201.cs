@@ -2,22 +2,22 @@ using CommonAI.Zone;
 
 
 
-using TaltadorCommon.Plugin;
+using XmdsCommon.Plugin;
 
-using TaltadorCommonServer.Plugin;
+using XmdsCommonServer.Plugin;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate.DamageCalculator;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 
-using TaltadorCommonServer.XLS.Data;
+using XmdsCommonServer.XLS.Data;
 
 
 
 namespace SydeTix.Plugin.Skills.Monster
 
 {
-    public class Monster_10420201 : TaltadorSkillBase
+    public class Monster_10420201 : XmdsSkillBase
 
     {
 
@@ -37,7 +37,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.PHYSICAL;
+        public static XmdsVirtual.AttackType AtkType_1 = XmdsVirtual.AttackType.PHYSICAL;
 
 
 
@@ -47,7 +47,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_1;
+        public static XmdsSkillValue DP_1;
 
 
 
@@ -57,7 +57,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_up;
+        public static XmdsSkillValue DP_up;
 
 
 
@@ -67,7 +67,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DM_1;
+        public static XmdsSkillValue DM_1;
 
 
 
@@ -77,13 +77,13 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue AddHPPercent;
+        public static XmdsSkillValue AddHPPercent;
 
         #region 威胁值系数1
         /// <summary>
         /// 威胁值系数1
         /// </summary>
-        public static TaltadorSkillValue ThreatValue;
+        public static XmdsSkillValue ThreatValue;
         #endregion
 
         #endregion
@@ -185,7 +185,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
             int ret =
 
-            (int)(per / TaltadorDamageCalculator.PERER * param.Attacker.mUnit.MaxHP);
+            (int)(per / XmdsDamageCalculator.PERER * param.Attacker.mUnit.MaxHP);
 
             //进行加HP
 
@@ -205,7 +205,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         {
 
-            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+            XmdsSkillData data = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
 
 
 
@@ -213,21 +213,21 @@ namespace SydeTix.Plugin.Skills.Monster
 
 
 
-            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+            InitData(data, out DP_1, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_1);
 
 
 
-            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+            InitData(data, out DP_up, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_2);
 
 
 
-            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+            InitData(data, out DM_1, XmdsSkillData.XmdsSkillDataKey.XDSK_DM_Formula1);
 
             #region 来自于技能
-            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            InitData(data, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.XDSK_TD_Formula1);
             #endregion
 
-            InitData(data, out AddHPPercent, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFPROPERTY_1);
+            InitData(data, out AddHPPercent, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFPROPERTY_1);
 
         }
 

@@ -2,15 +2,15 @@ using CommonAI.Zone;
 
 
 
-using TaltadorCommon.Plugin;
+using XmdsCommon.Plugin;
 
-using TaltadorCommonServer.Plugin;
+using XmdsCommonServer.Plugin;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate.DamageCalculator;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 
-using TaltadorCommonServer.XLS.Data;
+using XmdsCommonServer.XLS.Data;
 
 using SydeTix.Plugin.Buffs;
 
@@ -19,7 +19,7 @@ using SydeTix.Plugin.Buffs;
 namespace SydeTix.Plugin.Skills.Monster
 
 {
-    public class Monster_10420202 : TaltadorSkillBase
+    public class Monster_10420202 : XmdsSkillBase
 
     {
 
@@ -39,7 +39,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.PHYSICAL;
+        public static XmdsVirtual.AttackType AtkType_1 = XmdsVirtual.AttackType.PHYSICAL;
 
 
 
@@ -49,7 +49,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_1;
+        public static XmdsSkillValue DP_1;
 
 
 
@@ -59,7 +59,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_up;
+        public static XmdsSkillValue DP_up;
 
 
 
@@ -69,7 +69,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DM_1;
+        public static XmdsSkillValue DM_1;
 
 
 
@@ -79,7 +79,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue Buff_Rate;
+        public static XmdsSkillValue Buff_Rate;
 
 
 
@@ -89,7 +89,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue BuffLifeTime;
+        public static XmdsSkillValue BuffLifeTime;
 
         /// <summary>
 
@@ -97,7 +97,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue Buff_Value;
+        public static XmdsSkillValue Buff_Value;
 
         /// <summary>
 
@@ -109,7 +109,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         #region 威胁值系数1
 
-        public static TaltadorSkillValue ThreatValue;
+        public static XmdsSkillValue ThreatValue;
 
         #endregion
 
@@ -211,13 +211,13 @@ namespace SydeTix.Plugin.Skills.Monster
 
             {
 
-                TaltadorBuff_PropChange buffprop = param.Attacker.GetRegisBuffVirtual(Buff_ID,
+                XmdsBuff_PropChange buffprop = param.Attacker.GetRegisBuffVirtual(Buff_ID,
 
-                                                            0) as TaltadorBuff_PropChange;
+                                                            0) as XmdsBuff_PropChange;
 
 
 
-                buffprop.CurentChangeType = (int)TaltadorBuff_PropChange.PropChangeType.DEF;
+                buffprop.CurentChangeType = (int)XmdsBuff_PropChange.PropChangeType.DEF;
 
 
 
@@ -253,15 +253,15 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// <param name="template">Buff</param>
 
-        protected override void OnInit(GameSkill info, TaltadorVirtual unit, ref SkillTemplate template)
+        protected override void OnInit(GameSkill info, XmdsVirtual unit, ref SkillTemplate template)
 
         {
 
-            TaltadorBuffPack pack = TaltadorBuffFactory.GetInstance().GetTaltadorBuffPack(Buff_ID);
+            XmdsBuffPack pack = XmdsBuffFactory.GetInstance().GetXmdsBuffPack(Buff_ID);
 
 
 
-            TaltadorBuff_PropChange buff = (TaltadorBuff_PropChange)pack.GetTaltadorBuff(TaltadorBuffProperties.TaltadorBuffAbility.PHYSIC);
+            XmdsBuff_PropChange buff = (XmdsBuff_PropChange)pack.GetXmdsBuff(XmdsBuffProperties.XmdsBuffAbility.PHYSIC);
 
 
 
@@ -293,7 +293,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         {
 
-            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+            XmdsSkillData data = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
 
 
 
@@ -301,29 +301,29 @@ namespace SydeTix.Plugin.Skills.Monster
 
 
 
-            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+            InitData(data, out DP_1, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_1);
 
 
 
-            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+            InitData(data, out DP_up, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_2);
 
 
 
-            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+            InitData(data, out DM_1, XmdsSkillData.XmdsSkillDataKey.XDSK_DM_Formula1);
 
 
 
-            InitData(data, out Buff_Value, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFPROPERTY_1);
+            InitData(data, out Buff_Value, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFPROPERTY_1);
 
 
 
-            InitData(data, out BuffLifeTime, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFTIME);
+            InitData(data, out BuffLifeTime, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFTIME);
 
 
 
-            InitData(data, out Buff_Rate, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFRATE);
+            InitData(data, out Buff_Rate, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFRATE);
             #region 来自于技能
-            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            InitData(data, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.XDSK_TD_Formula1);
             #endregion
         }
 

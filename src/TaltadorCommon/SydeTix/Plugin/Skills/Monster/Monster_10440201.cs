@@ -2,15 +2,15 @@ using CommonAI.Zone;
 
 
 
-using TaltadorCommon.Plugin;
+using XmdsCommon.Plugin;
 
-using TaltadorCommonServer.Plugin;
+using XmdsCommonServer.Plugin;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 
-using TaltadorCommonServer.XLS.Data;
+using XmdsCommonServer.XLS.Data;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate.DamageCalculator;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 
 using SydeTix.Plugin.Buffs;
 
@@ -19,7 +19,7 @@ using SydeTix.Plugin.Buffs;
 namespace SydeTix.Plugin.Skills.Monster
 
 {
-    public class Monster_10440201 : TaltadorSkillBase
+    public class Monster_10440201 : XmdsSkillBase
 
     {
 
@@ -39,7 +39,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.PHYSICAL;
+        public static XmdsVirtual.AttackType AtkType_1 = XmdsVirtual.AttackType.PHYSICAL;
 
 
 
@@ -49,7 +49,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_1;
+        public static XmdsSkillValue DP_1;
 
 
 
@@ -59,7 +59,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_up;
+        public static XmdsSkillValue DP_up;
 
 
 
@@ -69,7 +69,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DM_1;
+        public static XmdsSkillValue DM_1;
 
 
 
@@ -79,7 +79,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue Buff_Rate;
+        public static XmdsSkillValue Buff_Rate;
 
 
 
@@ -89,7 +89,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue MaxLay;
+        public static XmdsSkillValue MaxLay;
 
 
 
@@ -99,7 +99,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue BuffLifeTime;
+        public static XmdsSkillValue BuffLifeTime;
 
 
 
@@ -109,13 +109,13 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue BuffDamageHP;
+        public static XmdsSkillValue BuffDamageHP;
 
         #region 威胁值系数1
         /// <summary>
         /// 威胁值系数1
         /// </summary>
-        public static TaltadorSkillValue ThreatValue;
+        public static XmdsSkillValue ThreatValue;
         #endregion
 
         public static int Buff_ID = 1160;
@@ -221,15 +221,15 @@ namespace SydeTix.Plugin.Skills.Monster
 
 
                 temp.MaxOverlay = (byte)GetTargetFormulaValue(param.GameSkill.SkillLevel, MaxLay);
-                TaltadorBuff_Burn bufux = param.Attacker.GetRegisBuffVirtual(Buff_ID,
+                XmdsBuff_Burn bufux = param.Attacker.GetRegisBuffVirtual(Buff_ID,
 
                     0)
 
-                    as TaltadorBuff_Burn;
+                    as XmdsBuff_Burn;
 
                 int Damage = GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffDamageHP);
 
-                Damage = TaltadorDamageCalculator.GetDamage(Damage, TaltadorVirtual.AttackType.PHYSICAL,
+                Damage = XmdsDamageCalculator.GetDamage(Damage, XmdsVirtual.AttackType.PHYSICAL,
 
                     param.Attacker, param.Hitter);
                 bufux.ChangeValue = Damage / (temp.LifeTimeMS / 1000);
@@ -254,15 +254,15 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// <param name="template">Buff</param>
 
-        protected override void OnInit(GameSkill info, TaltadorVirtual unit, ref SkillTemplate template)
+        protected override void OnInit(GameSkill info, XmdsVirtual unit, ref SkillTemplate template)
 
         {
 
-            TaltadorBuffPack pack = TaltadorBuffFactory.GetInstance().GetTaltadorBuffPack(Buff_ID);
+            XmdsBuffPack pack = XmdsBuffFactory.GetInstance().GetXmdsBuffPack(Buff_ID);
 
 
 
-            TaltadorBuff_Burn buff = (TaltadorBuff_Burn)pack.GetTaltadorBuff(TaltadorBuffProperties.TaltadorBuffAbility.BURN);
+            XmdsBuff_Burn buff = (XmdsBuff_Burn)pack.GetXmdsBuff(XmdsBuffProperties.XmdsBuffAbility.BURN);
 
 
 
@@ -293,7 +293,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         {
 
-            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+            XmdsSkillData data = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
 
 
 
@@ -301,33 +301,33 @@ namespace SydeTix.Plugin.Skills.Monster
 
 
 
-            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+            InitData(data, out DP_1, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_1);
 
             #region 来自于技能
-            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            InitData(data, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.XDSK_TD_Formula1);
             #endregion
 
-            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+            InitData(data, out DP_up, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_2);
 
 
 
-            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+            InitData(data, out DM_1, XmdsSkillData.XmdsSkillDataKey.XDSK_DM_Formula1);
 
 
 
-            InitData(data, out MaxLay, TaltadorSkillData.TaltadorSkillDataKey.XDSK_MAX_OVERLYA);
+            InitData(data, out MaxLay, XmdsSkillData.XmdsSkillDataKey.XDSK_MAX_OVERLYA);
 
 
 
-            InitData(data, out BuffDamageHP, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFPROPERTY_1);
+            InitData(data, out BuffDamageHP, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFPROPERTY_1);
 
 
 
-            InitData(data, out BuffLifeTime, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFTIME);
+            InitData(data, out BuffLifeTime, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFTIME);
 
 
 
-            InitData(data, out Buff_Rate, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFRATE);
+            InitData(data, out Buff_Rate, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFRATE);
 
         }
 

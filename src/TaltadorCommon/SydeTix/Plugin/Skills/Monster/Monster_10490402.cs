@@ -2,24 +2,24 @@ using CommonAI.Zone;
 
 
 
-using TaltadorCommon.Plugin;
+using XmdsCommon.Plugin;
 
-using TaltadorCommonServer.Plugin;
+using XmdsCommonServer.Plugin;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 
-using TaltadorCommonServer.XLS.Data;
+using XmdsCommonServer.XLS.Data;
 
 using SydeTix.Plugin.Buffs;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate.DamageCalculator;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 
 
 
 namespace SydeTix.Plugin.Skills.Monster
 
 {
-    public class Monster_10490402 : TaltadorSkillBase
+    public class Monster_10490402 : XmdsSkillBase
 
     {
 
@@ -43,7 +43,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.PHYSICAL;
+        public static XmdsVirtual.AttackType AtkType_1 = XmdsVirtual.AttackType.PHYSICAL;
 
         /// <summary>
 
@@ -51,7 +51,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_1;
+        public static XmdsSkillValue DP_1;
 
 
 
@@ -61,7 +61,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_up;
+        public static XmdsSkillValue DP_up;
 
 
 
@@ -71,7 +71,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DM_1;
+        public static XmdsSkillValue DM_1;
 
 
 
@@ -81,7 +81,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue Buff_Rate;
+        public static XmdsSkillValue Buff_Rate;
 
 
 
@@ -91,7 +91,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue MaxLay;
+        public static XmdsSkillValue MaxLay;
 
 
 
@@ -101,7 +101,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue BuffLifeTime;
+        public static XmdsSkillValue BuffLifeTime;
 
 
 
@@ -111,10 +111,10 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue BuffDamageHP;
+        public static XmdsSkillValue BuffDamageHP;
 
         #region 威胁值系数1
-        public static TaltadorSkillValue ThreatValue;
+        public static XmdsSkillValue ThreatValue;
         #endregion
 
         #endregion
@@ -215,13 +215,13 @@ namespace SydeTix.Plugin.Skills.Monster
 
             {
 
-                TaltadorBuff_Bleed bufux = param.Attacker.GetRegisBuffVirtual(Buff_ID,
+                XmdsBuff_Bleed bufux = param.Attacker.GetRegisBuffVirtual(Buff_ID,
 
-                                                        0)  as TaltadorBuff_Bleed;
+                                                        0)  as XmdsBuff_Bleed;
 
                 int Damage = GetTargetFormulaValue(param.GameSkill.SkillLevel, BuffDamageHP);
 
-                Damage = TaltadorDamageCalculator.GetDamage(Damage, TaltadorVirtual.AttackType.PHYSICAL,
+                Damage = XmdsDamageCalculator.GetDamage(Damage, XmdsVirtual.AttackType.PHYSICAL,
 
                     param.Attacker, param.Hitter);
 
@@ -257,15 +257,15 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// <param name="template">Buff</param>
 
-        protected override void OnInit(GameSkill info, TaltadorVirtual unit, ref SkillTemplate template)
+        protected override void OnInit(GameSkill info, XmdsVirtual unit, ref SkillTemplate template)
 
         {
 
-            TaltadorBuffPack pack = TaltadorBuffFactory.GetInstance().GetTaltadorBuffPack(Buff_ID);
+            XmdsBuffPack pack = XmdsBuffFactory.GetInstance().GetXmdsBuffPack(Buff_ID);
 
 
 
-            TaltadorBuff_Bleed buff = (TaltadorBuff_Bleed)pack.GetTaltadorBuff(TaltadorBuffProperties.TaltadorBuffAbility.BLEED);
+            XmdsBuff_Bleed buff = (XmdsBuff_Bleed)pack.GetXmdsBuff(XmdsBuffProperties.XmdsBuffAbility.BLEED);
 
 
 
@@ -293,7 +293,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         {
 
-            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+            XmdsSkillData data = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
 
 
 
@@ -301,33 +301,33 @@ namespace SydeTix.Plugin.Skills.Monster
 
 
 
-            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+            InitData(data, out DP_1, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_1);
 
 
 
-            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+            InitData(data, out DP_up, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_2);
 
 
 
-            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+            InitData(data, out DM_1, XmdsSkillData.XmdsSkillDataKey.XDSK_DM_Formula1);
 
 
 
-            InitData(data, out MaxLay, TaltadorSkillData.TaltadorSkillDataKey.XDSK_MAX_OVERLYA);
+            InitData(data, out MaxLay, XmdsSkillData.XmdsSkillDataKey.XDSK_MAX_OVERLYA);
 
 
 
-            InitData(data, out BuffDamageHP, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFPROPERTY_1);
+            InitData(data, out BuffDamageHP, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFPROPERTY_1);
 
 
 
-            InitData(data, out BuffLifeTime, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFTIME);
+            InitData(data, out BuffLifeTime, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFTIME);
 
 
 
-            InitData(data, out Buff_Rate, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFRATE);
+            InitData(data, out Buff_Rate, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFRATE);
             #region 来自于技能
-            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            InitData(data, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.XDSK_TD_Formula1);
             #endregion
         }
 

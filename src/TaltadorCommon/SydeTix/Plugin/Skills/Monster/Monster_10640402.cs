@@ -2,20 +2,20 @@ using CommonAI.Zone;
 
 
 
-using TaltadorCommon.Plugin;
+using XmdsCommon.Plugin;
 
-using TaltadorCommonServer.Plugin;
+using XmdsCommonServer.Plugin;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 
-using TaltadorCommonServer.XLS.Data;
+using XmdsCommonServer.XLS.Data;
 
 
 
 namespace SydeTix.Plugin.Skills.Monster
 
 {
-    public class Monster_10640402 : TaltadorSkillBase
+    public class Monster_10640402 : XmdsSkillBase
 
     {
 
@@ -35,7 +35,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.MAGIC;
+        public static XmdsVirtual.AttackType AtkType_1 = XmdsVirtual.AttackType.MAGIC;
 
 
 
@@ -45,7 +45,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_1;
+        public static XmdsSkillValue DP_1;
 
 
 
@@ -55,12 +55,12 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_up;
+        public static XmdsSkillValue DP_up;
         #region 来自于技能
         /// <summary>
         /// 威胁值系数1
         /// </summary>
-        public static TaltadorSkillValue ThreatValue;
+        public static XmdsSkillValue ThreatValue;
         #endregion
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DM_1;
+        public static XmdsSkillValue DM_1;
 
 
 
@@ -169,7 +169,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         {
 
-            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+            XmdsSkillData data = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
 
 
 
@@ -177,17 +177,17 @@ namespace SydeTix.Plugin.Skills.Monster
 
 
 
-            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+            InitData(data, out DP_1, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_1);
 
             #region 来自于技能
-            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            InitData(data, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.XDSK_TD_Formula1);
             #endregion
 
-            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+            InitData(data, out DM_1, XmdsSkillData.XmdsSkillDataKey.XDSK_DM_Formula1);
 
 
 
-            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+            InitData(data, out DP_up, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_2);
 
         }
 

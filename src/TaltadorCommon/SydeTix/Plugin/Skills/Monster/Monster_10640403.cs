@@ -2,13 +2,13 @@ using CommonAI.Zone;
 
 
 
-using TaltadorCommon.Plugin;
+using XmdsCommon.Plugin;
 
-using TaltadorCommonServer.Plugin;
+using XmdsCommonServer.Plugin;
 
-using TaltadorCommonServer.Plugin.TaltadorSkillTemplate;
+using XmdsCommonServer.Plugin.XmdsSkillTemplate;
 
-using TaltadorCommonServer.XLS.Data;
+using XmdsCommonServer.XLS.Data;
 
 using SydeTix.Plugin.Buffs;
 
@@ -17,7 +17,7 @@ using SydeTix.Plugin.Buffs;
 namespace SydeTix.Plugin.Skills.Monster
 
 {
-    public class Monster_10640403 : TaltadorSkillBase
+    public class Monster_10640403 : XmdsSkillBase
 
     {
 
@@ -37,7 +37,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorVirtual.AttackType AtkType_1 = TaltadorVirtual.AttackType.PHYSICAL;
+        public static XmdsVirtual.AttackType AtkType_1 = XmdsVirtual.AttackType.PHYSICAL;
 
 
 
@@ -47,7 +47,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_1;
+        public static XmdsSkillValue DP_1;
 
 
 
@@ -57,7 +57,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DP_up;
+        public static XmdsSkillValue DP_up;
 
 
 
@@ -67,7 +67,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue DM_1;
+        public static XmdsSkillValue DM_1;
 
 
 
@@ -77,7 +77,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue Buff_Rate;
+        public static XmdsSkillValue Buff_Rate;
 
 
 
@@ -87,9 +87,9 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// </summary>
 
-        public static TaltadorSkillValue BuffLifeTime;
+        public static XmdsSkillValue BuffLifeTime;
         #region 威胁值系数1
-        public static TaltadorSkillValue ThreatValue;
+        public static XmdsSkillValue ThreatValue;
         #endregion
 
         public static int Buff_ID = 1080;
@@ -184,7 +184,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
             {
 
-                TaltadorBuff_Stun bufux = (TaltadorBuff_Stun)param.Attacker.GetRegisBuffVirtual(Buff_ID,
+                XmdsBuff_Stun bufux = (XmdsBuff_Stun)param.Attacker.GetRegisBuffVirtual(Buff_ID,
 
                     0);
 
@@ -213,11 +213,11 @@ namespace SydeTix.Plugin.Skills.Monster
 
         /// <param name="template">Buff</param>
 
-        protected override void OnInit(GameSkill info, TaltadorVirtual unit, ref SkillTemplate template)
+        protected override void OnInit(GameSkill info, XmdsVirtual unit, ref SkillTemplate template)
 
         {
 
-            TaltadorBuffPack pack = TaltadorBuffFactory.GetInstance().GetTaltadorBuffPack(Buff_ID);
+            XmdsBuffPack pack = XmdsBuffFactory.GetInstance().GetXmdsBuffPack(Buff_ID);
 
 
 
@@ -250,7 +250,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         {
 
-            TaltadorSkillData data = TaltadorDataMgr.GetInstance().GetTaltadorSkillData(ID);
+            XmdsSkillData data = XmdsDataMgr.GetInstance().GetXmdsSkillData(ID);
 
 
 
@@ -258,25 +258,25 @@ namespace SydeTix.Plugin.Skills.Monster
 
 
 
-            InitData(data, out DP_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_1);
+            InitData(data, out DP_1, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_1);
 
 
 
-            InitData(data, out DM_1, TaltadorSkillData.TaltadorSkillDataKey.XDSK_DM_Formula1);
+            InitData(data, out DM_1, XmdsSkillData.XmdsSkillDataKey.XDSK_DM_Formula1);
 
 
 
-            InitData(data, out DP_up, TaltadorSkillData.TaltadorSkillDataKey.XDSK_AD_2);
+            InitData(data, out DP_up, XmdsSkillData.XmdsSkillDataKey.XDSK_AD_2);
 
 
 
-            InitData(data, out BuffLifeTime, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFTIME);
+            InitData(data, out BuffLifeTime, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFTIME);
 
 
 
-            InitData(data, out Buff_Rate, TaltadorSkillData.TaltadorSkillDataKey.XDSK_BUFFRATE);
+            InitData(data, out Buff_Rate, XmdsSkillData.XmdsSkillDataKey.XDSK_BUFFRATE);
             #region 来自于技能
-            InitData(data, out ThreatValue, TaltadorSkillData.TaltadorSkillDataKey.XDSK_TD_Formula1);
+            InitData(data, out ThreatValue, XmdsSkillData.XmdsSkillDataKey.XDSK_TD_Formula1);
             #endregion
 
         }

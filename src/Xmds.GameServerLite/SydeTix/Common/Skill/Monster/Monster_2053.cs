@@ -1,6 +1,6 @@
 using CommonAI.Zone;
 using XmdsCommon.Plugin;
-using XmdsCommonServer.Plugin.XmdsVirtual;
+using static XmdsCommonServer.Plugin.XmdsVirtual;
 using XmdsCommonServer.XLS.Data;
 using SydeTix;
 using SydeTix.Plugin.Buffs;

@@ -1,6 +1,5 @@
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.XLS.Data;
-using CommonLang.Zone;
 using XmdsCommon.Plugin;
 using CommonAI.Zone;
 using SydeTix.Plugin.Buffs;

@@ -4,13 +4,10 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using SydeTix.Plugin.Buffs;
 using XmdsCommon.Plugin;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.TypeAttackSkill;
 using XmdsCommonServer.Plugin.Units;
-using XmdsCommonServer.Plugin.Zone.Handle;
 using CommonAI.Zone;
 using CommonAI;
 using CommonAI.Zone.Instance;
-using CommonAI.ConfigReader;
 
 //统帅 昆虫重吼	
 //召唤怪物有生命周期。召唤上限(参考配数据)

@@ -4,9 +4,7 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using SydeTix.Plugin.Buffs;
 using XmdsCommon.Plugin;
-using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.TypeAttackSkill;
 using XmdsCommonServer.Plugin.Units;
-using XmdsCommonServer.Plugin.Zone.Handle;
 using CommonAI.Zone;
 using CommonAI;
 
