@@ -45,6 +45,24 @@ public static class Program
         }
         // the target starts wounded, so that heals show
         target.mUnit.CurrentHP = target.mUnit.MaxHP * 3 / 4;
+        if (XmdsBattleSkill.IsPassiveSkill(skillID))
+        {
+            // a passive: the caster, nearly dead (so that passives that save it show), gets it,
+            // then the two units trade normal attacks
+            caster.mUnit.CurrentHP = 150;
+            caster.LearnPassiveSkill(skillID, level);
+            caster.LearnSkill(XmdsBattleSkill.DefaultSkillScriptID, 1);
+            target.LearnSkill(XmdsBattleSkill.DefaultSkillScriptID, 1);
+            for (int i = 0; i < casts; i++)
+            {
+                caster.LaunchSkill(XmdsBattleSkill.DefaultSkillScriptID, target);
+                target.LaunchSkill(XmdsBattleSkill.DefaultSkillScriptID, caster);
+                Run(zone, 1000);
+            }
+            Print(player);
+            Print(monster);
+            return 0;
+        }
         caster.LearnSkill(skillID, level);
         var state = caster.mUnit.getSkillState(skillID);
         Console.WriteLine("auto-launch test: {0}", state.Script.SkillAutoLaunchTest(state, caster));

@@ -1,12 +1,9 @@
 using CommonAI.Data;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
-using CommonAI.ZoneServer.JSGModule;
 using CommonLang;
-using CommonLang.Property;
 using XmdsCommon.Plugin;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.Equipment;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
 using SydeTix.Plugin.Skills;
@@ -105,7 +102,7 @@ namespace SydeTix.Plugin.PassiveSkills.Magic
         protected override void OnDispose(XmdsVirtual owner)
         {
             owner.UnRegistOnHitOther(mUUID_1);
-            XmdsSkillTemplate.Skills.AbstractSkill clearSkill = owner.SkillHelper.GetPlayerSkillById(owner.SkillHelper.GetBaseSkillID());
+            XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills.AbstractSkill clearSkill = owner.SkillHelper.GetPlayerSkillById(owner.SkillHelper.GetBaseSkillID());
             if (clearSkill == null)
                 return;
 

@@ -8,6 +8,14 @@ using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 
 namespace CommonAI.Zone.Formula
 {
+    /// <summary>Property kinds of a property-change buff that count against attacks (numbered past XmdsVirtual.UnitAttributeType).</summary>
+    public static class AttackJobType
+    {
+        public const int CRIT_ELITE_RANGE = 12;
+        public const int INVINCIBLE_PROTECTION = 13;
+        public const int DAMAGE_SUFFER_RANGE = 14;
+    }
+
     public class AttackSource
     {
         public int OutClientState;
@@ -82,7 +90,7 @@ namespace CommonAI.Zone.Instance
         {
             InstanceUnit u = summoner != null
                 ? new XmdsInstanceSummonUnit(this, mNextID++, name, force, level, info.MaxHP, summoner, info.LifeTimeMS)
-                : new XmdsInstanceMonster(this, mNextID++, name, force, level, info.MaxHP, 0);
+                : new XmdsInstanceMonster(this, mNextID++, name, force, level, info.MaxHP, 0) { MonsterID = info.TemplateID };
             if (summoner != null) summoner.Virtual.AddSummonUnitList(u.Virtual);
             u.X = x; u.Y = y; u.Direction = direction;
             Units.Add(u);
@@ -224,6 +232,15 @@ namespace CommonAI.Zone.Instance
         }
 
         public void changeState(State state, bool force = false) { CurrentState = state; }
+
+        /// <summary>Launches one of its skills: on the unit the param names, else the one it hates most, else the nearest enemy.</summary>
+        public bool launchSkill(int skillID, LaunchSkillParam param)
+        {
+            var target = param != null && param.TargetUnitID != 0 ? Parent.getUnit(param.TargetUnitID) : null;
+            target = target ?? Virtual.mHateSystem.GetHated(false)
+                ?? Parent.Units.Find(u => u.IsActive && u.Force != Force);
+            return target != null && Virtual.LaunchSkill(skillID, target.Virtual);
+        }
 
         public void queueEvent(object evt, bool b = false) { InstanceZone.Log(Name + " event " + evt); }
 

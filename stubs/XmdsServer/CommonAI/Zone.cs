@@ -4,6 +4,9 @@ using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 
 namespace CommonAI.Data
 {
+    /// <summary>A pet's fate kind; the column of a skill value that adds to its trigger rate.</summary>
+    public enum UnitFateType { None, Gold, Wood, Water, Fire, Earth }
+
     public enum DamageType { Normal, Damage = Normal, PHYSICAL = Normal, Heal, HEAL = Heal, magic }
 }
 
@@ -23,6 +26,17 @@ namespace CommonAI.Zone
     public class AttackData
     {
         public XmdsCommon.Plugin.XmdsAttackProperties Properties;
+    }
+
+    /// <summary>Tells the client that a unit's ability (passive) triggered.</summary>
+    public class UnitTriggerAblity
+    {
+        public readonly uint UnitID;
+        public readonly int AbilityID;
+
+        public UnitTriggerAblity(uint unitID, int abilityID) { UnitID = unitID; AbilityID = abilityID; }
+
+        public override string ToString() { return "TriggerAblity " + AbilityID; }
     }
 
     /// <summary>Tells the client a buff's overlay.</summary>
@@ -126,9 +140,23 @@ namespace CommonAI.Zone
         public int ID;
         public int TemplateID { get { return ID; } }
         public int MaxAffectUnit = 1;
+        /// <summary>The spells the spell launches in turn.</summary>
+        public List<UnitActionData.KeyFrame> KeyFrames = new List<UnitActionData.KeyFrame>();
         public SpellTemplate Clone() { return (SpellTemplate)MemberwiseClone(); }
         public string Name;
         public int BuffID;
         public int SkillID;
+    }
+}
+
+namespace CommonAI.ZoneServer.JSGModule
+{
+    public static class JSGGlobalData
+    {
+        /// <summary>A card spell that no spell template lists: launched by its id alone.</summary>
+        public static CommonAI.Zone.LaunchSpell GetUnConfigSpellByID(int spellID)
+        {
+            return new CommonAI.Zone.LaunchSpell { SpellID = spellID };
+        }
     }
 }

@@ -13,6 +13,18 @@ namespace CommonLang.Vector
 
 namespace CommonLang
 {
+    /// <summary>A dictionary whose Get answers the default for a missing key.</summary>
+    public class HashMap<K, V> : Dictionary<K, V>
+    {
+        public void Put(K key, V value) { this[key] = value; }
+
+        public V Get(K key)
+        {
+            V v;
+            return TryGetValue(key, out v) ? v : default(V);
+        }
+    }
+
     public static class CUtils
     {
         /// <summary>The game clock in ms; the zone advances it.</summary>
@@ -61,5 +73,16 @@ namespace CommonLang
         public void Reset() { mPass = 0; }
 
         public void Reset(int totalTimeMS) { mTotal = totalTimeMS; mPass = 0; }
+    }
+}
+
+namespace CommonLang.Property
+{
+    /// <summary>A description of an enum member or field for the editor.</summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public class DescAttribute : Attribute
+    {
+        public readonly string Desc;
+        public DescAttribute(string desc) { Desc = desc; }
     }
 }

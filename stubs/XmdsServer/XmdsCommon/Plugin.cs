@@ -5,12 +5,13 @@ namespace XmdsCommon.Plugin
 {
     public class GameSkill
     {
-        public enum XmdsSkillType { Normal, SkillType1, SkillType2, SkillType3 }
+        public enum XmdsSkillType { Normal, SkillType1, SkillType2, SkillType3, MonsterAderSkill }
 
         public XmdsSkillType SkillType;
         public int SkillID;
         public int SkillLevel = 1;
         public int TalentSkillLevel = 1;
+        public int TalentSkillLevel1;
         public bool AutoLaunch;
     }
 

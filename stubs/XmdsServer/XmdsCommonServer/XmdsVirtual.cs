@@ -45,6 +45,16 @@ namespace XmdsCommonServer.Plugin
         }
     }
 
+    public static class XmdsConstConfig
+    {
+        public enum BattleFloatTipsType { None, Destructive }
+    }
+
+    public class BattleFloatTipsEventB2C
+    {
+        public XmdsConstConfig.BattleFloatTipsType Type;
+    }
+
     public class ShowRebirthDialogueB2R
     {
         public string DeadUnitUUID, SaverUUID, SaverName;
@@ -133,6 +143,19 @@ namespace XmdsCommonServer.Plugin
 
         public GameSkill GetGameSkill(int skillID) { return mSkills.Find(s => s.SkillID == skillID); }
 
+        /// <summary>The unit's first active skill, its normal attack.</summary>
+        public int GetBaseSkillID()
+        {
+            var gs = mSkills.Find(s => mOwner.mUnit.getSkillState(s.SkillID) != null);
+            return gs == null ? 0 : gs.SkillID;
+        }
+
+        public AbstractSkill GetPlayerSkillById(int skillID)
+        {
+            var ss = mOwner.mUnit.getSkillState(skillID);
+            return ss == null ? null : ss.Script;
+        }
+
         /// <summary>Gives the unit a skill: the registry's script for its id is initialised on the unit.</summary>
         public void AddActiveSkill(GameSkill gs)
         {
@@ -214,6 +237,19 @@ namespace XmdsCommonServer.Plugin
         }
 
         public int GetUnitLv() { return mUnit.Level; }
+
+        public bool IsPlayerUnit() { return mUnit is XmdsCommonServer.Plugin.Units.XmdsInstancePlayer; }
+
+        public int GetCurSceneType() { return 0; }
+
+        /// <summary>Tells the base skill (the normal attack) again that the unit is ready, after a passive changed it.</summary>
+        public void ReInitOverBaseSkill(GameSkill info)
+        {
+            var ss = mUnit.getSkillState(SkillHelper.GetBaseSkillID());
+            if (ss != null) ss.Script.InitOver(this);
+        }
+
+        public void SendBattleFloatTipsEventB2C(BattleFloatTipsEventB2C msg) { InstanceZone.Log(mUnit.Name + " tip " + msg.Type); }
 
         /// <summary>Non-zero while the unit fights (has taken or dealt a hit).</summary>
         public int CombatState;
@@ -380,6 +416,9 @@ namespace XmdsCommonServer.Plugin.Units
     /// <summary>A monster: remembers whom it fights.</summary>
     public class XmdsInstanceMonster : InstanceUnit
     {
+        /// <summary>The monster's row in the monster table.</summary>
+        public int MonsterID;
+
         public readonly List<InstanceUnit> Enemies = new List<InstanceUnit>();
 
         public XmdsInstanceMonster(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)

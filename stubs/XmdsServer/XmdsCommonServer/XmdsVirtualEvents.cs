@@ -31,6 +31,7 @@ namespace XmdsCommonServer.Plugin
         public delegate bool TryAddBuffSkillHandler(ref BuffTemplate buff, XmdsVirtual attacker, XmdsVirtual hitter, GameSkill skill);
         public delegate int LaunchSkillOverInfoHandler(GameSkill info, XmdsVirtual attacker, InstanceUnit.SkillState state);
         public delegate XmdsVirtual GetAtkTargetHandler(XmdsVirtual target, GameSkill gs);
+        public delegate int CalThreatValueHandler(XmdsVirtual attacker, XmdsVirtual hitter, AttackSource source, GameSkill gs, ref AtkResult result);
         public delegate void TrySendSpellHandler(ref SpellTemplate spell, XmdsVirtual launcher);
         public delegate void GetSkillDamageInfoHandler(XmdsVirtual attacker, XmdsVirtual hitter, ref AttackSource source, GameSkill gs);
 
@@ -59,6 +60,7 @@ namespace XmdsCommonServer.Plugin
         private readonly Handlers<ITryLaunchSkillEvent> mTryLaunchSkill = new Handlers<ITryLaunchSkillEvent>();
         private readonly Handlers<GetAtkTargetHandler> mGetAtkTarget = new Handlers<GetAtkTargetHandler>();
         private readonly Handlers<IStateSkillEnd> mStateSkillEnd = new Handlers<IStateSkillEnd>();
+        private readonly Handlers<CalThreatValueHandler> mCalThreatValue = new Handlers<CalThreatValueHandler>();
         private readonly Handlers<TrySendSpellHandler> mTrySendSpell = new Handlers<TrySendSpellHandler>();
         private readonly Dictionary<int, SpellTemplate> mSendSpells = new Dictionary<int, SpellTemplate>();
         private readonly Handlers<GetSkillDamageInfoHandler> mGetSkillDamageInfo = new Handlers<GetSkillDamageInfoHandler>();
@@ -105,6 +107,8 @@ namespace XmdsCommonServer.Plugin
         public int RegistGetSkillDamageInfo(GetSkillDamageInfoHandler h, GameSkill gs = null, bool b = false) { return mGetSkillDamageInfo.Add(h, gs); }
         public void UnRegistGetSkillDamageInfo(int id) { mGetSkillDamageInfo.Remove(id); }
 
+        public int RegistCalThreatValue(CalThreatValueHandler h, GameSkill gs = null, bool b = false) { return mCalThreatValue.Add(h, gs); }
+        public void UnRegistCalThreatValue(int id) { mCalThreatValue.Remove(id); }
         public int RegistTrySendSpellEvent(TrySendSpellHandler h, GameSkill gs = null, bool b = false) { return mTrySendSpell.Add(h, gs); }
         public void UnRegistTrySendSpellEvent(int id) { mTrySendSpell.Remove(id); }
 
@@ -233,9 +237,30 @@ namespace XmdsCommonServer.Plugin
             foreach (var h in mGetSkillDamageInfo.Snapshot()) h.Key(this, target, ref source, gs);
             var result = new AtkResult();
             int damage = ss.Script.CallDamageProcess(this, target, source, gs, ref result);
+            foreach (var h in mCalThreatValue.Snapshot()) h.Key(this, target, source, gs, ref result);
+            result.ThreatValue = result.ThreatValue * (10000 + result.ThreatValueChangePer) / 10000;
             target.TakeDamage(damage, this, source, ref result, "skill " + ss.ID);
         }
 
-        public void Update(int intervalMS) { }
+        private readonly List<UnitPassiveSkill> mPassives = new List<UnitPassiveSkill>();
+
+        /// <summary>Gives the unit a passive skill at a level: the registry's script is initialised on it.</summary>
+        public GameSkill LearnPassiveSkill(int skillID, int level)
+        {
+            var script = XmdsBattleSkill.CreatePassiveSkill(skillID);
+            if (script == null) throw new ArgumentException("no passive skill script " + skillID);
+            var gs = new GameSkill { SkillID = skillID, SkillLevel = level, TalentSkillLevel = level };
+            SkillHelper.AddActiveSkill(gs);
+            script.Init(gs, this);
+            script.InitOver(this, gs);
+            mPassives.Add(script);
+            return gs;
+        }
+
+        /// <summary>The zone clock runs the unit's passive skills.</summary>
+        public void Update(int intervalMS)
+        {
+            foreach (var p in mPassives.ToArray()) p.Update(intervalMS);
+        }
     }
 }

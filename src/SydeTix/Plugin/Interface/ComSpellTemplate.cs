@@ -70,6 +70,13 @@ namespace SydeTix.Plugin.Interface
 
         public enum XmdsSpellID
         {
+            //无效法术
+            INVALIDID = 0,
+            //对自身
+            Self = 1,
+            //法术上限(不创建法术)
+            SPELLLIMIT = 999999,
+
             /// <summary>
             /// 扇形分裂
             /// </summary>

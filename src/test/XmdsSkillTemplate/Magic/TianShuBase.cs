@@ -4,19 +4,15 @@ using CommonAI.Zone;
 using CommonAI.Zone.Helper;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Entity;
 
 using XmdsCommon.Plugin;
-using XmdsCommon.XmdsEnum;
-using XmdsCommon.JSGModule.Interface;
 
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.XmdsBuffTemplate.Buffs;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
+using SydeTix.Plugin.Interface;
 
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Interface;
 
 namespace SydeTix.Plugin.Skills.Magic
 {

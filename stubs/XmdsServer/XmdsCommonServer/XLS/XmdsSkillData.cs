@@ -40,6 +40,9 @@ namespace XmdsCommonServer.XLS.Data
             return GetValue(lv, out isError);
         }
 
+        /// <summary>The second column at a level.</summary>
+        public int GetValueExt(int lv) { return Cell(lv - 1, 1); }
+
         /// <summary>Row index (from 0) and column.</summary>
         public int GetValue(int index, int col) { return Cell(index, col); }
 
@@ -116,6 +119,17 @@ namespace XmdsCommonServer.XLS.Data
     }
 }
 
+namespace XmdsCommonServer.XLS.Data
+{
+    /// <summary>A monster's row: at which HP percents (in parts of 10000) it gets which shield.</summary>
+    public class MonsterData
+    {
+        public int ID;
+        public int[] AbilityPerHPList = new int[0];
+        public int[] AbilityParList = new int[0];
+    }
+}
+
 namespace XmdsCommonServer.Plugin
 {
     using XmdsCommonServer.XLS.Data;
@@ -138,6 +152,27 @@ namespace XmdsCommonServer.Plugin
                 if (!mSkills.TryGetValue(id, out d)) mSkills[id] = d = new XmdsSkillData(id);
                 d.Set(f[1], f.Length > 2 ? f[2] : "");
             }
+        }
+
+        private readonly Dictionary<int, MonsterData> mMonsters = new Dictionary<int, MonsterData>();
+
+        /// <summary>Reads "monster-id hp-percents shields" rows.</summary>
+        public void LoadMonsters(string path)
+        {
+            mMonsters.Clear();
+            foreach (var f in XmdsBattleSkill.ReadTable(path))
+            {
+                var m = new MonsterData { ID = int.Parse(f[0]) };
+                m.AbilityPerHPList = Array.ConvertAll(f[1].Split(','), int.Parse);
+                m.AbilityParList = Array.ConvertAll(f[2].Split(','), int.Parse);
+                mMonsters[m.ID] = m;
+            }
+        }
+
+        public MonsterData GetMonsterData(int sceneType, int monsterID, int level, object b, bool c)
+        {
+            MonsterData m;
+            return mMonsters.TryGetValue(monsterID, out m) ? m : null;
         }
 
         public XmdsSkillData GetXmdsSkillData(int skillID)

@@ -7,8 +7,20 @@ using XmdsCommon.Plugin;
 
 namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
 {
+    public enum AbstractSkillType { INTERVAL, TRIGGERING, RELEASEDONESPELL, PARAM }
+
+    /// <summary>What active and passive skill scripts share.</summary>
+    public abstract class AbstractSkill
+    {
+        /// <summary>A value the skill reports to the server (interval, whether it triggers, ...).</summary>
+        public virtual int GetSkillValue(AbstractSkillType type) { return 0; }
+
+        /// <summary>Another skill (skillID) that changed this one is gone.</summary>
+        public virtual void DoSkillDispose(int skillID) { }
+    }
+
     /// <summary>An active skill script; the server keeps one instance per unit that has the skill.</summary>
-    public abstract class UnitSkill
+    public abstract class UnitSkill : AbstractSkill
     {
         public virtual int SkillID { get { return -1; } }
 
@@ -84,19 +96,30 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
     }
 
     /// <summary>A passive skill script; the server keeps one instance per unit and updates it with the zone clock.</summary>
-    public abstract class UnitPassiveSkill
+    public abstract class UnitPassiveSkill : AbstractSkill
     {
         public virtual int SkillID { get { return -1; } }
 
         public void InitSkillParam() { OnInitSkillParam(); }
 
+        /// <summary>When a unit gets the passive, then when all its skills are initialised.</summary>
         public void Init(GameSkill info, XmdsVirtual owner) { OnInit(info, owner); }
+
+        public void InitOver(XmdsVirtual owner, GameSkill info) { OnInitOver(owner, info); }
+
+        public void SkillDataChange(GameSkill gs, XmdsVirtual owner) { OnSkillDataChange(gs, owner); }
 
         public void Update(int intervalMS) { OnUpdate(intervalMS); }
 
+        /// <summary>When the unit loses the passive.</summary>
+        public void Dispose(XmdsVirtual owner) { OnDispose(owner); }
+
         protected virtual void OnInitSkillParam() { }
         protected virtual void OnInit(GameSkill info, XmdsVirtual owner) { }
+        protected virtual void OnInitOver(XmdsVirtual owner, GameSkill info) { }
+        protected virtual void OnSkillDataChange(GameSkill gs, XmdsVirtual owner) { }
         protected virtual void OnUpdate(int intervalMS) { }
+        protected virtual void OnDispose(XmdsVirtual owner) { }
 
         public virtual int GetCDPassTime() { return 0; }
         public virtual int GetCDTotalTime() { return 0; }

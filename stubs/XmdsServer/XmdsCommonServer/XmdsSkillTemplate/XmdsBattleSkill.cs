@@ -31,6 +31,7 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
         public static void LoadData(string dir)
         {
             XmdsDataMgr.GetInstance().Load(Path.Combine(dir, "skills.txt"));
+            XmdsDataMgr.GetInstance().LoadMonsters(Path.Combine(dir, "monsters.txt"));
             sBuffs.Clear();
             foreach (var f in ReadTable(Path.Combine(dir, "buffs.txt")))
             {
@@ -54,8 +55,14 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
             sSpells.Clear();
             foreach (var f in ReadTable(Path.Combine(dir, "spells.txt")))
             {
-                // id name buff-id skill-id
+                // id name buff-id skill-id [launched spell ids]
                 var s = new SpellTemplate { ID = int.Parse(f[0]), Name = f[1], BuffID = int.Parse(f[2]), SkillID = int.Parse(f[3]) };
+                foreach (var k in (f.Length > 4 ? f[4] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var frame = new UnitActionData.KeyFrame();
+                    frame.Spell.SpellID = int.Parse(k);
+                    s.KeyFrames.Add(frame);
+                }
                 sSpells[s.ID] = s;
             }
         }

@@ -2,7 +2,6 @@ namespace SydeTix.Plugin.PassiveSkills.Hunter
 {
     using CommonAI.Zone.Formula;
     using CommonAI.Zone.Instance;
-    using XmdsCommon.EditorData;
     using XmdsCommon.Plugin;
     using XmdsCommonServer.Plugin;
     using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;

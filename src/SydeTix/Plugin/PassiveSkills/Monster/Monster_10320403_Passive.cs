@@ -2,7 +2,7 @@ namespace SydeTix.Plugin.PassiveSkills.Monster
 {
     using CommonAI.Zone.Formula;
     using CommonLang;
-    using XmdsCommon.EditorData;
+    using CommonAI.Zone;
     using XmdsCommon.Plugin;
     using XmdsCommonServer.Plugin;
     using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;

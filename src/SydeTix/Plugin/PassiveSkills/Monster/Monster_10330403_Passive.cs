@@ -4,7 +4,7 @@ namespace SydeTix.Plugin.PassiveSkills.Monster
     using CommonAI.Zone.Formula;
     using CommonAI.Zone.Instance;
     using CommonLang.Vector;
-    using XmdsCommon.EditorData;
+    using CommonAI.Zone;
     using XmdsCommon.Plugin;
     using XmdsCommonServer.Plugin;
     using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;

@@ -3,7 +3,6 @@ namespace SydeTix.Plugin.PassiveSkills.Monster
     using CommonAI.Zone.Formula;
     using CommonAI.Zone.Instance;
     using CommonLang;
-    using XmdsCommon.EditorData;
     using XmdsCommon.Plugin;
     using XmdsCommonServer.Plugin;
     using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;

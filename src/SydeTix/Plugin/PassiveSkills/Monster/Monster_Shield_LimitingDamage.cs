@@ -3,7 +3,6 @@ namespace SydeTix.Plugin.PassiveSkills.Monster
     using System;
     using System.Collections.Generic;
     using CommonAI.Zone.Formula;
-    using XmdsCommon.EditorData;
     using XmdsCommon.Plugin;
     using XmdsCommonServer.Plugin;
     using XmdsCommonServer.Plugin.Units;

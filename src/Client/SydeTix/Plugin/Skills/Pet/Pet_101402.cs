@@ -2,22 +2,10 @@ using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.XLS.Data;
-using XmdsCommon.Plugin.Units;
-using CommonLang.Constant;
-using XmdsCommonServer.Plugin.XmdsAi.XmdsAiCondition;
-using CommonAI.Zone.Construction;
 using CommonAI.Zone;
 using CommonAI.RTS.Manhattan;
-using CommonAI.RTS.MessageManager;
-using XmdsCommonServer.Plugin.XmdsAi.XmdsAiData;
-using XmdsCommonServer.XLS.Table;
-using CommonAI.RTS.SceneComponet;
 using CommonAI.Zone.Instance;
-using CommonAI.RTS.SceneComponet.BuffProp;
-using XmdsCommonServer.Plugin.XmdsAi.XmdsAiAction;
 using XmdsCommon.Plugin;
-using CommonLang.Helper;
-using XmdsCommon.Constant;
 
 namespace SydeTix.Plugin.Skills.Pet
 {

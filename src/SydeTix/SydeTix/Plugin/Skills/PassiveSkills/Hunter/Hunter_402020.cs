@@ -3,8 +3,6 @@ namespace SydeTix.Plugin.PassiveSkills
     using CommonAI.Zone;
     using CommonAI.Zone.Instance;
     using CommonLang;
-    using XmdsCommon.EditorData;
-    using XmdsCommon.Message;
     using XmdsCommon.Plugin;
     using XmdsCommonServer.Plugin;
     using XmdsCommonServer.Plugin.Units;

@@ -1,8 +1,7 @@
 namespace SydeTix.Plugin.PassiveSkills
 {
     using System;
-    using XmdsCommon.EditorData;
-    using XmdsCommon.Message;
+    using CommonAI.Zone;
     using XmdsCommon.Plugin;
     using XmdsCommonServer.Plugin;
     using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;

@@ -1,12 +1,6 @@
-using CommonAI.Contract.Protocol.SubProtocol;
 using CommonAI.Zone;
-using CommonAI.Zone.Status;
-using CommonAI.Contract.Protocol.SubProtocol.OpCode;
-using CommonAI.XLS.Data;
 
-using CommonLang.Cell;
 
-using XmdsCommon.XLS.Data.Constant;
 
 using XmdsCommonServer.XLS.Data;
 
