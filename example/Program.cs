@@ -31,6 +31,30 @@ public static class Program
         var player = zone.AddUnit("Player", 1, 10, 5000, 1000).Virtual;
         var monster = zone.AddUnit("Monster", 2, 10, 8000, 1000, true).Virtual;
 
+        if (args[0] == "event")
+        {
+            // "event <eventId>": a scene triggers the event on the player
+            var evt = XmdsBattleSkill.GetFunctionEvent(int.Parse(args[1]));
+            var eventData = evt.CreateParams();
+            var aoi = eventData as SydeTix.Plugin.FunctionEvent.XmdsBattleFunctionEventAOI_10003.ParamsData;
+            if (aoi != null)
+            {
+                // the scene's data for the AOI event: a training dummy of force 2 beside the player, killed to leave
+                aoi.deadExit = true;
+                aoi.killForce = 2;
+                aoi.units = new System.Collections.Generic.List<SydeTix.Plugin.FunctionEvent.XmdsBattleFunctionEventAOI_10003.ParamsData.UnitCreateInfo>
+                {
+                    new SydeTix.Plugin.FunctionEvent.XmdsBattleFunctionEventAOI_10003.ParamsData.UnitCreateInfo { id = 500030, force = 2, relativePos = true, x = 2 },
+                };
+            }
+            player.mUnit.CurrentHP = player.mUnit.MaxHP / 2;
+            Print(player);
+            evt.TriggerEvent(player, eventData);
+            Run(zone, 10000);
+            Print(player);
+            return 0;
+        }
+
         // "monster <skillId> ...": the monster casts on the player
         bool byMonster = args[0] == "monster";
         int n = byMonster ? 1 : 0;

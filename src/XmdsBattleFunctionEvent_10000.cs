@@ -6,7 +6,6 @@ using CommonAI.Zone.Instance;
 using CommonLang;
 using XmdsCommonServer.Plugin;
 using SydeTix.Plugin.Buffs;
-using SydeTix.Plugin.Common;
 using SydeTix.Plugin.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;

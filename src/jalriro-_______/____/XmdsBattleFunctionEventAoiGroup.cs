@@ -4,7 +4,6 @@ using CommonLang;
 using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
 using XmdsCommonServer.Plugin;
-using XmdsCommonServer.Plugin.Scene;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.DamageCalculator;
 

@@ -82,6 +82,25 @@ namespace CommonAI.Zone.Instance
             }
         }
 
+        /// <summary>The unit templates of the zone.</summary>
+        public readonly ZoneTemplates Templates = new ZoneTemplates();
+
+        public class ZoneTemplates
+        {
+            public UnitInfo getUnit(int templateID) { return XmdsBattleSkill.GetUnitInfo(templateID); }
+        }
+
+        public InstancePlayer getPlayerByUUID(string uuid)
+        {
+            return Units.Find(u => u.PlayerUUID == uuid) as InstancePlayer;
+        }
+
+        public InstanceUnit AddUnit(UnitInfo info, string name, byte force, int level, float x, float y, float direction, InstanceUnit summoner)
+        {
+            AddUnitEvent e;
+            return AddUnit(info, name, force, level, x, y, direction, out e, summoner);
+        }
+
         public InstanceUnit getUnit(long id) { return Units.Find(u => u.ID == id); }
 
         /// <summary>Adds a unit made from a template; with a summoner, a summoned unit of the summoner's side.</summary>
@@ -102,7 +121,7 @@ namespace CommonAI.Zone.Instance
 
         /// <summary>A spell reaches the unit it is aimed at (or the nearest enemy of the launcher around the point).</summary>
         public void unitLaunchSpell(CommonAI.Zone.Helper.XmdsSkillType type, InstanceUnit launcher, LaunchSpell spell, float x, float y,
-            uint targetID, object data = null)
+            uint targetID = 0, object data = null, int a = -1, int b = 0, int c = 0)
         {
             var template = launcher.Virtual.TrySendSpell(spell.SpellID);
             if (template == null)
@@ -121,6 +140,11 @@ namespace CommonAI.Zone.Instance
             {
                 launcher.Virtual.HitWith(skill, target.Virtual, source);
             }
+            else if (template.Damage != 0)
+            {
+                var result = new XmdsVirtual.AtkResult();
+                target.Virtual.TakeDamage(template.Damage, launcher.Virtual, source, ref result, "spell " + template.ID);
+            }
             if (template.BuffID != 0)
             {
                 target.AddBuff(template.BuffID, launcher);
@@ -132,10 +156,7 @@ namespace CommonAI.Zone.Instance
             unitLaunchSpell(CommonAI.Zone.Helper.XmdsSkillType.SKILL, launcher, spell, x, y, targetID, data);
         }
 
-        public void unitLaunchSpell(CommonAI.Zone.Helper.XmdsSkillType type, InstanceUnit launcher, LaunchSpell spell, float x, float y)
-        {
-            unitLaunchSpell(type, launcher, spell, x, y, 0);
-        }
+
 
         /// <summary>Advances the zone clock: buffs tick and run out, cooldowns and passives count down.</summary>
         public void Update(int intervalMS)
@@ -145,6 +166,52 @@ namespace CommonAI.Zone.Instance
             {
                 u.Update(intervalMS);
             }
+        }
+    }
+
+    /// <summary>A private view group: its units see only each other.</summary>
+    public class ObjectAoiStatus
+    {
+        public delegate void OnObjectLeaveHandler(ObjectAoiStatus aoi, InstanceZoneObject obj);
+        public event OnObjectLeaveHandler OnObjectLeave;
+
+        /// <summary>Whether a unit that dies leaves the group.</summary>
+        public bool DeadExit;
+        protected readonly List<InstanceUnit> mUnits = new List<InstanceUnit>();
+
+        public IList<InstanceUnit> Units { get { return mUnits; } }
+
+        internal void Add(InstanceUnit unit)
+        {
+            mUnits.Add(unit);
+            InstanceZone.Log(unit.Name + " enters a view group");
+        }
+
+        internal void Remove(InstanceUnit unit)
+        {
+            if (!mUnits.Remove(unit)) return;
+            InstanceZone.Log(unit.Name + " leaves its view group");
+            OnObjectLeave?.Invoke(this, unit);
+        }
+
+        public int GetUnitCountByForce(int force) { return mUnits.FindAll(u => u.Force == force).Count; }
+
+        /// <summary>Everyone goes back into the open zone.</summary>
+        public void Cleanup()
+        {
+            foreach (var u in mUnits.ToArray())
+            {
+                u.AoiStatus = null;
+            }
+            mUnits.Clear();
+        }
+    }
+
+    public class InstancePlayer : InstanceUnit
+    {
+        public InstancePlayer(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)
+            : base(zone, id, name, force, level, maxHP, maxMP)
+        {
         }
     }
 
@@ -175,7 +242,20 @@ namespace CommonAI.Zone.Instance
         public XmdsVirtual Virtual;
         public State CurrentState;
         public bool IsMonster;
-        public object AoiStatus;
+        public ObjectAoiStatus AoiStatus;
+        public UnitInfo Info = new UnitInfo();
+
+        /// <summary>Puts the unit into a private view group (or, with null, back into the open zone).</summary>
+        public void setAoiStatus(ObjectAoiStatus aoi)
+        {
+            if (AoiStatus == aoi) return;
+            var old = AoiStatus;
+            AoiStatus = aoi;
+            if (old != null) old.Remove(this);
+            if (aoi != null) aoi.Add(this);
+        }
+
+        public void addBuff(BuffTemplate template, InstanceUnit sender, bool b) { AddBuff(template, sender); }
         public string PlayerUUID { get { return IsMonster ? null : "player-" + ID; } }
         public bool IsDead { get { return CurrentHP <= 0; } }
         public bool IsActive { get { return !IsDead; } }
@@ -214,6 +294,7 @@ namespace CommonAI.Zone.Instance
         {
             CurrentHP = 0;
             InstanceZone.Log(Name + " dies");
+            if (AoiStatus != null && AoiStatus.DeadExit) setAoiStatus(null);
             foreach (var state in mBuffs.ToArray())
             {
                 RemoveBuff(state);
@@ -425,6 +506,7 @@ namespace CommonAI.Zone.Instance
             public int DecreaseTotalTimeMS;
             public int ID { get { return Data.ID; } }
             public bool IsCD { get { return CDPassMS < Data.CoolDownMS - DecreaseTotalTimeMS; } }
+            public CommonAI.Zone.Helper.XmdsSkillType GetSkillType() { return Data.Properties.SkillType; }
             public int GetDecreaseTotalTimeMS() { return DecreaseTotalTimeMS; }
             public void SetDecreaseTotalTimeMS(int timeMS) { DecreaseTotalTimeMS = timeMS; }
         }

@@ -112,6 +112,7 @@ namespace CommonAI.Zone
         public string Name;
         public int LifeTimeMS;
         public int MaxHP = 1000;
+        public float BodySize = 0.5f;
         public object Clone() { return MemberwiseClone(); }
     }
 
@@ -146,6 +147,8 @@ namespace CommonAI.Zone
         public string Name;
         public int BuffID;
         public int SkillID;
+        /// <summary>Damage of its hit when no skill of the launcher computes it.</summary>
+        public int Damage;
     }
 }
 

@@ -41,6 +41,13 @@ namespace CommonLang
             float dx = x - cx, dy = y - cy;
             return dx * dx + dy * dy <= r * r;
         }
+
+        /// <summary>Whether two circles meet.</summary>
+        public static bool intersectRound(float x1, float y1, float r1, float x2, float y2, float r2)
+        {
+            float dx = x2 - x1, dy = y2 - y1, r = r1 + r2;
+            return dx * dx + dy * dy <= r * r;
+        }
     }
 
     public static class ListObjectPool<T>

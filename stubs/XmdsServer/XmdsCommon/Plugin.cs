@@ -12,6 +12,10 @@ namespace XmdsCommon.Plugin
         public int SkillLevel = 1;
         public int TalentSkillLevel = 1;
         public int TalentSkillLevel1;
+
+        public GameSkill() { }
+
+        public GameSkill(int skillID) { SkillID = skillID; }
         public bool AutoLaunch;
     }
 
@@ -107,6 +111,8 @@ namespace XmdsCommon.Plugin
         public enum ChanageType { MAX_HP = 8 }
 
         public enum ChangeType { ChangeType_sp = 9, ChangeType_hp = 8 }
+
+        public enum XmdsPropType { MOVE_SPEED = 1, ATTACK_MAX = 3, HP_MAX = 8 }
     }
 
     /// <summary>Constants of the buff system.</summary>

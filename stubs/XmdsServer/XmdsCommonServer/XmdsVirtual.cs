@@ -45,6 +45,18 @@ namespace XmdsCommonServer.Plugin
         }
     }
 
+    /// <summary>A player's private view group: who is in it sees (or is seen) as its flags say.</summary>
+    public class XmdsPlayerAOI : ObjectAoiStatus
+    {
+        public readonly InstancePlayer Owner;
+        public readonly bool CanSeeMe, CanSeeOther;
+
+        public XmdsPlayerAOI(InstancePlayer owner, bool canSeeMe, bool canSeeOther)
+        {
+            Owner = owner; CanSeeMe = canSeeMe; CanSeeOther = canSeeOther;
+        }
+    }
+
     public static class XmdsConstConfig
     {
         public enum BattleFloatTipsType { None, Destructive }
@@ -237,6 +249,11 @@ namespace XmdsCommonServer.Plugin
         }
 
         public int GetUnitLv() { return mUnit.Level; }
+
+        /// <summary>The player's team (UUIDs of its members).</summary>
+        public readonly List<string> TeamList = new List<string>();
+
+        public int TeamListCount { get { return TeamList.Count; } }
 
         public bool IsPlayerUnit() { return mUnit is XmdsCommonServer.Plugin.Units.XmdsInstancePlayer; }
 
@@ -467,7 +484,7 @@ namespace XmdsCommonServer.Plugin.Units
     }
 
 
-    public class XmdsInstancePlayer : InstanceUnit
+    public class XmdsInstancePlayer : InstancePlayer
     {
         public XmdsInstancePlayer(InstanceZone zone, uint id, string name, byte force, int level, int maxHP, int maxMP)
             : base(zone, id, name, force, level, maxHP, maxMP)

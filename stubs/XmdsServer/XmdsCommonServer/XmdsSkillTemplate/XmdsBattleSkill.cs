@@ -13,6 +13,9 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
     {
         public const int DefaultSkillScriptID = 0;
 
+        /// <summary>The id of a script base that is no script itself.</summary>
+        private const int NoID = -1;
+
         private static readonly Dictionary<int, BuffTemplate> sBuffs = new Dictionary<int, BuffTemplate>();
         private static readonly Dictionary<int, SpellTemplate> sSpells = new Dictionary<int, SpellTemplate>();
         private static readonly Dictionary<int, UnitInfo> sUnits = new Dictionary<int, UnitInfo>();
@@ -55,9 +58,12 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
             sSpells.Clear();
             foreach (var f in ReadTable(Path.Combine(dir, "spells.txt")))
             {
-                // id name buff-id skill-id [launched spell ids]
-                var s = new SpellTemplate { ID = int.Parse(f[0]), Name = f[1], BuffID = int.Parse(f[2]), SkillID = int.Parse(f[3]) };
-                foreach (var k in (f.Length > 4 ? f[4] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+                // id name buff-id skill-id damage [launched spell ids]
+                var s = new SpellTemplate
+                {
+                    ID = int.Parse(f[0]), Name = f[1], BuffID = int.Parse(f[2]), SkillID = int.Parse(f[3]), Damage = int.Parse(f[4]),
+                };
+                foreach (var k in (f.Length > 5 ? f[5] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))
                 {
                     var frame = new UnitActionData.KeyFrame();
                     frame.Spell.SpellID = int.Parse(k);
@@ -110,18 +116,21 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
                     if (typeof(UnitSkill).IsAssignableFrom(type))
                     {
                         var s = (UnitSkill)Activator.CreateInstance(type);
+                        if (s.SkillID == NoID) continue;
                         sSkills[s.SkillID] = type;
                         s.InitSkillParam();
                     }
                     else if (typeof(UnitPassiveSkill).IsAssignableFrom(type))
                     {
                         var s = (UnitPassiveSkill)Activator.CreateInstance(type);
+                        if (s.SkillID == NoID) continue;
                         sPassives[s.SkillID] = type;
                         s.InitSkillParam();
                     }
                     else if (typeof(BattleFunctionEvent).IsAssignableFrom(type))
                     {
                         var e = (BattleFunctionEvent)Activator.CreateInstance(type);
+                        if (e.GetEventID() == NoID) continue;
                         sEvents[e.GetEventID()] = e;
                         e.Init();
                         if (e.InitError != null) Failures.Add(type.FullName + ": " + e.InitError);

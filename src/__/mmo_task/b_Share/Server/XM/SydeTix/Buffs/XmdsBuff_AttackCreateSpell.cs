@@ -4,7 +4,6 @@ using CommonAI.Zone;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Collider;
 using CommonLang;
 using CommonLang.Vector;
 using XmdsCommon.Plugin;

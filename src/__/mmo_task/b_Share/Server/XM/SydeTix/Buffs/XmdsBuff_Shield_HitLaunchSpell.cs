@@ -1,6 +1,7 @@
 using System;
 using CommonAI.Zone;
 using CommonAI.Zone.Formula;
+using CommonAI.Zone.Helper;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using CommonAI.Zone.Instance;
