@@ -96,6 +96,13 @@ public static class Program
             // the clock runs past the cooldown before the next cast
             Run(zone, Math.Max(StepMS, state.Data.CoolDownMS));
         }
+        var card = state.Script as XmdsCommon.JSGModule.Interface.IJSGCardSkill;
+        if (card != null)
+        {
+            // a card skill: the card module plays two attack cards, which triggers it
+            var cards = new SydeTix.Plugin.CardSkill.CardSkillData { skillId = skillID, type = XmdsCommon.JSGModule.Interface.CardType.attack };
+            card.TriggerCardSkill(caster, target, new CommonAI.Zone.Formula.AttackSource(), cards, 2);
+        }
         Run(zone, 15000);
         Print(player);
         Print(monster);

@@ -135,6 +135,7 @@ namespace CommonAI.Zone.Instance
             if (target == null) return;
             var source = new AttackSource { FromSkillType = type, FromSpellUnit = new InstanceSpell { Info = template, ChainLevel = spell.ChainLevel } };
             source.Attack.Properties.AttackID = template.ID * 100;
+            source.Attack.Properties.DamagePerID = template.Segment;
             var skill = template.SkillID != 0 ? launcher.getSkillState(template.SkillID) : null;
             if (skill != null)
             {
@@ -283,6 +284,12 @@ namespace CommonAI.Zone.Instance
             if (IsDead) return;
             CurrentHP = Math.Max(0, Math.Min(MaxHP, CurrentHP + hp));
             if (IsDead) kill(attacker);
+        }
+
+        /// <summary>MP taken (below zero) by another unit, as its reduce-MP handlers say.</summary>
+        public void AddMP(int mp, InstanceUnit sender)
+        {
+            AddMP(mp < 0 && sender != null ? -sender.Virtual.ReduceOtherMP(-mp, this, null) : mp);
         }
 
         public void AddMP(int mp)

@@ -147,6 +147,8 @@ namespace CommonAI.Zone
         public string Name;
         public int BuffID;
         public int SkillID;
+        /// <summary>Which damage segment (DamagePerID) of its skill its hit is.</summary>
+        public int Segment = 1;
         /// <summary>Damage of its hit when no skill of the launcher computes it.</summary>
         public int Damage;
     }

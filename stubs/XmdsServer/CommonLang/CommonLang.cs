@@ -25,6 +25,11 @@ namespace CommonLang
         }
     }
 
+    public static class TimeUtil
+    {
+        public static long GetTimestampMS() { return CUtils.localTimeMS; }
+    }
+
     public static class CUtils
     {
         /// <summary>The game clock in ms; the zone advances it.</summary>
@@ -91,5 +96,19 @@ namespace CommonLang.Property
     {
         public readonly string Desc;
         public DescAttribute(string desc) { Desc = desc; }
+    }
+}
+
+namespace CommonLang.Log
+{
+    public class Logger
+    {
+        private readonly string mName;
+
+        public Logger(string name) { mName = name; }
+
+        public void Warn(string msg) { CommonAI.Zone.Instance.InstanceZone.Log("WARN " + mName + ": " + msg); }
+
+        public void Error(string msg) { CommonAI.Zone.Instance.InstanceZone.Log("ERROR " + mName + ": " + msg); }
     }
 }

@@ -206,17 +206,28 @@ namespace XmdsCommonServer.Plugin
 
         public enum UnitHitEventState { Normal, IngoreCtrl, IgnoreCtrl = IngoreCtrl, BeAttackReduceHP, Absorb, Immunity }
 
-        public enum UnitAttributeType
+        /// <summary>Unit properties that property changes act on; buffs store them as plain ints.</summary>
+        public struct UnitAttributeType
         {
-            None, MoveSpeed, eUAT_Speed = MoveSpeed, AttackSpeed, Atk, atk = Atk, StrengthAttack = Atk, Defence,
-            defin = Defence, neaRange,
+            public static readonly UnitAttributeType None = 0, MoveSpeed = 1, eUAT_Speed = MoveSpeed, AttackSpeed = 2, Atk = 3,
+                atk = Atk, StrengthAttack = Atk, Defence = 4, defin = Defence, neaRange = 5;
+
+            private readonly int mValue;
+
+            private UnitAttributeType(int value) { mValue = value; }
+
+            public static implicit operator int(UnitAttributeType t) { return t.mValue; }
+
+            public static implicit operator UnitAttributeType(int value) { return new UnitAttributeType(value); }
+
+            public override string ToString() { return mValue.ToString(); }
         }
 
         public class PropChangeOperation
         {
             public enum OperateType { Add, FlatAdd = Add, Percent, Operate_Factor = Percent }
 
-            public UnitAttributeType Type;
+            public int Type;
             public int Value;
             public OperateType OpType;
         }
@@ -272,6 +283,10 @@ namespace XmdsCommonServer.Plugin
         public int CombatState;
 
         public readonly HateSystem mHateSystem = new HateSystem();
+
+        private JSGCardModule mCardModule;
+
+        public JSGCardModule CardModule { get { return mCardModule ?? (mCardModule = new JSGCardModule(this)); } }
 
         public HateSystem GetHateSystem() { return mHateSystem; }
 
@@ -407,15 +422,13 @@ namespace XmdsCommonServer.Plugin
         private void ApplyPropChange(PropChangeOperation op, int sign)
         {
             var p = MirrorProp;
-            switch (op.Type)
+            if (op.Type == UnitAttributeType.MoveSpeed) p.MoveSpeed += sign * Delta(op, 10000);
+            else if (op.Type == UnitAttributeType.AttackSpeed) p.AttackSpeed += sign * Delta(op, 10000);
+            else if (op.Type == UnitAttributeType.Atk)
             {
-                case UnitAttributeType.MoveSpeed: p.MoveSpeed += sign * Delta(op, 10000); break;
-                case UnitAttributeType.AttackSpeed: p.AttackSpeed += sign * Delta(op, 10000); break;
-                case UnitAttributeType.Atk:
-                    p.MinPhy += sign * Delta(op, p.MinPhy); p.MaxPhy += sign * Delta(op, p.MaxPhy);
-                    break;
-                case UnitAttributeType.Defence: p.Def += sign * Delta(op, p.Def); break;
+                p.MinPhy += sign * Delta(op, p.MinPhy); p.MaxPhy += sign * Delta(op, p.MaxPhy);
             }
+            else if (op.Type == UnitAttributeType.Defence) p.Def += sign * Delta(op, p.Def);
             InstanceZone.Log(string.Format("{0} property {1} {2} {3}", mUnit.Name, op.Type, sign > 0 ? "+" : "-", op.Value));
         }
 

@@ -32,6 +32,7 @@ namespace XmdsCommonServer.Plugin
         public delegate int LaunchSkillOverInfoHandler(GameSkill info, XmdsVirtual attacker, InstanceUnit.SkillState state);
         public delegate XmdsVirtual GetAtkTargetHandler(XmdsVirtual target, GameSkill gs);
         public delegate int CalThreatValueHandler(XmdsVirtual attacker, XmdsVirtual hitter, AttackSource source, GameSkill gs, ref AtkResult result);
+        public delegate bool ReduceMPHandler(int mp, InstanceUnit sender, InstanceUnit hitter, out int finalMP, AttackSource source);
         public delegate void TrySendSpellHandler(ref SpellTemplate spell, XmdsVirtual launcher);
         public delegate void GetSkillDamageInfoHandler(XmdsVirtual attacker, XmdsVirtual hitter, ref AttackSource source, GameSkill gs);
 
@@ -61,6 +62,7 @@ namespace XmdsCommonServer.Plugin
         private readonly Handlers<GetAtkTargetHandler> mGetAtkTarget = new Handlers<GetAtkTargetHandler>();
         private readonly Handlers<IStateSkillEnd> mStateSkillEnd = new Handlers<IStateSkillEnd>();
         private readonly Handlers<CalThreatValueHandler> mCalThreatValue = new Handlers<CalThreatValueHandler>();
+        private readonly Handlers<ReduceMPHandler> mReduceMP = new Handlers<ReduceMPHandler>();
         private readonly Handlers<TrySendSpellHandler> mTrySendSpell = new Handlers<TrySendSpellHandler>();
         private readonly Dictionary<int, SpellTemplate> mSendSpells = new Dictionary<int, SpellTemplate>();
         private readonly Handlers<GetSkillDamageInfoHandler> mGetSkillDamageInfo = new Handlers<GetSkillDamageInfoHandler>();
@@ -109,6 +111,20 @@ namespace XmdsCommonServer.Plugin
 
         public int RegistCalThreatValue(CalThreatValueHandler h, GameSkill gs = null, bool b = false) { return mCalThreatValue.Add(h, gs); }
         public void UnRegistCalThreatValue(int id) { mCalThreatValue.Remove(id); }
+        public int RegistReduceMPEvent(ReduceMPHandler h, GameSkill gs = null, bool b = false) { return mReduceMP.Add(h, gs); }
+        public void UnRegistReduceMPEvent(int id) { mReduceMP.Remove(id); }
+
+        /// <summary>This unit takes mp from hitter: its reduce-MP handlers may change how much.</summary>
+        public int ReduceOtherMP(int mp, InstanceUnit hitter, AttackSource source)
+        {
+            foreach (var h in mReduceMP.Snapshot())
+            {
+                int final;
+                if (h.Key(mp, mUnit, hitter, out final, source)) mp = final;
+            }
+            return mp;
+        }
+
         public int RegistTrySendSpellEvent(TrySendSpellHandler h, GameSkill gs = null, bool b = false) { return mTrySendSpell.Add(h, gs); }
         public void UnRegistTrySendSpellEvent(int id) { mTrySendSpell.Remove(id); }
 

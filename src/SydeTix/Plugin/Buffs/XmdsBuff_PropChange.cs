@@ -13,9 +13,9 @@ namespace SydeTix.Plugin.Buffs
     public static class XmdsBuffChangeType
     {
         //移动速度百分比
-        public const int AddPercent = (int)XmdsVirtual.UnitAttributeType.MoveSpeed;
+        public static readonly int AddPercent = XmdsVirtual.UnitAttributeType.MoveSpeed;
         //攻击速度
-        public const int AttackSpeed = (int)XmdsVirtual.UnitAttributeType.AttackSpeed;
+        public static readonly int AttackSpeed = XmdsVirtual.UnitAttributeType.AttackSpeed;
     }
 
     /// <summary>
@@ -25,7 +25,8 @@ namespace SydeTix.Plugin.Buffs
     {
         public enum PropChangeType
         {
-            DEF = XmdsVirtual.UnitAttributeType.Defence,
+            //物理防御(XmdsVirtual.UnitAttributeType.Defence)
+            DEF = 4,
         }
 
         //变化的属性类型
@@ -45,7 +46,7 @@ namespace SydeTix.Plugin.Buffs
         protected override void OnBuffBegin(XmdsVirtual hitter, XmdsVirtual attacker, InstanceUnit.BuffState state)
         {
             XmdsVirtual.PropChangeOperation op = hitter.CreatePropChangeOpertation();
-            op.Type = (XmdsVirtual.UnitAttributeType)CurentChangeType;
+            op.Type = CurentChangeType;
             op.Value = CurrentValue;
             op.OpType = IsPercent ? XmdsVirtual.PropChangeOperation.OperateType.Percent : XmdsVirtual.PropChangeOperation.OperateType.Add;
             mOpID = hitter.AddPropChangeOperation(op);

@@ -1,5 +1,4 @@
 using XmdsCommonServer.Plugin;
-using XmdsCommon.JSGModule.Interface;
 using CommonAI.Data;
 using CommonAI.Zone.Formula;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
@@ -8,10 +7,10 @@ using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
 using CommonLang;
 using XmdsCommon.Plugin;
+using XmdsCommon.JSGModule.Interface;
 using XmdsCommonServer.XLS.Data;
 using SydeTix.Plugin.Skills;
 using SydeTix.Plugin.Interface;
-using XmdsCommonServer.Plugin.Equipment;
 
 namespace SydeTix.Plugin.CardSkill
 {

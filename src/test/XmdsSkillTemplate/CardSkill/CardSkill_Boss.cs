@@ -1,15 +1,12 @@
 using CommonAI.Data;
 using CommonLang;
 using CommonAI.Zone;
-using CommonAI.Zone.BuffPlugin;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.Formula;
-using CommonAI.Zone.DefaultObject;
 using CommonAI.Zone.Helper;
 
-using XmdsCommon.JSGModule.Interface;
 using XmdsCommon.Plugin;
-using XmdsCommon.XmdsEnum;
+using XmdsCommon.JSGModule.Interface;
 
 using XmdsCommonServer.XLS.Data;
 using XmdsCommonServer.Plugin;

@@ -38,13 +38,26 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
         }
 
         /// <summary>When all of the unit's skills are initialised.</summary>
-        public virtual void InitOver(XmdsVirtual unit) { OnInitOVer(unit); }
+        public virtual void InitOver(XmdsVirtual unit)
+        {
+            OnInitOVer(unit);
+            OnInitOver(unit, unit.SkillHelper.GetGameSkill(SkillID));
+        }
 
         /// <summary>When the unit's skill data (e.g. its level) changes.</summary>
-        public void SkillDataChange(GameSkill gs, XmdsVirtual unit, ref InstanceUnit.SkillState skill) { OnSkillDataChange(gs, unit, ref skill); }
+        public void SkillDataChange(GameSkill gs, XmdsVirtual unit, ref InstanceUnit.SkillState skill)
+        {
+            OnSkillDataChange(gs, unit, ref skill);
+            OnSkillDataChange(gs, unit);
+        }
 
         protected virtual void OnInitOVer(XmdsVirtual unit) { }
+        protected virtual void OnInitOver(XmdsVirtual unit, GameSkill info) { }
         protected virtual void OnSkillDataChange(GameSkill gs, XmdsVirtual unit, ref InstanceUnit.SkillState skill) { }
+        protected virtual void OnSkillDataChange(GameSkill gs, XmdsVirtual unit) { }
+
+        /// <summary>The server's log for skill scripts.</summary>
+        public static readonly CommonLang.Log.Logger log = new CommonLang.Log.Logger("UnitSkill");
 
         public int CallDamageProcess(XmdsVirtual attacker, XmdsVirtual hitter, AttackSource source, GameSkill gs, ref XmdsVirtual.AtkResult result)
         {

@@ -58,12 +58,13 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
             sSpells.Clear();
             foreach (var f in ReadTable(Path.Combine(dir, "spells.txt")))
             {
-                // id name buff-id skill-id damage [launched spell ids]
+                // id name buff-id skill-id segment damage [launched spell ids]
                 var s = new SpellTemplate
                 {
-                    ID = int.Parse(f[0]), Name = f[1], BuffID = int.Parse(f[2]), SkillID = int.Parse(f[3]), Damage = int.Parse(f[4]),
+                    ID = int.Parse(f[0]), Name = f[1], BuffID = int.Parse(f[2]), SkillID = int.Parse(f[3]), Segment = int.Parse(f[4]),
+                    Damage = int.Parse(f[5]),
                 };
-                foreach (var k in (f.Length > 5 ? f[5] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+                foreach (var k in (f.Length > 6 ? f[6] : "").Split(',', StringSplitOptions.RemoveEmptyEntries))
                 {
                     var frame = new UnitActionData.KeyFrame();
                     frame.Spell.SpellID = int.Parse(k);

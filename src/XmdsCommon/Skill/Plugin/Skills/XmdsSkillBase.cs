@@ -260,6 +260,7 @@ namespace SydeTix.Plugin.Skills
             RegistEvent(EventType.AttackType, OnAttackTypeEvent);
             RegistEvent(EventType.ThreadValue, OnThreatValueEvent);
             RegistEvent(EventType.SkillLogic, OnSkillLogicEvent);
+            RegistEvent(EventType.SkillLogicAftercalDamage, OnSkillLogicAftercalDamage);
         }
 
         protected virtual void OnThreatValueEvent(BattleParams param)
@@ -272,6 +273,9 @@ namespace SydeTix.Plugin.Skills
         protected virtual void OnskillDamageModifyEvent(BattleParams param) { }
         protected virtual void OnAttackTypeEvent(BattleParams param) { }
         protected virtual void OnSkillLogicEvent(BattleParams param) { }
+        protected virtual void OnSkillLogicAftercalDamage(BattleParams param) { }
+        /// 最终伤害修正
+        protected virtual bool OnSkillFinalDamageModifyEvent(BattleParams param) { return true; }
 
         private void OnDispose()
         {
@@ -318,6 +322,7 @@ namespace SydeTix.Plugin.Skills
                         break;
                 }
                 OnGetHitDamage(param);
+                OnSkillFinalDamageModifyEvent(param);
                 OnDispatchEvent(param);
                 OnGetSkillLogicAfterCalDamage(param);
             }
