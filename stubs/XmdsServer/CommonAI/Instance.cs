@@ -400,13 +400,16 @@ namespace CommonAI.Zone.Instance
             return mBuffs.Find(b => b.ID == buffID && b.Sender.ID == senderID);
         }
 
+        /// <summary>Adds a buff the sender registered (or the table's); extData starts its BuffExtData.</summary>
         public BuffState AddBuff(int buffID, InstanceUnit sender = null, int a = 0, bool b = false, bool c = false,
-            bool d = false, int e = 0, int layers = 0)
+            bool d = false, int extData = 0, int layers = 0)
         {
             sender = sender ?? this;
             var template = sender.Virtual.GetRegistBuff(buffID) ?? XmdsBattleSkill.GetBuffTemplate(buffID, false);
             if (template == null) return null;
-            return AddBuff(template, sender, Math.Max(0, layers - 1));
+            var state = AddBuff(template, sender, Math.Max(0, layers - 1));
+            if (state != null && extData != 0 && state.BuffExtData == 0) state.BuffExtData = extData;
+            return state;
         }
 
         public BuffState AddBuff(BuffTemplate template, InstanceUnit sender, int a, bool b, bool c, int d, bool e, bool f, int g)
@@ -547,6 +550,8 @@ namespace CommonAI.Zone.Instance
 
             public int ID { get { return Data.ID; } }
             public int LifeTimeMS { get { return Data.LifeTimeMS; } }
+
+            public void SetLayerLevel(byte level) { OverlayLevel = level; }
 
             /// <summary>One tick: each script's BuffHit; what it returns hurts (or, below zero, heals) the owner.</summary>
             public void Hit()

@@ -350,6 +350,18 @@ namespace XmdsCommonServer.Plugin
 
         public void Talent__Add(int value) { Talent += value; }
 
+        /// <summary>What the server keeps of a player: its talent level.</summary>
+        public class PlayerCache
+        {
+            public byte TalentLv;
+
+            public byte GetTalentLv() { return TalentLv; }
+        }
+
+        private readonly PlayerCache mPlayerCache = new PlayerCache();
+
+        public PlayerCache GetPlayerCache() { return mPlayerCache; }
+
         public void SendHPChangeMessage(uint id, int hp) { }
 
         /// <summary>Heals (or, below zero, hurts) the unit.</summary>

@@ -118,14 +118,14 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
                     {
                         var s = (UnitSkill)Activator.CreateInstance(type);
                         if (s.SkillID == NoID) continue;
-                        sSkills[s.SkillID] = type;
+                        Register(sSkills, s.SkillID, type);
                         s.InitSkillParam();
                     }
                     else if (typeof(UnitPassiveSkill).IsAssignableFrom(type))
                     {
                         var s = (UnitPassiveSkill)Activator.CreateInstance(type);
                         if (s.SkillID == NoID) continue;
-                        sPassives[s.SkillID] = type;
+                        Register(sPassives, s.SkillID, type);
                         s.InitSkillParam();
                     }
                     else if (typeof(BattleFunctionEvent).IsAssignableFrom(type))
@@ -143,6 +143,16 @@ namespace XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills
                     Failures.Add(type.FullName + ": " + inner.Message);
                 }
             }
+        }
+
+        /// <summary>Two scripts under one id: the first stays and the second is a failure.</summary>
+        private static void Register(Dictionary<int, Type> table, int id, Type type)
+        {
+            if (table.ContainsKey(id))
+            {
+                throw new InvalidOperationException("id " + id + " is " + table[id].FullName + "'s already");
+            }
+            table[id] = type;
         }
 
         public static UnitSkill CreateSkill(int skillID)

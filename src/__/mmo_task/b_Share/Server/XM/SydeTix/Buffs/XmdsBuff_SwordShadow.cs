@@ -3,7 +3,6 @@ using CommonAI.Zone;
 using CommonAI.Zone.Formula;
 using CommonAI.Zone.Helper;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Collider;
 using XmdsCommonServer.Plugin;
 using XmdsCommonServer.Plugin.XmdsSkillTemplate.Skills;
 using CommonLang;
