@@ -131,7 +131,6 @@ namespace CommonAI.Zone
         public int TemplateID { get { return ID; } }
         public int CoolDownMS;
         public float AttackRange = 5;
-        public CastTarget ExpectTarget = CastTarget.Enemy;
         public List<UnitActionData> ActionQueue = new List<UnitActionData> { new UnitActionData() };
         public XmdsCommon.Plugin.XmdsSkillProperties Properties = new XmdsCommon.Plugin.XmdsSkillProperties();
     }

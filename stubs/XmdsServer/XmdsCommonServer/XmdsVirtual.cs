@@ -178,8 +178,6 @@ namespace XmdsCommonServer.Plugin
                 mOwner.mUnit.AddSkillState(script.Init(gs, mOwner), script);
             }
         }
-
-        public List<GameSkill> GetAllSkills() { return mSkills; }
     }
 
     public partial class XmdsVirtual

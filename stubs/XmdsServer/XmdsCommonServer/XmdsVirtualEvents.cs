@@ -101,18 +101,15 @@ namespace XmdsCommonServer.Plugin
         }
         public void UnRegistLaunchSkillOver(int id) { mLaunchSkillOver.Remove(id); }
         public int RegistTryLaunchSkillEvent(ITryLaunchSkillEvent h, GameSkill gs = null, bool b = false) { return mTryLaunchSkill.Add(h, gs); }
-        public void UnRegistTryLaunchSkillEvent(int id) { mTryLaunchSkill.Remove(id); }
         public int RegistGetAtkTarget(GetAtkTargetHandler h, GameSkill gs = null, bool b = false) { return mGetAtkTarget.Add(h, gs); }
         public void UnRegistGetAtkTarget(int id) { mGetAtkTarget.Remove(id); }
         public int RegistStateSkillEndEvent(IStateSkillEnd h, GameSkill gs = null, bool b = false) { return mStateSkillEnd.Add(h, gs); }
-        public void UnRegistStateSkillEndEvent(int id) { mStateSkillEnd.Remove(id); }
         public int RegistGetSkillDamageInfo(GetSkillDamageInfoHandler h, GameSkill gs = null, bool b = false) { return mGetSkillDamageInfo.Add(h, gs); }
         public void UnRegistGetSkillDamageInfo(int id) { mGetSkillDamageInfo.Remove(id); }
 
         public int RegistCalThreatValue(CalThreatValueHandler h, GameSkill gs = null, bool b = false) { return mCalThreatValue.Add(h, gs); }
         public void UnRegistCalThreatValue(int id) { mCalThreatValue.Remove(id); }
         public int RegistReduceMPEvent(ReduceMPHandler h, GameSkill gs = null, bool b = false) { return mReduceMP.Add(h, gs); }
-        public void UnRegistReduceMPEvent(int id) { mReduceMP.Remove(id); }
 
         /// <summary>This unit takes mp from hitter: its reduce-MP handlers may change how much.</summary>
         public int ReduceOtherMP(int mp, InstanceUnit hitter, AttackSource source)
@@ -126,7 +123,6 @@ namespace XmdsCommonServer.Plugin
         }
 
         public int RegistTrySendSpellEvent(TrySendSpellHandler h, GameSkill gs = null, bool b = false) { return mTrySendSpell.Add(h, gs); }
-        public void UnRegistTrySendSpellEvent(int id) { mTrySendSpell.Remove(id); }
 
         /// <summary>A spell template the unit's skills launch; handlers may change the copy that is launched.</summary>
         public void RegistSendSpell(SpellTemplate spell)
