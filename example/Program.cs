@@ -27,14 +27,28 @@ public static class Program
             return XmdsBattleSkill.Failures.Count == 0 ? 0 : 1;
         }
 
+        bool isEvent = args[0] == "event", byMonster = args[0] == "monster";
+        int n = isEvent || byMonster ? 1 : 0;
+        if (args.Length <= n)
+        {
+            Console.WriteLine("usage: example [monster] <skillId> [level] [casts] [mp] [targetHP] | example event <eventId>");
+            return 1;
+        }
+        int id = int.Parse(args[n]);
+        if (isEvent ? XmdsBattleSkill.GetFunctionEvent(id) == null : !XmdsBattleSkill.IsPassiveSkill(id) && XmdsBattleSkill.CreateSkill(id) == null)
+        {
+            Console.WriteLine(isEvent ? "no function event {0}" : "no skill or passive skill {0}", id);
+            return 1;
+        }
+
         var zone = new InstanceZone(1);
         var player = zone.AddUnit("Player", 1, 10, 5000, 1000).Virtual;
         var monster = zone.AddUnit("Monster", 2, 10, 8000, 1000, true).Virtual;
 
-        if (args[0] == "event")
+        if (isEvent)
         {
             // "event <eventId>": a scene triggers the event on the player
-            var evt = XmdsBattleSkill.GetFunctionEvent(int.Parse(args[1]));
+            var evt = XmdsBattleSkill.GetFunctionEvent(id);
             var eventData = evt.CreateParams();
             var aoi = eventData as SydeTix.Plugin.FunctionEvent.XmdsBattleFunctionEventAOI_10003.ParamsData;
             if (aoi != null)
@@ -56,11 +70,8 @@ public static class Program
         }
 
         // "monster <skillId> ...": the monster casts on the player
-        bool byMonster = args[0] == "monster";
-        int n = byMonster ? 1 : 0;
         var caster = byMonster ? monster : player;
         var target = byMonster ? player : monster;
-        int skillID = int.Parse(args[n]);
         int level = args.Length > n + 1 ? int.Parse(args[n + 1]) : 1;
         int casts = args.Length > n + 2 ? int.Parse(args[n + 2]) : 1;
         if (args.Length > n + 3)
@@ -69,12 +80,17 @@ public static class Program
         }
         // the target starts wounded, so that heals show
         target.mUnit.CurrentHP = target.mUnit.MaxHP * 3 / 4;
-        if (XmdsBattleSkill.IsPassiveSkill(skillID))
+        if (args.Length > n + 4)
+        {
+            // 0: the target is dead
+            target.mUnit.CurrentHP = int.Parse(args[n + 4]);
+        }
+        if (XmdsBattleSkill.IsPassiveSkill(id))
         {
             // a passive: the caster, nearly dead (so that passives that save it show), gets it,
             // then the two units trade normal attacks
             caster.mUnit.CurrentHP = 150;
-            caster.LearnPassiveSkill(skillID, level);
+            caster.LearnPassiveSkill(id, level);
             caster.LearnSkill(XmdsBattleSkill.DefaultSkillScriptID, 1);
             target.LearnSkill(XmdsBattleSkill.DefaultSkillScriptID, 1);
             for (int i = 0; i < casts; i++)
@@ -87,12 +103,12 @@ public static class Program
             Print(monster);
             return 0;
         }
-        caster.LearnSkill(skillID, level);
-        var state = caster.mUnit.getSkillState(skillID);
+        caster.LearnSkill(id, level);
+        var state = caster.mUnit.getSkillState(id);
         Console.WriteLine("auto-launch test: {0}", state.Script.SkillAutoLaunchTest(state, caster));
         for (int i = 0; i < casts; i++)
         {
-            caster.LaunchSkill(skillID, target);
+            caster.LaunchSkill(id, target);
             // the clock runs past the cooldown before the next cast
             Run(zone, Math.Max(StepMS, state.Data.CoolDownMS));
         }
@@ -100,7 +116,7 @@ public static class Program
         if (card != null)
         {
             // a card skill: the card module plays two attack cards, which triggers it
-            var cards = new SydeTix.Plugin.CardSkill.CardSkillData { skillId = skillID, type = XmdsCommon.JSGModule.Interface.CardType.attack };
+            var cards = new SydeTix.Plugin.CardSkill.CardSkillData { skillId = id, type = XmdsCommon.JSGModule.Interface.CardType.attack };
             card.TriggerCardSkill(caster, target, new CommonAI.Zone.Formula.AttackSource(), cards, 2);
         }
         Run(zone, 15000);

@@ -32,5 +32,19 @@ namespace SydeTix.Tests
 
             Assert.True(player.mUnit.CurrentHP < player.mUnit.MaxHP);
         }
+
+        [Fact]
+        public void Monster_10090202_LaunchesOnlyWithADeadAllyBesideItAndBringsItBack()
+        {
+            var (zone, player, monster) = Host.Units();
+            var ally = zone.AddUnit("Ally", 2, 10, 8000, 1000, true);
+            monster.LearnSkill(10090202, 1);
+            Assert.False(monster.LaunchSkill(10090202, player));
+
+            ally.kill();
+            Assert.True(monster.LaunchSkill(10090202, player));
+
+            Assert.False(ally.IsDead);
+        }
     }
 }

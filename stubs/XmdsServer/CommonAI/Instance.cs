@@ -72,13 +72,13 @@ namespace CommonAI.Zone.Instance
             return u;
         }
 
-        /// <summary>Collects the units that the selector picks around (x, y).</summary>
+        /// <summary>Collects the units, dead ones too, that the selector picks around (x, y).</summary>
         public void getObjectsRoundRange<T>(Func<InstanceZoneObject, float, float, float, bool> select, float x, float y, float r,
             List<T> result, object aoi = null) where T : InstanceZoneObject
         {
             foreach (var u in Units)
             {
-                if (u is T t && u.IsActive && select(u, x, y, r)) result.Add(t);
+                if (u is T t && select(u, x, y, r)) result.Add(t);
             }
         }
 

@@ -200,7 +200,7 @@ namespace XmdsCommonServer.Plugin
             return gs;
         }
 
-        /// <summary>Launches a skill on a target: the launch checks, the hit, then the MP cost and the cooldown.</summary>
+        /// <summary>Launches a skill on a target: the launch checks, the hits, then the MP cost and the cooldown.</summary>
         public bool LaunchSkill(int skillID, XmdsVirtual target)
         {
             var ss = mUnit.getSkillState(skillID);
@@ -213,7 +213,11 @@ namespace XmdsCommonServer.Plugin
             var param = new InstanceUnit.LaunchSkillParam { TargetUnitID = target.mUnit.ID };
             foreach (var h in mTryLaunchSkill.Snapshot())
             {
-                if (!h.Key(ref ss, this, ref param)) return false;
+                if (!h.Key(ref ss, this, ref param))
+                {
+                    InstanceZone.Log(mUnit.Name + " refused to launch " + skillID);
+                    return false;
+                }
             }
             foreach (var s in mUnit.SkillStatus)
             {
@@ -225,7 +229,14 @@ namespace XmdsCommonServer.Plugin
             }
             foreach (var h in mGetAtkTarget.Snapshot()) target = h.Key(target, h.Value);
             mUnit.changeState(new InstanceUnit.StateSkill(mUnit, ss));
-            HitWith(ss, target, new AttackSource());
+            // one hit per damage segment of the skill's action
+            var data = XmdsDataMgr.GetInstance().GetXmdsSkillData(skillID);
+            for (int segment = 1; segment <= (data == null ? 1 : data.GetSegments()); segment++)
+            {
+                var source = new AttackSource();
+                source.Attack.Properties.DamagePerID = segment;
+                HitWith(ss, target, source);
+            }
             int cost = 0;
             foreach (var s in mUnit.SkillStatus) cost = s.Script.LaunchSkillOver(cost, this, ss);
             foreach (var h in mLaunchSkillOver.Snapshot()) cost = h.Key(cost, this, ss);

@@ -116,6 +116,13 @@ namespace XmdsCommonServer.XLS.Data
                 ? Enum.Parse<XmdsCommonServer.Plugin.XmdsVirtual.AttackType>(v)
                 : XmdsCommonServer.Plugin.XmdsVirtual.AttackType.NONE;
         }
+
+        /// <summary>How many damage segments (key frames that hit) the skill's action has, the table's Segments column; else 1.</summary>
+        public int GetSegments()
+        {
+            string v;
+            return mParams.TryGetValue("Segments", out v) ? int.Parse(v) : 1;
+        }
     }
 }
 
