@@ -231,7 +231,8 @@ namespace XmdsCommonServer.Plugin
             mUnit.changeState(new InstanceUnit.StateSkill(mUnit, ss));
             // one hit per damage segment of the skill's action
             var data = XmdsDataMgr.GetInstance().GetXmdsSkillData(skillID);
-            for (int segment = 1; segment <= (data == null ? 1 : data.GetSegments()); segment++)
+            int segments = data == null ? 1 : data.GetSegments();
+            for (int segment = 1; segment <= segments; segment++)
             {
                 var source = new AttackSource();
                 source.Attack.Properties.DamagePerID = segment;
