@@ -34,6 +34,17 @@ namespace SydeTix.Tests
         }
 
         [Fact]
+        public void Monster_6050602_SpeedsItselfUpOnItsSecondSegment()
+        {
+            var (zone, player, monster) = Host.Units();
+            monster.LearnSkill(6050602, 1);
+
+            Assert.True(monster.LaunchSkill(6050602, player));
+
+            Assert.NotNull(monster.mUnit.GetBuffByID(1210));
+        }
+
+        [Fact]
         public void Monster_10090202_LaunchesOnlyWithADeadAllyBesideItAndBringsItBack()
         {
             var (zone, player, monster) = Host.Units();

@@ -36,13 +36,16 @@ namespace SydeTix.Tests
         }
 
         [Fact]
-        public void Priest_502020_HealsItsTarget()
+        public void Priest_502020_HealsTheMostWoundedAllyNotTheEnemyItIsCastAt()
         {
             var (zone, player, monster) = Host.Units();
+            var ally = zone.AddUnit("Ally", 1, 10, 5000, 1000);
+            ally.CurrentHP = 1000;
             monster.mUnit.CurrentHP = 4000;
             player.LearnSkill(502020, 2);
             player.LaunchSkill(502020, monster);
-            Assert.True(monster.mUnit.CurrentHP > 4000);
+            Assert.True(ally.CurrentHP > 1000);
+            Assert.Equal(4000, monster.mUnit.CurrentHP);
         }
 
         [Fact]

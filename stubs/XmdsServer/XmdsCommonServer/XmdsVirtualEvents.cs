@@ -200,7 +200,7 @@ namespace XmdsCommonServer.Plugin
             return gs;
         }
 
-        /// <summary>Launches a skill on a target: the launch checks, the hits, then the MP cost and the cooldown.</summary>
+        /// <summary>Launches a skill on a target (or the one the launch handlers name): the launch checks, the hits, then the MP cost and the cooldown.</summary>
         public bool LaunchSkill(int skillID, XmdsVirtual target)
         {
             var ss = mUnit.getSkillState(skillID);
@@ -227,6 +227,9 @@ namespace XmdsCommonServer.Plugin
                     return false;
                 }
             }
+            // the unit the handlers chose, when the zone holds it
+            var chosen = mUnit.Parent.getUnit(param.TargetUnitID);
+            if (chosen != null) target = chosen.Virtual;
             foreach (var h in mGetAtkTarget.Snapshot()) target = h.Key(target, h.Value);
             mUnit.changeState(new InstanceUnit.StateSkill(mUnit, ss));
             // one hit per damage segment of the skill's action
