@@ -45,7 +45,7 @@ namespace SydeTix.Plugin.Skills.Monster
 
         private int calculator(BattleParams param, int ret)
         {
-            float result = param.Hitter.MirrorProp.HP / param.Hitter.mUnit.MaxHP;
+            float result = (float)param.Hitter.MirrorProp.HP / param.Hitter.mUnit.MaxHP;
             if (result < 0.1)
             {
                 ret = 2 * ret;
