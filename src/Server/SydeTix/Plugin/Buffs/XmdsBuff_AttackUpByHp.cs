@@ -89,7 +89,7 @@ namespace SydeTix.Plugin.Buffs
 
             //此次触发与上次计算的比例相比是否足够成为当前加成比例
             float curOverlaer = (XmdsDamageCalculator.PERER - perHp) / hpReduceLevel;
-            if (curOverlaer > 0 && preOverlayer != curOverlaer)
+            if (curOverlaer >= 0 && preOverlayer != curOverlaer)
             {
                 mPreTriggerTime = CUtils.localTimeMS;
                 if (mOpID > 0)
