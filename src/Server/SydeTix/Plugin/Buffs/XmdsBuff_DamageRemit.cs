@@ -37,6 +37,7 @@ namespace SydeTix.Plugin.Buffs
         {
             XmdsBuff_DamageRemit otherBuff = other as XmdsBuff_DamageRemit;
             otherBuff.ChangeValue = ChangeValue;
+            otherBuff.remitSkilType = remitSkilType;
             base.CopyTo(other);
         }
 
