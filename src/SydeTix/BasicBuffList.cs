@@ -295,7 +295,7 @@ namespace SydeTix
 					if (damage > 0 && AbsorbDamageSum > 0)
 					{
 						//计算被吸收的伤害
-						_damage = LimitingDamage;
+						_damage = Math.Min(_damage, LimitingDamage);
 
 						//BOSS头顶抖动字
 						hitted.SendBattleHintNumberB2C(_damage, XmdsVirtual.UnitHitEventState.BeAttackReduceHP);

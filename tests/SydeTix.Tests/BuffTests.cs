@@ -135,6 +135,27 @@ namespace SydeTix.Tests
         }
 
         [Fact]
+        public void LimitingDamageShield_SpendsTheDamageItTakes_UpToTheLimit()
+        {
+            var (zone, player, monster) = Host.Units();
+            int id = Template(10000, Ability.BUFF_ABILITY_LimitingDamage);
+            var shield = Prepare<XmdsBuff_Shield_LimitingDamage>(player, id, Ability.BUFF_ABILITY_LimitingDamage);
+            shield.AbsorbDamageSum = 100;
+            shield.LimitingDamage = 50;
+            monster.mUnit.AddBuff(id, player.mUnit);
+
+            foreach (int hit in new[] { 20, 80 })
+            {
+                int damage = hit;
+                var result = new XmdsVirtual.AtkResult();
+                monster.DispatchHitEvents(ref damage, player, monster, new CommonAI.Zone.Formula.AttackSource(), ref result);
+                Assert.Equal(0, damage);
+            }
+
+            Assert.Equal(30, monster.mUnit.CurrentSP);
+        }
+
+        [Fact]
         public void PropChange_ChangesThePropertyWhileItLasts()
         {
             var (zone, player, monster) = Host.Units();
