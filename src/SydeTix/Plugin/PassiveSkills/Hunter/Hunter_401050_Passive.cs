@@ -50,7 +50,7 @@ namespace SydeTix.Plugin.PassiveSkills.Hunter
 
         protected override void OnDispose(XmdsVirtual owner)
         {
-            owner.UnRegistOnHitDamage(this.mUUID_1);
+            owner.UnRegistOnHitOther(this.mUUID_1);
             owner.UnRegistCalThreatValue(this.mUUID_2);
         }
 
