@@ -13,13 +13,21 @@ namespace SydeTix.Tests
             var (zone, player, monster) = Host.Units();
             player.LearnSkill(100020, 3);
 
-            Assert.True(player.LaunchSkill(100020, monster));
+            var stunnedOnHit = new List<bool>();
+            for (int i = 0; i < 10; i++)
+            {
+                int hp = monster.mUnit.CurrentHP;
+                Assert.True(player.LaunchSkill(100020, monster));
+                bool stunned = monster.mUnit.GetBuffByID(1080) != null;
+                Assert.Equal(stunned, monster.mUnit.IsControlled);
+                if (monster.mUnit.CurrentHP < hp) stunnedOnHit.Add(stunned);
+                zone.Update(3000);
+                Assert.Null(monster.mUnit.GetBuffByID(1080));
+            }
 
-            Assert.True(monster.mUnit.CurrentHP < monster.mUnit.MaxHP);
-            Assert.NotNull(monster.mUnit.GetBuffByID(1080));
-            Assert.True(monster.mUnit.IsControlled);
-            zone.Update(3000);
-            Assert.Null(monster.mUnit.GetBuffByID(1080));
+            // A hit stuns at the skill table's buff rate (Tag10, 50%), not every time.
+            Assert.Contains(true, stunnedOnHit);
+            Assert.Contains(false, stunnedOnHit);
         }
 
         [Fact]

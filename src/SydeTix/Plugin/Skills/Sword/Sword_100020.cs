@@ -66,7 +66,10 @@ namespace SydeTix.Plugin.Skills.Sword
             template1.LifeTimeMS = GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_LifeTime);
 
             template1.IsHarmful = true;
-            param.Hitter.mUnit.AddBuff(Buff_1, param.Attacker.mUnit);
+            if (param.Attacker.RandomPercent(GetTargetFormulaValue(param.GameSkill.SkillLevel, buff_rate)))
+            {
+                param.Hitter.mUnit.AddBuff(Buff_1, param.Attacker.mUnit);
+            }
 
           
         }
