@@ -25,6 +25,8 @@ namespace SydeTix.Plugin.Skills.Priest
 
         public static XmdsCommonServer.XLS.Data.XmdsSkillValue ThreatValue;
 
+        private XmdsBuff_Brand mEndHandlerBuff;
+
         public override int SkillID
         {
             get { return ID; }
@@ -77,25 +79,29 @@ namespace SydeTix.Plugin.Skills.Priest
             buff.AddIgnoreSkill(Priest_502010.ID);
             buff.AddIgnoreSkill(Priest_500010.ID);            
 
-            buff.OnHandleBuffEndEvent +=
-            (hitter, state) =>
-                {
-                 
-                    List<XmdsBuffVirtual> buffs = state.Tag as List<XmdsBuffVirtual>;
-
-                    if (buffs != null && buffs.Count > 0)
+            if (mEndHandlerBuff != buff)
+            {
+                mEndHandlerBuff = buff;
+                buff.OnHandleBuffEndEvent +=
+                (hitter, state) =>
                     {
-                       buff = buffs[0] as XmdsBuff_Brand;
-                       if (buff != null && buff.Exploded)
-                       {
-                           LaunchSpell spell = new LaunchSpell();
-                           spell.SpellID = SpellID;
-                           hitter.mUnit.Parent.unitLaunchSpell(hitter.mUnit, spell, hitter.mUnit.X, hitter.mUnit.Y, 0);
-                           hitter.mUnit.removeBuff(Buff_ID);
-                       }
-                    }                   
+                 
+                        List<XmdsBuffVirtual> buffs = state.Tag as List<XmdsBuffVirtual>;
 
-                };
+                        if (buffs != null && buffs.Count > 0)
+                        {
+                           buff = buffs[0] as XmdsBuff_Brand;
+                           if (buff != null && buff.Exploded)
+                           {
+                               LaunchSpell spell = new LaunchSpell();
+                               spell.SpellID = SpellID;
+                               hitter.mUnit.Parent.unitLaunchSpell(hitter.mUnit, spell, hitter.mUnit.X, hitter.mUnit.Y, 0);
+                               hitter.mUnit.removeBuff(Buff_ID);
+                           }
+                        }                   
+
+                    };
+            }
 
 
 
