@@ -119,6 +119,22 @@ namespace SydeTix.Tests
         }
 
         [Fact]
+        public void AddHP_ForSender_HealsTheSenderNotTheUnitThatHoldsIt()
+        {
+            var (zone, player, monster) = Host.Units();
+            player.mUnit.CurrentHP = monster.mUnit.CurrentHP = 1000;
+            int id = Template(2000, Ability.BUFF_ABILITY_AddHP);
+            var buff = Prepare<XmdsBuff_AddHP>(player, id, Ability.BUFF_ABILITY_AddHP);
+            buff.ChangeValue = 250;
+            buff.ForSender = true;
+
+            monster.mUnit.AddBuff(id, player.mUnit);
+            zone.Update(2000);
+            Assert.Equal(1500, player.mUnit.CurrentHP);
+            Assert.Equal(1000, monster.mUnit.CurrentHP);
+        }
+
+        [Fact]
         public void Shield_AbsorbsHitsUntilUsedUp()
         {
             var (zone, player, monster) = Host.Units();

@@ -44,7 +44,7 @@ namespace SydeTix.Plugin.Buffs
         #region
         protected override int OnBuffHit(XmdsVirtual hitter, XmdsVirtual attacker, AttackSource source, ref XmdsVirtual.AtkResult result)
         {
-            hitter.AddHP(this.ChangeValue, attacker.mUnit, true);
+            (this.ForSender ? attacker : hitter).AddHP(this.ChangeValue, attacker.mUnit, true);
             return 0;
         }
 
