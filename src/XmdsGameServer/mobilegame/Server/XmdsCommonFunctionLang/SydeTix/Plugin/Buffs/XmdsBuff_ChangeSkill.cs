@@ -46,8 +46,6 @@ namespace SydeTix.Plugin.Buffs
             {
                 XmdsBuff_ChangeSkill otheras = other as XmdsBuff_ChangeSkill;
                 otheras.SkillList = new List<GameSkill>(this.SkillList);
-                SkillList.Clear();
-                SkillList = null;
             }
 
             base.CopyTo(other);
