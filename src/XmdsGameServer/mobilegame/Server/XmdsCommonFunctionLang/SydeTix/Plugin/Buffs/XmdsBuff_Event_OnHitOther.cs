@@ -41,7 +41,7 @@ namespace SydeTix.Plugin.Buffs
 
         protected override void OnBuffEnd(XmdsVirtual hitter, BuffState state)
         {
-            hitter.UnRegistOnHitDamage(this.mHandleUUID);
+            hitter.UnRegistOnHitOther(this.mHandleUUID);
 
             XmdsVirtual.FormatLog("BuffBegin : 单位【{0}】去除OnHitOther事件监听.",
                 hitter.mProp.ServerData.BaseInfo.name);
