@@ -79,6 +79,10 @@ namespace SydeTix.Plugin.Skills.Monster
                         sumUnit.mUnit.kill(null, false, null);
                         currentCount--;
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
             }
 
