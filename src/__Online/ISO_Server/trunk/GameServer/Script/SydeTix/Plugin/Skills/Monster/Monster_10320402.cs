@@ -43,7 +43,7 @@ namespace SydeTix.Plugin.Skills.Monster
             if (modifyValue > 0)
             {
                 param.FinalSkillDamage = modifyValue;
-                param.Attacker.AddHP(modifyValue, param.Attacker.mUnit, true);
+                param.Hitter.AddHP(modifyValue, param.Attacker.mUnit, true);
             }
 
         }
