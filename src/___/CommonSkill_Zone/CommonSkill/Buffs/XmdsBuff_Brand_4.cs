@@ -73,7 +73,7 @@ namespace SydeTix.Plugin.Buffs
                     var pco = hitted.CreatePropChangeOpertation(this);
                     pco.Type = ChangePropType;
                     pco.Value = ChangePropValue * mBuffLayer;
-                    pco.OpType = XmdsVirtual.PropChangeOperation.OperateType.FlatAdd;
+                    pco.OpType = isPrecent;
 
                     mOpID = hitted.AddPropChangeOperation(pco);
                 }
