@@ -21,13 +21,6 @@ namespace SydeTix.Plugin.Buffs
 
         public XmdsBuff_Brand_5()
         {
-            var bufftemp = XmdsBuffFactory.GetInstance().GetXmdsBuffPack(Buff_ID);
-            var xmdsbuff = (XmdsBuff_AddHP)bufftemp.GetXmdsBuff(XmdsBuffProperties.XmdsBuffAbility.XBA_ADDHP);//获得Bufftemp对应buff属性
-            xmdsbuff.ChangeValue = addHpTotal / 3;
-            addHpBuf = bufftemp.mBuffTemplate;
-            addHpBuf.IsHarmful = true;
-            addHpBuf.LifeTimeMS = 3000;
-            bufftemp.BindTemplateAndDispose();
         }
 
         public override int GetAbilityID()
@@ -46,7 +39,7 @@ namespace SydeTix.Plugin.Buffs
 
         int mHandleUUID = 0;
 
-        static BuffTemplate addHpBuf = null;
+        BuffTemplate addHpBuf = null;
         private XmdsVirtual attacker;
 
         /// <summary>
@@ -56,6 +49,14 @@ namespace SydeTix.Plugin.Buffs
         /// <param name="state">buffstate</param>
         protected override void OnBuffBegin(XmdsVirtual hitter, XmdsVirtual attacker, InstanceUnit.BuffState state)
         {
+            var bufftemp = XmdsBuffFactory.GetInstance().GetXmdsBuffPack(Buff_ID);
+            var xmdsbuff = (XmdsBuff_AddHP)bufftemp.GetXmdsBuff(XmdsBuffProperties.XmdsBuffAbility.XBA_ADDHP);//获得Bufftemp对应buff属性
+            xmdsbuff.ChangeValue = addHpTotal / 3;
+            addHpBuf = bufftemp.mBuffTemplate;
+            addHpBuf.IsHarmful = true;
+            addHpBuf.LifeTimeMS = 3000;
+            bufftemp.BindTemplateAndDispose();
+
             mHandleUUID = hitter.RegistOnHitDamage(OnHandleHitDmage, null, false);
             this.attacker = attacker;
         }
