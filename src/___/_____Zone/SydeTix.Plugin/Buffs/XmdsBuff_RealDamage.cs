@@ -37,15 +37,21 @@ namespace SydeTix.Plugin.Buffs
         }
 
         private int UUID_1 = 0;
+        private XmdsVirtual mAttacker = null;
         public override void BuffBegin(XmdsVirtual hitter, XmdsVirtual attacker, CommonAI.Zone.Instance.InstanceUnit.BuffState state)
         {
             buffHitID = hitter.mUnit.ID;
+            mAttacker = attacker;
             UUID_1 = attacker.RegistGetSkillDamageInfo(OnGetSkillDamageInfo, null, true);
         }
 
         public override void BuffEnd(XmdsVirtual hitter, CommonAI.Zone.Instance.InstanceUnit.BuffState state, bool replace)
         {
-            hitter.UnRegistGetSkillDamageInfo(UUID_1);
+            if (mAttacker != null)
+            {
+                mAttacker.UnRegistGetSkillDamageInfo(UUID_1);
+                mAttacker = null;
+            }
         }
 
         protected virtual void OnGetSkillDamageInfo(XmdsVirtual attacker, XmdsVirtual hitter, ref AttackSource source, GameSkill gs)
