@@ -45,7 +45,7 @@ namespace SydeTix.Plugin.Buffs
         protected override int OnBuffHit(XmdsVirtual hitter, XmdsVirtual attacker, CommonAI.Zone.Formula.AttackSource source, ref AtkResult result)
         {
             var poc = hitter.CreatePropChangeOpertation(this);
-            poc.Type = UnitAttributeType.StrengthAttack;
+            poc.Type = UnitAttributeType.Defence;
             poc.Value = ChangeValue * OverLayer;
             poc.OpType = PropChangeOperation.OperateType.FlatAdd;
             hitter.UpdatePropChangeOperation(mOpID, poc);
