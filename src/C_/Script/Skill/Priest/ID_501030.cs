@@ -53,6 +53,10 @@ namespace SydeTix.Plugin.Skills.Priest
                         (spu.mUnit as XmdsInstanceSummonUnit).kill();
                         suCount--;
                     }
+                    else
+                    {
+                        break;
+                    }
                 }
             }
 
