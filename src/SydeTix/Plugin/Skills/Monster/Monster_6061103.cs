@@ -58,7 +58,7 @@ namespace SydeTix.Plugin.Skills.Monster {
         //-------------------------------------------
         protected override void OnSkillDamagePerEvent(BattleParams param) {
             int skillDamagePer = CalDamagePer(DP_1, DP_up, param.GameSkill.SkillLevel);
-            float hitConditionsValue = param.Hitter.mUnit.CurrentHP / param.Hitter.mUnit.MaxHP * XmdsDamageCalculator.PERER;
+            float hitConditionsValue = (float)param.Hitter.mUnit.CurrentHP / param.Hitter.mUnit.MaxHP * XmdsDamageCalculator.PERER;
             if (hitConditionsValue < GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Value)) {
                 param.SkillDamagePer = (int)(skillDamagePer * (1f + GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Value2) / XmdsDamageCalculator.PERER));
             }
@@ -73,7 +73,7 @@ namespace SydeTix.Plugin.Skills.Monster {
         //-------------------------------------------
         protected override void OnskillDamageModifyEvent(BattleParams param) {
             int skillDamageModify = GetTargetFormulaValue(param.GameSkill.SkillLevel, DM_1);
-            float hitConditionsValue = param.Hitter.mUnit.CurrentHP / param.Hitter.mUnit.MaxHP * XmdsDamageCalculator.PERER;
+            float hitConditionsValue = (float)param.Hitter.mUnit.CurrentHP / param.Hitter.mUnit.MaxHP * XmdsDamageCalculator.PERER;
             if (hitConditionsValue < GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Value)) {
                 param.SkillDamageModify = (int)(skillDamageModify * (1f + GetTargetFormulaValue(param.GameSkill.SkillLevel, Buff_Value2) / XmdsDamageCalculator.PERER));
             }
