@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 namespace SydeTix.Tests
@@ -61,6 +62,26 @@ namespace SydeTix.Tests
             var combo = player.mUnit.GetBuffByID(200010);
             Assert.NotNull(combo);
             Assert.Equal(combo.Data.MaxOverlay - 1, combo.OverlayLevel);
+        }
+
+        [Fact]
+        public void Assassin_202030_StunsAHitAtItsTableRate()
+        {
+            var (zone, player, monster) = Host.Units();
+            player.LearnSkill(202030, 1);
+
+            var stunnedOnHit = new List<bool>();
+            for (int i = 0; i < 10; i++)
+            {
+                int hp = monster.mUnit.CurrentHP;
+                Assert.True(player.LaunchSkill(202030, monster));
+                if (monster.mUnit.CurrentHP < hp) stunnedOnHit.Add(monster.mUnit.GetBuffByID(202030) != null);
+                zone.Update(3000);
+            }
+
+            // XSDK_Probably is 50%: some hits stun, some don't.
+            Assert.Contains(true, stunnedOnHit);
+            Assert.Contains(false, stunnedOnHit);
         }
 
         [Fact]

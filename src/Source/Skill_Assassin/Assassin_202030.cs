@@ -47,10 +47,13 @@ namespace SydeTix.Plugin.Skills.Assassin
 
         protected override void OnSkillLogicEvent(BattleParams param)
         {
-            BuffTemplate buff2 = param.Attacker.GetRegistBuff(Buff_2);
-            buff2.LifeTimeMS = GetTargetFormulaValue(param.GameSkill.TalentSkillLevel, Buff_2_LifeTime);
-            
-            param.Hitter.mUnit.AddBuff(Buff_2, param.Attacker.mUnit);
+            if (param.Attacker.RandomPercent(GetTargetFormulaValue(param.GameSkill.TalentSkillLevel, Buff_2_Rate)))
+            {
+                BuffTemplate buff2 = param.Attacker.GetRegistBuff(Buff_2);
+                buff2.LifeTimeMS = GetTargetFormulaValue(param.GameSkill.TalentSkillLevel, Buff_2_LifeTime);
+                
+                param.Hitter.mUnit.AddBuff(Buff_2, param.Attacker.mUnit);
+            }
 
             base.OnSkillLogicEvent(param);
         }
